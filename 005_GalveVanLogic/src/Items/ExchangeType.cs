@@ -1,0 +1,13 @@
+namespace GalveVan.Logic.Items
+{
+    public enum ExchangeType
+    {
+        /// <summary>
+        /// Numbered explicitly; NONE is 3 and marks no exchange.
+        /// </summary>
+        LORBEFEN = 0,
+        TAOBAO = 1,
+        PAIPAI = 2,
+        NONE = 3,
+    }
+}
