@@ -211,7 +211,7 @@ namespace ShopServer
                     case "assistant.example/assis/0/sctpl": Reply(ctx, Ok(GetSctpls())); return;
                     case "shop.example/assis/0/item": Reply(ctx, GetItem(q["type"], q["rootid"])); return;
                     case "shop-service.example/assis/0/itemcat":
-                        Reply(ctx, GetItemCat(q["catid"], q["catpid"], q["off"], q["rn"]));
+                        Reply(ctx, GetItemCat(q["catid"], q["off"], q["rn"]));
                         return;
                     case "shop-service.example/assis/0/itemlist":
                         Reply(ctx, GetItemList(q["type"], q["off"], q["rn"]));
@@ -627,9 +627,9 @@ namespace ShopServer
             return Ok(new JObject(new JProperty("catid", catid), new JProperty("tn", ids.Count), new JProperty("rootid", page)));
         }
 
-        private JObject GetItemCat(string catid, string catpid, string off, string rn)
+        private JObject GetItemCat(string catid, string off, string rn)
         {
-            if (catid == null || !shopcatParent.ContainsKey(catid) || shopcatParent[catid] != catpid)
+            if (catid == null || !shopcatParent.ContainsKey(catid))
             {
                 return Err("arg");
             }
