@@ -7,7 +7,6 @@ using System.IO;
 using System.Reflection;
 using GalveVan.Lib.Picture;
 using GalveVan.Logic.Classes;
-using GalveVan.Logic.Accounts;
 using GalveVan.Logic.Items;
 using GalveVan.Logic.Common;
 using System.ComponentModel;

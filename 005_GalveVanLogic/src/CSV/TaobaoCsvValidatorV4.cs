@@ -3,11 +3,7 @@ namespace GalveVan.Logic.CSV
     using System;
     using log4net;
     using GalveVan.Logic;
-    using GalveVan.Logic.Entity;
-    using GalveVan.Logic.Taobao;
     using GalveVan.Lib;
-    using GalveVan.Logic.PhoenixUI;
-    using GalveVan.Logic.PhoenixUI.View;
     using GalveVan.Config;
 
     /// <summary>

@@ -10,7 +10,6 @@ using GalveVan.Lib.Http;
 using GalveVan.Logic.Items;
 using System.Web;
 using GalveVan.Lib.Util;
-using GalveVan.Lib.JSON;
 
 namespace GalveVan.Logic.Category
 {

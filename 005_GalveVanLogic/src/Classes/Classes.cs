@@ -5,7 +5,6 @@ using GalveVan.Logic.Items;
 using GalveVan.Lib.DB;
 using GalveVan.Lib.Http;
 using GalveVan.Logic.Model;
-using GalveVan.Logic.StringDictionary;
 using System.Data;
 using System.Text;
 using log4net;

@@ -5,6 +5,8 @@ using log4net;
 
 namespace GalveVan.Logic.DbMigration
 {
+    using Version = System.Version;
+
     /// <summary>
     /// One schema step that takes a database from appliedVersion to targetVersion. Sorting orders
     /// the steps by appliedVersion so they can be run in sequence.

@@ -9,5 +9,9 @@ namespace GalveVan.Logic.Items
         TAOBAO = 1,
         PAIPAI = 2,
         NONE = 3,
+        /// <summary>
+        /// The own (LORBEFEN) format is read field by field from strings, so it is the same value.
+        /// </summary>
+        STRING_TO_OBJECT = LORBEFEN,
     }
 }

@@ -16,7 +16,7 @@ using GalveVan.Lib.CSV;
 using System.Web;
 using System.IO;
 using GalveVan.Lib.Http;
-using GalveVan.Lib.Config;
+using GalveVan.Config;
 
 namespace GalveVan.Logic.Items
 {

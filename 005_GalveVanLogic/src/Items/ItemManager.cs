@@ -359,7 +359,7 @@ namespace GalveVan.Logic.Items
 		{
             SrvCommitResp resp = null;
 
-            if (ApplicationConfig.USER_STATUS == (int)UserStatus.Forbidden)
+            if ((ApplicationConfig.USER_STATUS & User.UserStatus.CANNOT_PUB) != 0)
 			{
                 resp = new SrvCommitResp();
                 resp.err = "cannot_pub";
@@ -598,7 +598,7 @@ namespace GalveVan.Logic.Items
         /// </summary>
         public static SrvBatchOnResp BatchItemOn(List<string> lrd)
         {
-            if (ApplicationConfig.USER_STATUS == (int)UserStatus.Forbidden)
+            if ((ApplicationConfig.USER_STATUS & User.UserStatus.CANNOT_PUB) != 0)
             {
                 SrvBatchOnResp r = new SrvBatchOnResp();
                 r.err = "cannot_pub";
@@ -652,7 +652,7 @@ namespace GalveVan.Logic.Items
         /// </summary>
         public static SrvCommitResp BatchItemOff(List<string> lrd)
         {
-            if (ApplicationConfig.USER_STATUS == (int)UserStatus.Forbidden)
+            if ((ApplicationConfig.USER_STATUS & User.UserStatus.CANNOT_PUB) != 0)
             {
                 SrvCommitResp r = new SrvCommitResp();
                 r.err = "cannot_pub";

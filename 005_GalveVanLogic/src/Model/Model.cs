@@ -12,7 +12,6 @@ using GalveVan.Lib.DB;
 using JsonExSerializer;
 
 using log4net;
-using GalveVan.Lib.Components;
 using GalveVan.Config;
 using GalveVan.Logic.ScTemplate;
 namespace GalveVan.Logic.Model

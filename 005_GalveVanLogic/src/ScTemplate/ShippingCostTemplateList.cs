@@ -12,29 +12,4 @@ namespace GalveVan.Logic.ScTemplate
         {
         }
     }
-
-    public class ShippingCostTemplate
-    {
-        private ID scid;
-        private string name;
-        private string status;
-
-        public ID Scid
-        {
-            set { scid = value; }
-            get { return scid; }
-        }
-
-        public string Name
-        {
-            set { name = value; }
-            get { return name; }
-        }
-
-        public string Status
-        {
-            set { status = value; }
-            get { return status; }
-        }
-    }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using GalveVan.Lib.Http;
-using GalveVan.Lib.Http.Jsons;
 
 using GalveVan.Lib.Util;
 using GalveVan.Lib.DB;

@@ -122,14 +122,22 @@ namespace GalveVan.Logic.User
         }
 
         /// <summary>
-        /// The first run creates the user database, then migrations run on every login. Either
-        /// failure sets and returns INIT_FATAL. Otherwise the server status is returned unchanged.
+        /// The first run creates the user database (and the global one while its file is missing),
+        /// then migrations run on every login. Any failure sets and returns INIT_FATAL. Otherwise
+        /// the server status is returned unchanged.
         /// </summary>
         public int Login()
         {
             // The user info must be set before IsFirstTime, because PATH_DB_USER may depend on it.
             ApplicationConfig.SetUserInfo(name, sid, status);
 
+            // The global database is created alongside, the first time it is missing.
+            if (!File.Exists(ApplicationConfig.PATH_DB_GLOBAL) && CreateGlobalDB() == -1)
+            {
+                log.FatalFormat("CreateGlobalDB() Failed!");
+                status = UserStatus.INIT_FATAL;
+                return status;
+            }
             if (IsFirstTime())
             {
                 if (CreateUserDB() == -1)
@@ -158,6 +166,12 @@ namespace GalveVan.Logic.User
         {
             log.DebugFormat("CreateUserDB...");
             return DatabaseHelper.U_Instance.ExcuteNonQuery(db_ddl.user_ddl);               
+        }
+
+        private int CreateGlobalDB()
+        {
+            log.DebugFormat("CreateGlobalDB...");
+            return DatabaseHelper.G_Instance.ExcuteNonQuery(db_ddl.global_ddl);
         }
 
         public void Logoff()
