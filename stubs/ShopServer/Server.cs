@@ -187,7 +187,7 @@ namespace ShopServer
             {
                 case "shop.example/assis/0/class": Reply(ctx, GetClass(q["icid"])); return;
                 case "shop.example/assis/0/cse": Reply(ctx, SearchClasses(q["w"])); return;
-                case "shop.example/assis/0/attr": Reply(ctx, GetAttr(q["icid"] ?? q["catid"], q["idf"])); return;
+                case "shop.example/assis/0/attr": Reply(ctx, GetAttr(q["catid"])); return;
                 case "assistant.example/assis/0/xb": Reply(ctx, GetXb(q["version"])); return;
                 case "assistant-api.example/assis/0/sp/0": Reply(ctx, GetStdAttr(q["m"], q["pid"])); return;
                 case "shop-service.example/assis/0/config":
@@ -509,24 +509,16 @@ namespace ShopServer
             return Err("arg");
         }
 
-        // A plain class's attributes: level1 names, or with idf the values of one of them.
-        private JObject GetAttr(string icid, string idf)
+        // A plain class's attributes: its level1 names.
+        private JObject GetAttr(string icid)
         {
             if (icid == null || !classes.ContainsKey(icid))
             {
                 return Err("arg");
             }
             JObject attr = classes[icid]["attr"] as JObject;
-            if (idf == null)
-            {
-                JToken level1 = attr == null ? new JArray() : attr["level1"];
-                return Ok(new JObject(new JProperty("icid", icid), new JProperty("level1", level1)));
-            }
-            if (attr == null || attr["values"][idf] == null)
-            {
-                return Err("arg");
-            }
-            return Ok(new JObject(new JProperty("idf", idf), new JProperty("v1", attr["values"][idf])));
+            JToken level1 = attr == null ? new JArray() : attr["level1"];
+            return Ok(new JObject(new JProperty("icid", icid), new JProperty("level1", level1)));
         }
 
         #endregion
