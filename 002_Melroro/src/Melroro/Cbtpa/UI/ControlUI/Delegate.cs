@@ -3,8 +3,6 @@ using System.Data;
 using Melroro.Cbtpa.Common;
 namespace Melroro.Cbtpa.UI.ControlUI
 {
-    public delegate void DeleteSubjectRecord(DataRow dr);
-    public delegate void DeleteViolateRecord(DataRow dr);
     /// <summary>
     /// Time is passed as separate minute and second values, not a TimeSpan.
     /// </summary>

@@ -5,7 +5,6 @@ using System.Data.OleDb;
 using System.Data.SqlClient;
 using System.Drawing;
 using System.Windows.Forms;
-using Common.DataBase;
 
 namespace Melroro.Cbtpa.UI.ControlUI
 {
