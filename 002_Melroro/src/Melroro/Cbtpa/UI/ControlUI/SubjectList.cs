@@ -204,8 +204,8 @@ namespace Melroro.Cbtpa.UI.ControlUI
 					dataGridList.MouseUp += new MouseEventHandler(((DataGridButtonColumn)opButtonColumn).HandleMouseUp);
 				}
 
-				// The same style object was already added above; adding it again to the collection
-				// can throw.
+				// Cleared first, so the style added above is re-added once with the button column.
+				dataGridList.TableStyles.Clear();
 				dataGridList.TableStyles.Add(tableStyle);
 
 				dataGridList.MouseDown += new MouseEventHandler(HandleMouseDown);

@@ -173,6 +173,7 @@ namespace Melroro.Cbtpa.UI.ControlUI
 				tableStyle.GridColumnStyles.Add(opButtonColumn);
 				tableStyle.GridColumnStyles["删除"].Alignment = HorizontalAlignment.Center;
 						
+				dataGridList.TableStyles.Clear();
 				dataGridList.TableStyles.Add(tableStyle);
 
 				dataGridList.MouseDown -= new MouseEventHandler(HandleMouseDown);
