@@ -31,7 +31,7 @@ namespace CbtpaExample
         Program(string start)
         {
             Text = "Melroro.Cbtpa 示例";
-            ClientSize = new Size(860, 600);
+            ClientSize = new Size(960, 680);
             TabControl tabs = new TabControl();
             tabs.Dock = DockStyle.Fill;
             Controls.Add(tabs);
@@ -74,12 +74,13 @@ namespace CbtpaExample
             examinees.SetExamState("4501001001", ExamineeListToDataTable.Examing);
             examinees.SetExamState("4501001002", ExamineeListToDataTable.HandIn);
             examinees.SetExamState("4501001003", ExamineeListToDataTable.Login);
-            for (int i = 0; i < 3; i++)
-                examinees.Table.Rows[i]["选择"] = true;
             grid.RoomID = "101";
             grid.RoundID = "1";
             grid.Dock = DockStyle.Fill;
             grid.DataSource = examinees.Table;
+            // Checked after binding: Mono's grid resets the first row's check box when it binds.
+            for (int i = 0; i < 3; i++)
+                examinees.Table.Rows[i]["选择"] = true;
             FlowLayoutPanel buttons = new FlowLayoutPanel();
             buttons.Dock = DockStyle.Bottom;
             buttons.Height = 32;
@@ -113,6 +114,7 @@ namespace CbtpaExample
             subjectTree.DataSource = Table("id,parentId,name,selected", new string[] {
                 "1,0,计算机应用,", "11,1,基础知识,true", "12,1,操作,", "2,0,会计,", "21,2,会计基础," });
             subjectTree.CreateCheckTree();
+            subjectTree.ExpandAll();
             AddPage(tabs, "试室", new Control[] { Flow(new Control[] { roomList, roomDrop, subjectTree }) });
 
             // 科目与违纪: two lists with delete buttons, a column showing state codes as coloured text,
