@@ -175,6 +175,8 @@ namespace GalveVan.Tests.Cbtpa
             Assert.Equal(2, place.Nodes.Count);
             Assert.Equal("试室： 第一试室", place.Nodes[0].Text);
             Assert.Single(place.Nodes[0].Nodes);
+            rooms.RefreshUI();
+            Assert.Single(rooms.tvRoomTree.Nodes);
 
             Form form = new Form();
             RoomDropListUC drop = new RoomDropListUC();
@@ -249,6 +251,9 @@ namespace GalveVan.Tests.Cbtpa
                 tick.Invoke(clock, new object[] { null, EventArgs.Empty });
             Assert.Equal(new object[] { "1:0", "0:0" }, minutes.ToArray());
             Assert.False(clock.Timer.Enabled);
+            clock.Stop();
+            clock.Start();
+            Assert.True(clock.Timer.Enabled);
 
             Bitmap face = clock.DrawClock(new Rectangle(0, 0, 200, 60));
             int lit = 0;

@@ -14,6 +14,7 @@ namespace Melroro.Cbtpa.CE.Core
     {
         private static readonly ILog log = LogManager.GetLogger(typeof(LinkExamMachine));
 
+        /// <summary>ev is the caller's sink; the acknowledgement is read here, so nothing reaches it.</summary>
         public static LinkNetWorkState Send(string ip, NetMessage msg, ICommunicationEvent ev)
         {
             return SendTo(ip, msg);

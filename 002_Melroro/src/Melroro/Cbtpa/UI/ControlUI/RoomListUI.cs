@@ -53,6 +53,7 @@ namespace Melroro.Cbtpa.UI.ControlUI
         public void RefreshUI()
         {
             ManageRoom.Refresh();
+            tvRoomTree.Nodes.Clear();
             CreateRoomTree();
 
         }

@@ -129,8 +129,8 @@ namespace Melroro.Cbtpa.UI.ControlUI
                         _timer.Tick += new EventHandler(TimerOnTick);
                         // One tick per second, matching one-second countdown steps.
                         _timer.Interval = 1000;
-                        _timer.Enabled = true;
                     }
+                    _timer.Enabled = true;
                 }
                 else
                 {
