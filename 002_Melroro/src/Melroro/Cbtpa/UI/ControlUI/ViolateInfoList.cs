@@ -5,7 +5,6 @@ using System.Data.OleDb;
 using System.Data.SqlClient;
 using System.Drawing;
 using System.Windows.Forms;
-using Common.DataBase;
 
 namespace Melroro.Cbtpa.UI.ControlUI
 {
@@ -174,6 +173,7 @@ namespace Melroro.Cbtpa.UI.ControlUI
 				tableStyle.GridColumnStyles.Add(opButtonColumn);
 				tableStyle.GridColumnStyles["删除"].Alignment = HorizontalAlignment.Center;
 						
+				dataGridList.TableStyles.Clear();
 				dataGridList.TableStyles.Add(tableStyle);
 
 				dataGridList.MouseDown -= new MouseEventHandler(HandleMouseDown);
