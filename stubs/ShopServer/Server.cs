@@ -171,14 +171,8 @@ namespace ShopServer
                 }
                 else
                 {
-                    Reply(ctx, 404, "text/plain", "not_exist");
+                    Reply(ctx, Err("not_exist"));
                 }
-                return;
-            }
-            if (!post && route == "imgup.shop.example/_u/assis/uppic/ret")
-            {
-                // Where an upload redirects to: the body is the URL itself, whose query holds the reply.
-                Reply(ctx, 200, "text/plain", "http://" + req.Url.Host + req.Url.AbsolutePath + req.Url.Query);
                 return;
             }
 
