@@ -18,30 +18,12 @@ namespace GalveVan.Tests.Logic
     [Collection("ApplicationConfig")]
     public class LoginTests : IDisposable
     {
-        private static readonly FieldInfo startDir = typeof(ApplicationConfig).GetField("SYSTEM_START_DIR");
-        private readonly object oldStartDir = startDir.GetValue(null);
-        private readonly string oldGlobal = ApplicationConfig.PATH_DB_GLOBAL;
-        private readonly string dir = Path.Combine(Path.GetTempPath(), "gv-login-" + Guid.NewGuid().ToString("N"));
-
-        public LoginTests()
-        {
-            Directory.CreateDirectory(dir);
-            // SYSTEM_START_DIR is read-only, taken from the working directory at type load.
-            startDir.SetValue(null, dir);
-            SetGlobal(Path.Combine(dir, @"Data\Global\global"));
-        }
+        private readonly StartFolder folder = new StartFolder();
+        private string dir { get { return folder.Dir; } }
 
         public void Dispose()
         {
-            startDir.SetValue(null, oldStartDir);
-            SetGlobal(oldGlobal);
-            Directory.Delete(dir, true);
-        }
-
-        private static void SetGlobal(string path)
-        {
-            ApplicationConfig.PATH_DB_GLOBAL = path;
-            ApplicationConfig.DB_G_CONNECTION_STR = string.Format("data source= {0}", path);
+            folder.Dispose();
         }
 
         private static User NewUser(string name)
