@@ -2213,7 +2213,7 @@ namespace GalveVan.Logic.Items
                         }
                         else if (search.type[i] == CateLogType.Illegal)
                         {
-                            _type.Append(" or item_status=-2");
+                            _type.Append(" and item_status=-2");
                         }
                         else if (search.type[i] == CateLogType.Template)
                         {
