@@ -4767,7 +4767,7 @@ namespace GalveVan.Logic.Items
                                     {
                                         _undoSql += "|delete from r_item_localcat where item_loc_id=" + _locid.ToString();
                                     }
-                                    _undoSql += "|delete from t_item where id=" + _locid.ToString();
+                                    _undoSql += "|delete from t_item where loc_id=" + _locid.ToString();
                                 }
                                 else
                                 {
@@ -4828,7 +4828,7 @@ namespace GalveVan.Logic.Items
                                     {
                                         _undoSql += "|delete from r_item_localcat where item_loc_id=" + _locid.ToString();
                                     }
-                                    _undoSql += "|delete from t_item where id=" + _locid.ToString();
+                                    _undoSql += "|delete from t_item where loc_id=" + _locid.ToString();
                                 }
                                 else
                                 {
