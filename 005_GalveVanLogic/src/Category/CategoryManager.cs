@@ -1190,7 +1190,7 @@ namespace GalveVan.Logic.Category
             List<Category> cats = Items.Item.GetCategorysForItem(item.loc_id);
             Category c = new Category();
             c.Lcid = ToCatID;
-            c.Type = (int)Items.CateLogType.Local;
+            c.Type = 1;
 
             cats.Add(c);
 
@@ -1225,7 +1225,7 @@ namespace GalveVan.Logic.Category
             List<Category> cats = Items.Item.GetCategorysForTemplate(item.loc_id);
             Category c = new Category();
             c.Lcid = ToCatID;
-            c.Type = (int)Items.CateLogType.Template;
+            c.Type = 2;
 
             cats.Add(c);
 
