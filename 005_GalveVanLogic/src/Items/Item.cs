@@ -112,6 +112,7 @@ namespace GalveVan.Logic.Items
         /// <summary>
         /// item更新事件
         /// </summary>
+        [NonSerialized]
         ItemUpdateHandler itemImagesUpdate;
         public event ItemUpdateHandler itemImagesUpdateHandler
         {
@@ -1004,6 +1005,7 @@ namespace GalveVan.Logic.Items
             }   
         }
         #region UploadUI
+        [NonSerialized]
         NetTransferNotify uploadFinished;
         public event NetTransferNotify UploadFinish
         {
