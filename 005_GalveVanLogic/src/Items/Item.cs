@@ -112,6 +112,7 @@ namespace GalveVan.Logic.Items
         /// <summary>
         /// item更新事件
         /// </summary>
+        [NonSerialized]
         ItemUpdateHandler itemImagesUpdate;
         public event ItemUpdateHandler itemImagesUpdateHandler
         {
@@ -1004,6 +1005,7 @@ namespace GalveVan.Logic.Items
             }   
         }
         #region UploadUI
+        [NonSerialized]
         NetTransferNotify uploadFinished;
         public event NetTransferNotify UploadFinish
         {
@@ -2213,7 +2215,7 @@ namespace GalveVan.Logic.Items
                         }
                         else if (search.type[i] == CateLogType.Illegal)
                         {
-                            _type.Append(" or item_status=-2");
+                            _type.Append(" and item_status=-2");
                         }
                         else if (search.type[i] == CateLogType.Template)
                         {
@@ -4767,7 +4769,7 @@ namespace GalveVan.Logic.Items
                                     {
                                         _undoSql += "|delete from r_item_localcat where item_loc_id=" + _locid.ToString();
                                     }
-                                    _undoSql += "|delete from t_item where id=" + _locid.ToString();
+                                    _undoSql += "|delete from t_item where loc_id=" + _locid.ToString();
                                 }
                                 else
                                 {
@@ -4828,7 +4830,7 @@ namespace GalveVan.Logic.Items
                                     {
                                         _undoSql += "|delete from r_item_localcat where item_loc_id=" + _locid.ToString();
                                     }
-                                    _undoSql += "|delete from t_item where id=" + _locid.ToString();
+                                    _undoSql += "|delete from t_item where loc_id=" + _locid.ToString();
                                 }
                                 else
                                 {
