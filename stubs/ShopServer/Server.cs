@@ -57,7 +57,8 @@ namespace ShopServer
             this.port = port;
             if (string.IsNullOrEmpty(dataFile))
             {
-                dataFile = Path.Combine(Path.GetDirectoryName(typeof(Server).Assembly.Location), "shop.json");
+                // Beside the program: its folder, not a test runner's shadow copy of the assembly.
+                dataFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "shop.json");
             }
             JObject data = JObject.Parse(File.ReadAllText(dataFile, Encoding.UTF8));
             seller = data["seller"] as JObject;
