@@ -65,13 +65,18 @@ namespace GalveVan.Tests
         private readonly IWebProxy oldProxy = WebRequest.DefaultWebProxy;
         public readonly ShopServer.Server Server;
 
-        public ShopStandIn()
+        public ShopStandIn() : this(null)
+        {
+        }
+
+        /// <summary>Serves the state seeded from <paramref name="dataFile"/> (null: shop.json).</summary>
+        public ShopStandIn(string dataFile)
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            Server = new ShopServer.Server(port, null);
+            Server = new ShopServer.Server(port, dataFile);
             Server.Start();
             WebProxy proxy = new WebProxy("http://127.0.0.1:" + port);
             proxy.BypassProxyOnLocal = false;
