@@ -493,9 +493,14 @@ namespace GalveVan.Logic.StdAttributes
                     stdatt = LoadLocalStdAttr(icid);
                 }
             }
-            else//没有就直接到服务器请求
+            else//没有就直接到服务器请求，并存储
             {
                 stdatt = GetStdAttFromServer(icid);
+                // Kept as the upload check keeps it: only a tree that has key attributes.
+                if (stdatt != null && stdatt.CatRoot.Child.Count > 0)
+                {
+                    SaveLocalStdAttr(stdatt);
+                }
             }
 
             return stdatt;
