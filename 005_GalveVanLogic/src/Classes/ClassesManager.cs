@@ -621,7 +621,7 @@ namespace GalveVan.Logic.Classes
             cat.children = new Classes[cj.children.Length];
             for (int i = 0; i < cj.children.Length; i++)
             {
-                cat.children[i] = new Classes(cj.children[i].icid, cj.children[i].version, cj.children[i].name, cj.children[i].leaf, cj.children[i].class_vir_type);
+                cat.children[i] = new Classes(cj.children[i].icid, cj.children[i].version, HttpUtility.HtmlDecode(cj.children[i].name), cj.children[i].leaf, cj.children[i].class_vir_type);
             }
 
             return cat;
