@@ -149,9 +149,10 @@ namespace RennoFen.UI.Controls
                 this.Controls.Add(e.Item);
             }
             // Gives the new row the panel's current width, a fixed height of 21 and the shared
-            // spacing, separator and label padding, so it matches rows configured earlier through
-            // the setters.
+            // spacing, separator, label padding and label font, so it matches rows configured
+            // earlier through the setters.
             e.Item.settings(this.Width, 21, new Padding( 0, horizontalPadding, 0, horizontalPadding ), splitString ,new Padding(labelWidth, 0, 0, 0));
+            e.Item.TitleFont = labelFont;
         }
 
         protected override void Dispose(bool disposing)
