@@ -17,6 +17,11 @@ namespace GalveVan.Tests.UI
             control.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
         }
 
+        private static Control Field(UForm form, string name)
+        {
+            return (Control)typeof(UForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        }
+
         [Fact]
         public void UFormButtonsCloseMaximizeAndMinimize()
         {
@@ -24,8 +29,8 @@ namespace GalveVan.Tests.UI
             // so these clicks go to a form whose Load has run without a window.
             UForm form = new UForm();
             Raise(form, "OnLoad", EventArgs.Empty);
-            Control max = form.Controls["maxButton"];
-            Control mini = form.Controls["miniButton"];
+            Control max = Field(form, "maxButton");
+            Control mini = Field(form, "miniButton");
 
             Raise(max, "OnClick", EventArgs.Empty);
             Assert.Equal(FormWindowState.Maximized, form.WindowState);
@@ -44,9 +49,9 @@ namespace GalveVan.Tests.UI
             form.FormClosed += delegate { closed = true; };
             form.Show();
             form.Refresh();
-            Assert.False(form.Controls["maxButton"].Visible);
-            Assert.Equal(new Point(form.Width - 43, 3), form.Controls["miniButton"].Location);
-            Raise(form.Controls["closeButton"], "OnClick", EventArgs.Empty);
+            Assert.False(Field(form, "maxButton").Visible);
+            Assert.Equal(new Point(form.Width - 43, 3), Field(form, "miniButton").Location);
+            Raise(Field(form, "closeButton"), "OnClick", EventArgs.Empty);
             Assert.True(closed);
         }
 

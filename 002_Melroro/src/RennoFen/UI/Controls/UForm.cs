@@ -81,7 +81,7 @@ namespace RennoFen.UI.Controls
             
 
             miniButton = new UButton();
-            miniButton.Name = "miniButton";
+            miniButton.Name = "maxButton";
             miniButton.Image = RennoFen.UI.Properties.Resource.minimize;
             miniButton.Size = new Size(20, 20);
             miniButton.Location = new Point(-100, -100);
