@@ -156,6 +156,8 @@ namespace GalveVan.Logic.CSV
 
         private void ShippingCostReplace(DataRow row, Item item)
         {
+            // The export has no shipping columns: the seller pays.
+            item.SetShippingCost(ShippingMode.SellerPay);
         }
 
         private void OtherReplace( DataRow row, Item item)
