@@ -1160,7 +1160,7 @@ namespace GalveVan.Logic.Items
             {
                 sql.Append(item_buy_count.ToString() + ",");
             }
-            if (this.item_period == 0)
+            if (this.item_period <= 0)
             {
                 sql.Append("null,");
             }
