@@ -734,7 +734,8 @@ namespace GalveVan.Lib.Util
         public static string GetFilePathForSynchronizationLog(string type)
         {
             // The file name is type(yyyyMMddHHmmss).csv under PATH_LOG. Two calls with the same
-            // type within one second get the same path.
+            // type within one second get the same path. The folder is created when missing.
+            Directory.CreateDirectory(ApplicationConfig.PATH_LOG);
             return ApplicationConfig.PATH_LOG + @"\" + type + "(" + DateTime.Now.ToString("yyyyMMddHHmmss") + ").csv";
         }
 
