@@ -57,21 +57,14 @@ namespace ShopServer
             this.port = port;
             if (string.IsNullOrEmpty(dataFile))
             {
-                dataFile = Path.Combine(Path.GetDirectoryName(typeof(Server).Assembly.Location), "shop.json");
+                // CodeBase, not Location: a test runner may run a shadow copy of the program, without the file.
+                dataFile = Path.Combine(Path.GetDirectoryName(new Uri(typeof(Server).Assembly.CodeBase).LocalPath), "shop.json");
             }
             JObject data = JObject.Parse(File.ReadAllText(dataFile, Encoding.UTF8));
             seller = data["seller"] as JObject;
             version = (string)data["version"];
             uiEnable = (string)data["ui_enable"];
-            shopcats = (JArray)data["shopcats"];
-            foreach (JObject l1 in shopcats)
-            {
-                shopcatParent[(string)l1["category_id"]] = "0";
-                foreach (JObject l2 in (JArray)l1["children"])
-                {
-                    shopcatParent[(string)l2["category_id"]] = (string)l1["category_id"];
-                }
-            }
+            ServeShopCats((JArray)data["shopcats"]);
             classRoot = (JObject)data["classes"];
             IndexClass(classRoot, null);
             sp = (JObject)data["sp"];
@@ -356,6 +349,28 @@ namespace ShopServer
         #endregion
 
         #region seller, shop categories, shipping templates, classes
+
+        // Tests change what is served through these: the seller (its privileges), the items, and
+        // the shop categories, which ServeShopCats replaces.
+        public JObject Seller { get { return seller; } }
+        public List<JObject> Items { get { return items; } }
+
+        public void ServeShopCats(JArray cats)
+        {
+            lock (sync)
+            {
+                shopcats = cats;
+                shopcatParent.Clear();
+                foreach (JObject l1 in shopcats)
+                {
+                    shopcatParent[(string)l1["category_id"]] = "0";
+                    foreach (JObject l2 in (JArray)l1["children"])
+                    {
+                        shopcatParent[(string)l2["category_id"]] = (string)l1["category_id"];
+                    }
+                }
+            }
+        }
 
         private JObject GetSeller()
         {
