@@ -878,7 +878,7 @@ namespace ShopServer
         #region pictures
 
         // Each file of the multipart body becomes a picture; the reply redirects to a URL whose
-        // query is err=ok&iid=id1,id2 (the form ItemManager.UploadPictures reads).
+        // query is err=ok&iids=id1,id2 (the form ItemManager.UploadPictures documents).
         private void UploadPictures(HttpListenerContext ctx, byte[] body)
         {
             string type = ctx.Request.ContentType ?? "";
@@ -914,7 +914,7 @@ namespace ShopServer
                 Reply(ctx, Err("input"));
                 return;
             }
-            string url = "http://imgup.shop.example/_u/assis/uppic/ret?err=ok&iid=" + string.Join(",", ids.ToArray());
+            string url = "http://imgup.shop.example/_u/assis/uppic/ret?err=ok&iids=" + string.Join(",", ids.ToArray());
             ctx.Response.RedirectLocation = url;
             Reply(ctx, 302, "text/plain", url);
         }

@@ -719,8 +719,9 @@ namespace GalveVan.Logic.Items
             // plain JSON. The rewrite assumes values contain no '&', '=' or '"'.
             if (2 == strs.Length)
             {
-                // Example: "err=ok&iids=5,6" becomes {"err":"ok","iids":"5,6"}.
-                string newstr = strs[1].Replace("&", "\",\"");
+                // Example: "err=ok&iids=5,6" becomes {"err":"ok","iid":"5,6"}, the ids read as
+                // SrvCommitResp's iid.
+                string newstr = strs[1].Replace("iids=", "iid=").Replace("&", "\",\"");
                 newstr = newstr.Replace("=", "\":\"");
                 newstr = "{\"" + newstr + "\"}";
                 SrvCommitResp resp = Utils.DeserializeCommitSrvResp(newstr);
