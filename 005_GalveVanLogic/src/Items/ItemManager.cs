@@ -594,14 +594,16 @@ namespace GalveVan.Logic.Items
 
         /// <summary>
         /// The forbidden check runs before the empty-list check, so a forbidden user gets
-        /// "cannot_pub" even for an empty list.
+        /// "cannot_pub" even for an empty list, as the reason of an "arg" reply like the server's.
         /// </summary>
         public static SrvBatchOnResp BatchItemOn(List<string> lrd)
         {
             if ((ApplicationConfig.USER_STATUS & User.UserStatus.CANNOT_PUB) != 0)
             {
                 SrvBatchOnResp r = new SrvBatchOnResp();
-                r.err = "cannot_pub";
+                r.err = "arg";
+                r.param = new SrvBatchOnParam();
+                r.param.reason = "cannot_pub";
                 return r;
             }
 
