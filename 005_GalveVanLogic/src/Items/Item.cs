@@ -3191,6 +3191,7 @@ namespace GalveVan.Logic.Items
                         {
                             _itemNew.Update("item_rootid", _resp.iid);
                             _itemNew.Update("iid", _resp.iid);
+                            _itemNew.item_rootid.Value = _resp.iid;
                             this.InitItemInfoFromServerToLocal(_resp.iid);
                             ItemLog.WriteSyncResultInfo(writer, ActionType.INSERT, _itemNew, Utils.GetHttpRetInfo(_resp.err));
                         }
