@@ -3223,7 +3223,7 @@ namespace GalveVan.Logic.Items
                             if (_itemModify.item_status == ItemStatus.Illegal)
                             {
                                 _itemModify.DeletePhysics();
-                                break;
+                                continue;
                             }
                             this.UploadForInsertItemToServer(_itemModify, ActionType.INSERT, InsertFailedItems, writer);
                         }
