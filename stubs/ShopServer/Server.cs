@@ -64,15 +64,7 @@ namespace ShopServer
             seller = data["seller"] as JObject;
             version = (string)data["version"];
             uiEnable = (string)data["ui_enable"];
-            shopcats = (JArray)data["shopcats"];
-            foreach (JObject l1 in shopcats)
-            {
-                shopcatParent[(string)l1["category_id"]] = "0";
-                foreach (JObject l2 in (JArray)l1["children"])
-                {
-                    shopcatParent[(string)l2["category_id"]] = (string)l1["category_id"];
-                }
-            }
+            ServeShopCats((JArray)data["shopcats"]);
             classRoot = (JObject)data["classes"];
             IndexClass(classRoot, null);
             sp = (JObject)data["sp"];
@@ -357,6 +349,28 @@ namespace ShopServer
         #endregion
 
         #region seller, shop categories, shipping templates, classes
+
+        // Tests change what is served through these: the seller (its privileges), the items, and
+        // the shop categories, which ServeShopCats replaces.
+        public JObject Seller { get { return seller; } }
+        public List<JObject> Items { get { return items; } }
+
+        public void ServeShopCats(JArray cats)
+        {
+            lock (sync)
+            {
+                shopcats = cats;
+                shopcatParent.Clear();
+                foreach (JObject l1 in shopcats)
+                {
+                    shopcatParent[(string)l1["category_id"]] = "0";
+                    foreach (JObject l2 in (JArray)l1["children"])
+                    {
+                        shopcatParent[(string)l2["category_id"]] = (string)l1["category_id"];
+                    }
+                }
+            }
+        }
 
         private JObject GetSeller()
         {
@@ -864,7 +878,7 @@ namespace ShopServer
         #region pictures
 
         // Each file of the multipart body becomes a picture; the reply redirects to a URL whose
-        // query is err=ok&iid=id1,id2 (the form ItemManager.UploadPictures reads).
+        // query is err=ok&iids=id1,id2 (the form ItemManager.UploadPictures documents).
         private void UploadPictures(HttpListenerContext ctx, byte[] body)
         {
             string type = ctx.Request.ContentType ?? "";
@@ -900,7 +914,7 @@ namespace ShopServer
                 Reply(ctx, Err("input"));
                 return;
             }
-            string url = "http://imgup.shop.example/_u/assis/uppic/ret?err=ok&iid=" + string.Join(",", ids.ToArray());
+            string url = "http://imgup.shop.example/_u/assis/uppic/ret?err=ok&iids=" + string.Join(",", ids.ToArray());
             ctx.Response.RedirectLocation = url;
             Reply(ctx, 302, "text/plain", url);
         }

@@ -3103,7 +3103,7 @@ namespace GalveVan.Logic.Items
                             }
                             else
                             {
-                                if (_resp.param.reason == "already_online")
+                                if (_resp.param != null && _resp.param.reason == "already_online")
                                 {
                                     this.InitItemInfoFromServerToLocal(_item.item_rootid.Value);
                                 }
@@ -3191,6 +3191,7 @@ namespace GalveVan.Logic.Items
                         {
                             _itemNew.Update("item_rootid", _resp.iid);
                             _itemNew.Update("iid", _resp.iid);
+                            _itemNew.item_rootid.Value = _resp.iid;
                             this.InitItemInfoFromServerToLocal(_resp.iid);
                             ItemLog.WriteSyncResultInfo(writer, ActionType.INSERT, _itemNew, Utils.GetHttpRetInfo(_resp.err));
                         }
@@ -3222,7 +3223,7 @@ namespace GalveVan.Logic.Items
                             if (_itemModify.item_status == ItemStatus.Illegal)
                             {
                                 _itemModify.DeletePhysics();
-                                break;
+                                continue;
                             }
                             this.UploadForInsertItemToServer(_itemModify, ActionType.INSERT, InsertFailedItems, writer);
                         }

@@ -594,14 +594,16 @@ namespace GalveVan.Logic.Items
 
         /// <summary>
         /// The forbidden check runs before the empty-list check, so a forbidden user gets
-        /// "cannot_pub" even for an empty list.
+        /// "cannot_pub" even for an empty list, as the reason of an "arg" reply like the server's.
         /// </summary>
         public static SrvBatchOnResp BatchItemOn(List<string> lrd)
         {
             if ((ApplicationConfig.USER_STATUS & User.UserStatus.CANNOT_PUB) != 0)
             {
                 SrvBatchOnResp r = new SrvBatchOnResp();
-                r.err = "cannot_pub";
+                r.err = "arg";
+                r.param = new SrvBatchOnParam();
+                r.param.reason = "cannot_pub";
                 return r;
             }
 
@@ -719,8 +721,9 @@ namespace GalveVan.Logic.Items
             // plain JSON. The rewrite assumes values contain no '&', '=' or '"'.
             if (2 == strs.Length)
             {
-                // Example: "err=ok&iids=5,6" becomes {"err":"ok","iids":"5,6"}.
-                string newstr = strs[1].Replace("&", "\",\"");
+                // Example: "err=ok&iids=5,6" becomes {"err":"ok","iid":"5,6"}, the ids read as
+                // SrvCommitResp's iid.
+                string newstr = strs[1].Replace("iids=", "iid=").Replace("&", "\",\"");
                 newstr = newstr.Replace("=", "\":\"");
                 newstr = "{\"" + newstr + "\"}";
                 SrvCommitResp resp = Utils.DeserializeCommitSrvResp(newstr);
