@@ -29,6 +29,23 @@ namespace GalveVan.Logic.Items
         Illegal = 7,
 
         //预约+发布
-        SellAndStock = 8
+        SellAndStock = 8,
+
+        // The tree's names for the members above (LorbefenTree)
+        loginOnCategory = Sell,
+        StockInCategory = Stock,
+        LocalCategory = Local,
+        TemplateCategory = Template,
+        internal_trashnode = Recycle,
+        FirstClickOnCategory = SellAndStock,
+
+        //上传失败
+        UploadFailed = 9,
+
+        //搜索结果
+        SearchResult = 10,
+
+        //未选分类
+        AllCaregory = 11
     }
 }

@@ -22,6 +22,11 @@ namespace GalveVan.Logic.Items
         /// 使用运费模板
         /// </summary>
         ScTemplate,
+
+        // CreateTemplate's names for the members above
+        Smart = BuyerPay,
+        NormalTemplate = ScTemplate,
+        NoUsefulLife = SellerPay,
     };
     
 }
