@@ -465,7 +465,7 @@ namespace GalveVan.UI.Forms
 
             this.olvColumnName.AspectGetter = delegate(object x)
             {
-                return ((Item)x).item_name;
+                return ((Item)x).item_name.Value;
             };
             this.olvColumnClass.AspectGetter = delegate(object x)
             {
@@ -486,11 +486,11 @@ namespace GalveVan.UI.Forms
             };
             this.olvColumnUsefulLife.AspectGetter = delegate(object x)
             {
-                return ((Item)x).Item_period_string;
+                return ((Item)x).item_period;
             };
             this.olvColumnTime.AspectGetter = delegate(object x)
             {
-                return ((Item)x).Loc_upload_reason;
+                return ((Item)x).Loc_lasttime;
             };
 
 			// The tooltip repeats the row's first-column text, the title, which may be cut off in
