@@ -538,6 +538,22 @@ namespace GalveVan.UI
 
         }
 
+        /// <summary>
+        /// The provinces in table order, each once, as SelectCitiesByProvince takes them.
+        /// </summary>
+        public List<string> SelectProvinces()
+        {
+            List<string> list = new List<string>();
+            foreach (City c in cities)
+            {
+                if (!list.Contains(c.Province))
+                {
+                    list.Add(c.Province);
+                }
+            }
+            return list;
+        }
+
 
     }
 
