@@ -191,5 +191,90 @@ namespace GalveVan.Tests.UI
             Storage.SelectedNode = Storage.TemplateRoot;
             Assert.Equal("请选择要导入的商品或模板，您也可以选择新建全新模板。", Message());
         }
+
+        [Fact]
+        public void NewTemplateIsSavedInTheStorageCategoryWithTheValuesTyped()
+        {
+            Open();
+            Get<RadioButton>(screen, "rb_use_temp").Checked = true;
+            Storage.SelectedNode = Storage.TemplateRoot;
+
+            Form editor = StartEditing(delegate(Form dialog)
+            {
+                Assert.False(Get<GroupBox>(dialog, "gbShelf").Visible);
+                Get<TextBox>(dialog, "tbTitle").Text = "New dress";
+                TreeView classes = Get<TreeView>(dialog, "tvClasses");
+                TreeNode clothes = classes.Nodes[0];
+                clothes.Expand();
+                clothes.Nodes[0].Expand();
+                classes.SelectedNode = clothes.Nodes[0].Nodes[0];
+                Assert.Equal(DRESS_PATH, Get<Label>(dialog, "lblClassPath").Text);
+
+                TextBox price = Get<TextBox>(dialog, "tbPrice");
+                price.Text = "25.5";
+                typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(price, new object[] { new KeyPressEventArgs('x') });
+                price.Text = "25.5x";
+                Assert.Equal("25.5", price.Text);
+
+                Get<TextBox>(dialog, "tbCount").Text = "3";
+                Get<RadioButton>(dialog, "rbScTemplate").Checked = true;
+                Get<ComboBox>(dialog, "cbScTemplate").SelectedIndex = 1;
+                Get<ComboBox>(dialog, "cbQuality").SelectedIndex = 1;
+                Get<ComboBox>(dialog, "cbPeriod").SelectedIndex = 1;
+                Get<ComboBox>(dialog, "cbProvince").Text = "广东省";
+                ComboBox city = Get<ComboBox>(dialog, "cbCity");
+                Assert.True(city.Items.Contains("深圳市"));
+                city.Text = "深圳市";
+                Get<Button>(dialog, "btnOK").PerformClick();
+            });
+
+            Assert.IsType<CreateItem>(editor);
+            Assert.Equal("商品模板 [1/1]", Storage.TemplateRoot.Text);
+            ChooseTemplateRoot();
+            Assert.Equal(1, List.VirtualListSize);
+            Assert.Equal(new string[] { "New dress", DRESS_PATH, "25.50", "江浙沪包邮", "二手", "14" },
+                new List<string>(Row(0)).GetRange(0, 6).ToArray());
+            List.SelectedIndices.Add(0);
+            Item saved = (Item)List.SelectedObject;
+            Assert.Equal(3, saved.item_count);
+            Assert.Equal("广东省", saved.item_province.Value);
+            Assert.Equal("深圳市", saved.item_city.Value);
+        }
+
+        [Fact]
+        public void TemplateFromASelectedOneIsAnEditedCopyAndTheFirstStaysAsItWas()
+        {
+            Template("A dress", 1999);
+            Open();
+            ChooseTemplateRoot();
+            List.SelectedIndices.Add(0);
+            Storage.SelectedNode = Storage.TemplateRoot;
+            string[] first = Row(0);
+
+            StartEditing(delegate(Form dialog)
+            {
+                TextBox title = Get<TextBox>(dialog, "tbTitle");
+                Assert.Equal("A dress", title.Text);
+                Assert.Equal(DRESS_PATH, Get<Label>(dialog, "lblClassPath").Text);
+                Assert.Equal("19.99", Get<TextBox>(dialog, "tbPrice").Text);
+                Assert.True(Get<RadioButton>(dialog, "rbBuyerPay").Checked);
+                Assert.Equal("15.00", Get<TextBox>(dialog, "tbExpress").Text);
+                Assert.Equal("7天", Get<ComboBox>(dialog, "cbPeriod").Text);
+                Assert.Equal("杭州市", Get<ComboBox>(dialog, "cbCity").Text);
+                title.Text = "A dress, copy";
+                Get<Button>(dialog, "btnOK").PerformClick();
+            });
+            ChooseTemplateRoot();
+            List.SelectedIndices.Add(0);
+            StartEditing(delegate(Form dialog) { Get<Button>(dialog, "btnCancel").PerformClick(); });
+
+            ChooseTemplateRoot();
+            Assert.Equal(2, List.Items.Count);
+            Assert.Equal(first, Row(0));
+            string[] copy = Row(1);
+            Assert.Equal("A dress, copy", copy[0]);
+            copy[0] = first[0];
+            Assert.Equal(first, copy);
+        }
     }
 }
