@@ -1852,6 +1852,11 @@ namespace GalveVan.Logic.Category
                 case CateLogType.Template:
                     sql = sql.Replace("@replace", "item_status=-3");
                     break;
+                case CateLogType.UploadFailed:
+                case CateLogType.SearchResult:
+                    // These roots count every item linked to their lcid, whatever its status.
+                    sql = sql.Replace("@replace", "1=1");
+                    break;
                 case CateLogType.Recycle:
                     // Recycle uses the same condition EmptyGarbage deletes by. Recycle, Illegal
                     // and SellAndStock return 0 as the second column, so they show "[n/n]".
