@@ -26,9 +26,9 @@ namespace GalveVan.Config
             privilegeTable.Add("搜索结果", "ONNNNNNNNON");
             privilegeTable.Add("本地商品", "OONONNNNOON");
             privilegeTable.Add("本地商品Child", "OONOONONOON");
-            privilegeTable.Add("商品模板", "ONOONNNNNON");
-            privilegeTable.Add("商品模板Child", "ONOOONONNON");
-            privilegeTable.Add("回收站", "ONNNNONNNNO");
+            privilegeTable.Add("商品模板", "ONOONNNNOON");
+            privilegeTable.Add("商品模板Child", "ONOOONONOON");
+            privilegeTable.Add("回收站", "ONNNNONNONO");
         }
     }
 }

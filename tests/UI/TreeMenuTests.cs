@@ -114,9 +114,9 @@ namespace GalveVan.Tests.UI
         [InlineData("搜索结果 [0]", "搜索 批量编辑(X)", "搜索")]
         [InlineData("本地商品 [0/2]", "搜索 新建商品 新建子分类 上传 批量编辑", "新建子分类")]
         [InlineData("本地商品 [0/2]|本地分类 [2/2]", "搜索 新建商品 新建子分类 删除分类 重命名分类 上传 批量编辑", "重命名分类")]
-        [InlineData("商品模板 [0/0]", "搜索 新建模板 新建子分类 批量编辑(X)", "新建模板")]
-        [InlineData("商品模板 [0/0]|模板分类 [0/0]", "搜索 新建模板 新建子分类 删除分类 重命名分类 批量编辑(X)", "删除分类")]
-        [InlineData("回收站 [0/0]", "搜索 清空回收站 全部还原", "清空回收站")]
+        [InlineData("商品模板 [0/0]", "搜索 新建模板 新建子分类 上传(X) 批量编辑(X)", "新建模板")]
+        [InlineData("商品模板 [0/0]|模板分类 [0/0]", "搜索 新建模板 新建子分类 删除分类 重命名分类 上传(X) 批量编辑(X)", "删除分类")]
+        [InlineData("回收站 [0/0]", "搜索 清空回收站 上传(X) 全部还原", "清空回收站")]
         public void RightClickShowsWhatPrivilegeConfigPermitsAndAClickRaisesTheItem(string path, string menu, string click)
         {
             tree.ForNormalUsage = true;
