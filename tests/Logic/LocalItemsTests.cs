@@ -35,7 +35,7 @@ namespace GalveVan.Tests.Logic
             folder.Dispose();
         }
 
-        private static Item NewItem(string name, int price)
+        internal static Item NewItem(string name, int price)
         {
             Item item = new Item();
             item.item_name = new VarChar(name);
@@ -48,7 +48,7 @@ namespace GalveVan.Tests.Logic
         }
 
         /// <summary>Saves the item into the categories as the editor does, each with the type t_localcat gives it.</summary>
-        private static Item Saved(Item item, CateLogType type, params int[] lcids)
+        internal static Item Saved(Item item, CateLogType type, params int[] lcids)
         {
             List<Category> cats = new List<Category>();
             foreach (int lcid in lcids)
@@ -62,7 +62,7 @@ namespace GalveVan.Tests.Logic
             return item;
         }
 
-        private static Item Saved(string name, int price, CateLogType type, params int[] lcids)
+        internal static Item Saved(string name, int price, CateLogType type, params int[] lcids)
         {
             return Saved(NewItem(name, price), type, lcids);
         }

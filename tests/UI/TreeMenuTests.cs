@@ -4,8 +4,8 @@ using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 using GalveVan.Logic.Category;
-using GalveVan.Logic.Common;
 using GalveVan.Logic.Items;
+using GalveVan.Tests.Logic;
 using GalveVan.UI.Batch;
 using GalveVan.UI.Comm;
 using Xunit;
@@ -28,10 +28,10 @@ namespace GalveVan.Tests.UI
         public TreeMenuTests()
         {
             StartFolder.Login("alice");
-            Save("衬衫", 5900, CateLogType.Sell, CategoryManager.InsertCategory(0, "男装", "0123456789abcdef0123457a", 0));
+            LocalItemsTests.Saved("衬衫", 5900, CateLogType.Sell, CategoryManager.InsertCategory(0, "男装", "0123456789abcdef0123457a", 0));
             localCat = CategoryManager.InsertCategory(-2, "本地分类", "", 1);
-            local.Add(Save("纯棉T恤", 3900, CateLogType.Local, localCat));
-            local.Add(Save("牛仔裤", 12900, CateLogType.Local, localCat));
+            local.Add(LocalItemsTests.Saved("纯棉T恤", 3900, CateLogType.Local, localCat));
+            local.Add(LocalItemsTests.Saved("牛仔裤", 12900, CateLogType.Local, localCat));
             CategoryManager.InsertCategory(-3, "模板分类", "", 2);
             form.ClientSize = new Size(300, 400);
         }
@@ -40,21 +40,6 @@ namespace GalveVan.Tests.UI
         {
             form.Close();
             folder.Dispose();
-        }
-
-        private static Item Save(string name, int price, CateLogType type, int lcid)
-        {
-            Item item = new Item();
-            item.item_name = new VarChar(name);
-            item.item_province = new VarChar("浙江");
-            item.item_city = new VarChar("杭州");
-            item.vt_item_shipping_cost = new VarChar("500,1000,2000,-1,-1,-1");
-            item.item_price = price;
-            Category cat = new Category();
-            cat.Lcid = lcid;
-            cat.Type = type == CateLogType.Local ? 1 : 0;
-            item.Save(new List<Category>(new Category[] { cat }), type);
-            return item;
         }
 
         /// <summary>The node reached through the captions of the path.</summary>
