@@ -273,6 +273,8 @@ namespace GalveVan.Tests.Logic
         public void HistoryPutsTheItemsOwnClassFirstAndOnce()
         {
             LoginAndSync();
+            // the item's class under an old and a new name, side by side
+            DatabaseHelper.U_Instance.ExcuteNonQuery("insert into u_history (type, txt, val) values (1, @txt, @val)", "服饰 > 女装 > 连衣裙(旧)", DRESS);
             DatabaseHelper.U_Instance.ExcuteNonQuery("insert into u_history (type, txt, val) values (1, @txt, @val)", "服饰 > 女装 > 连衣裙", DRESS);
             DatabaseHelper.U_Instance.ExcuteNonQuery("insert into u_history (type, txt, val) values (1, @txt, @val)", "手机数码 > 手机", PHONE);
             Item item = new Item();

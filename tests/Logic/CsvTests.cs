@@ -94,6 +94,23 @@ namespace GalveVan.Tests.Logic
             return items;
         }
 
+        /// <summary>The rows as the import screen hands them on: each an ArrayList of fields, read by CsvStreamReader.</summary>
+        private static ArrayList Rows(string file)
+        {
+            CsvStreamReader reader = new CsvStreamReader(file, Encoding.Default);
+            ArrayList rows = new ArrayList();
+            for (int i = 0; i < reader.RowCount; i++)
+            {
+                ArrayList row = new ArrayList();
+                for (int j = 0; j < 21; j++)
+                {
+                    row.Add(reader[i, j]);
+                }
+                rows.Add(row);
+            }
+            return rows;
+        }
+
         [Fact]
         public void ExportedCategoryImportsBackIntoAnotherWithEveryField()
         {
@@ -136,20 +153,8 @@ namespace GalveVan.Tests.Logic
             Assert.Equal(new LorbefenCsvParserV1_4_0_0().Header, File.ReadAllLines(file, Encoding.Default)[0]);
             Assert.IsType<LorbefenCsvParserV1_4_0_0>(CsvParser.DetectCsvFormat(file));
 
-            // The rows as the import screen hands them on: each an ArrayList of fields, read by CsvStreamReader.
-            CsvStreamReader reader = new CsvStreamReader(file, Encoding.Default);
-            ArrayList rows = new ArrayList();
-            for (int i = 0; i < reader.RowCount; i++)
-            {
-                ArrayList row = new ArrayList();
-                for (int j = 0; j < 21; j++)
-                {
-                    row.Add(reader[i, j]);
-                }
-                rows.Add(row);
-            }
             List<Item> imported = new List<Item>();
-            Assert.Equal(0, new ItemExchange().ImportCSV(file, worker, to, CateLogType.Local, imported, rows, ExchangeType.LORBEFEN, null));
+            Assert.Equal(0, new ItemExchange().ImportCSV(file, worker, to, CateLogType.Local, imported, Rows(file), ExchangeType.LORBEFEN, null));
             Assert.Equal(2, imported.Count);
 
             List<Item> before = ItemsOf(from);
@@ -164,6 +169,24 @@ namespace GalveVan.Tests.Logic
             Assert.Equal("500,1000,2000,-1,-1,-1", back.vt_item_shipping_cost.Value);
             Assert.Equal(12800, back.item_price);
             Assert.Equal("2b0000000000000000000011", back.Pid.Value);
+        }
+
+        [Fact]
+        public void RecycleBinExportImportsBackUnderTheSameHeader()
+        {
+            int local = CategoryManager.InsertCategory(-2, "本地", "", 1);
+            Item gone = LocalItemsTests.NewItem("旧外套", 4500);
+            gone.Save(LocalCats(local), CateLogType.Local);
+            gone.Delete();
+
+            string file = Path.Combine(folder.Dir, "recycle.csv");
+            List<NodeTag> tags = new List<NodeTag>();
+            tags.Add(new NodeTag(-1, "", -1, CateLogType.Recycle));
+            Assert.Equal("", ItemExchange.ExportLorbefenCVS(tags, file, worker));
+            List<Item> imported = new List<Item>();
+            Assert.Equal(0, new ItemExchange().ImportCSV(file, worker, local, CateLogType.Local, imported, Rows(file), ExchangeType.LORBEFEN, null));
+            Assert.Single(imported);
+            Assert.Equal(4500, ByName(ItemsOf(local), "旧外套").item_price);
         }
 
         [Fact]

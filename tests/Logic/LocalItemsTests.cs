@@ -285,7 +285,8 @@ namespace GalveVan.Tests.Logic
         [Fact]
         public void CopiedItemsAreUndoneAndRedone()
         {
-            int from = CategoryManager.InsertCategory(-2, "甲", "", 1);
+            // from a sub-category, which keeps only the original
+            int from = CategoryManager.InsertCategory(CategoryManager.InsertCategory(-2, "甲", "", 1), "甲子", "", 1);
             int to = CategoryManager.InsertCategory(-2, "乙", "", 1);
             Item b = Saved("b", 100, CateLogType.Local, from);
             int original = b.loc_id;
@@ -306,11 +307,12 @@ namespace GalveVan.Tests.Logic
             Assert.Equal("1", Scalar("select count(*) from t_item"));
             Assert.NotNull(Item.GetItemById(original));
 
-            int t1 = CategoryManager.InsertCategory(-3, "模板一", "", 2);
+            int t1 = CategoryManager.InsertCategory(CategoryManager.InsertCategory(-3, "模板", "", 2), "模板一", "", 2);
             int t2 = CategoryManager.InsertCategory(-3, "模板二", "", 2);
             Item t = Saved("t", 100, CateLogType.Template, t1);
             Assert.True(CategoryManager.CopyItems(CateLogType.Template, CateLogType.Template, new List<Item> { t }, t1, t2, null));
             Assert.Equal("t", Names(item.SelectItemsByCatID(t2, CateLogType.Template)));
+            Assert.Equal("t", Names(item.SelectItemsByCatID(t1, CateLogType.Template)));
             Assert.Equal("", Names(item.SelectItemsByCatID(-3, CateLogType.Template)));
         }
 

@@ -183,6 +183,22 @@ namespace GalveVan.Tests.Logic
             Assert.Equal(clothes, CategoryManager.GetLcidByDi(CLOTHES));
             Assert.Equal(digital, CategoryManager.GetLcidByDi(DIGITAL));
             Assert.Equal(-1, CategoryManager.GetLcidByDi(PANTS));
+
+            // The children in the server's own order, one with a lower Di added: the others keep
+            // their rows, and a sync of the same again keeps the new one.
+            int tops = CategoryManager.GetLcidByDi(TOPS), skirts = CategoryManager.GetLcidByDi("5c0000000000000000000013");
+            shop.Server.ServeShopCats(JArray.Parse(@"[
+                {'category_id':'" + CLOTHES + @"','category_name':'服装','children':[
+                    {'category_id':'5c0000000000000000000013','category_name':'裙子'},
+                    {'category_id':'" + TOPS + @"','category_name':'上衣'},
+                    {'category_id':'5c0000000000000000000010','category_name':'内衣'}]}]"));
+            CategoryManager.UpdateCustomizedCategory();
+            Assert.Equal(tops, CategoryManager.GetLcidByDi(TOPS));
+            Assert.Equal(skirts, CategoryManager.GetLcidByDi("5c0000000000000000000013"));
+            int underwear = CategoryManager.GetLcidByDi("5c0000000000000000000010");
+            CategoryManager.UpdateCustomizedCategory();
+            Assert.Equal(underwear, CategoryManager.GetLcidByDi("5c0000000000000000000010"));
+            Assert.Equal("服装:上衣,裙子,内衣", Tree());
         }
 
         [Fact]

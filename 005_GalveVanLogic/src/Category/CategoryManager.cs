@@ -349,6 +349,8 @@ namespace GalveVan.Logic.Category
                         local_pcat.Desc = srv_pcat.Desc;
                         CategoryManager.UpdateCategory(local_pcat);
                     }
+                    if (local_pcat.Children != null) Array.Sort<Category>(local_pcat.Children);
+                    if (srv_pcat.Children != null) Array.Sort<Category>(srv_pcat.Children);
                     cp = 0;
                     cc = 0;
                     while (cp < local_pcat.ChildrenLength && cc < srv_pcat.ChildrenLength)

@@ -241,17 +241,16 @@ namespace GalveVan.Logic.Classes
                 GalveVan.Lib.Util.AddValueForBind itemInfo = new GalveVan.Lib.Util.AddValueForBind(item.LoadClassName(), item.icid.Value);
 
                 int index = 0;
-                // After a RemoveAt the index still advances, so of two adjacent duplicates the
-                // second survives.
                 for (index = 0; index < _list.Count; index++)
                 {
                     if (((GalveVan.Lib.Util.AddValueForBind)_list[index]).ValueStr == itemInfo.ValueStr)//去除重复的类目项
                     {
                         _list.RemoveAt(index);
+                        index--;
                     }
                 }
-                // Trims the last entry only when nothing was removed and the list is full, keeping
-                // the count at 10 after the insert.
+                // Trims the last entry when the list is still full, keeping the count at 10 after
+                // the insert.
                 if (index == _list.Count && _list.Count == 10)//保证列表只有10个值
                 {
                     _list.RemoveAt(_list.Count-1);

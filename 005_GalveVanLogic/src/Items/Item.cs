@@ -2340,6 +2340,11 @@ namespace GalveVan.Logic.Items
 
        
 
+        // The columns ExportCsvByCatID's own select writes, in the order of its header.
+        private const string CsvColumns = "item_name,icid,item_province,item_city,item_price,item_count,item_buy_count, item_period,vt_item_shipping_cost," +
+            "case item_has_invoice when 0 then 0 else 1 end as item_has_invoice,case item_has_warranty when 0 then 0 else 1 end as item_has_warranty, item_quality,item_desc,item_img0_id||'|'||item_img1_id||'|'||item_img2_id||'|'||item_img3_id," +
+            "vt_item_attr,vt_item_custom_attr, case loc_is_recommand when 0 then 0 else 1 end as loc_is_recommand,loc_img0_id||'|'||loc_img1_id||'|'||loc_img2_id||'|'||loc_img3_id, scid,xb,pid";
+
         public void ExportCsvByCatID(int catID,CateLogType type, BackgroundWorker reporter,StreamWriter sw,ref int num)
         {
             if (type == CateLogType.Illegal)
@@ -2453,7 +2458,7 @@ namespace GalveVan.Logic.Items
         /// <returns></returns>
         public static void GetSellAndStockItems(StreamWriter sw, BackgroundWorker reporter, ref int num)
         {
-            string sql = "Select  T.* from t_item as T where T.loc_type=1 and loc_delete=0";
+            string sql = "Select " + CsvColumns + " from t_item as T where T.loc_type=1 and loc_delete=0";
             DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery(sql);
             if (_dt != null && _dt.Rows.Count > 0)
             {
@@ -2598,7 +2603,7 @@ namespace GalveVan.Logic.Items
         public static List<GalveVan.Logic.Category.Category> GetCategorysForItem(int loc_id)
         {
             List<GalveVan.Logic.Category.Category> _catList = new List<GalveVan.Logic.Category.Category>();
-            DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("Select r_item_localcat.lcid,t_localcat.plcid,t_localcat.description,t_localcat.type,t_localcat.di from r_item_localcat left join t_localcat on r_item_localcat.lcid=t_localcat.lcid where item_loc_id =@item_loc_id and deleted=0 and r_item_localcat.lcid not in (select lcid from t_localcat where plcid=-2) and r_item_localcat.lcid<>-2",loc_id);
+            DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("Select r_item_localcat.lcid,t_localcat.plcid,t_localcat.description,t_localcat.type,t_localcat.di from r_item_localcat left join t_localcat on r_item_localcat.lcid=t_localcat.lcid where item_loc_id =@item_loc_id and deleted=0 and r_item_localcat.lcid not in (select lcid from t_localcat where type=1) and r_item_localcat.lcid<>-2",loc_id);
             for (int i = 0; i < _dt.Rows.Count; i++)
             {
                 GalveVan.Logic.Category.Category _newCat = new GalveVan.Logic.Category.Category();
@@ -2619,7 +2624,7 @@ namespace GalveVan.Logic.Items
         public static List<GalveVan.Logic.Category.Category> GetCategorysForTemplate(int itemID)
         {
             List<GalveVan.Logic.Category.Category> _catList = new List<GalveVan.Logic.Category.Category>();
-            DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("Select r_item_localcat.lcid,t_localcat.plcid,t_localcat.description,t_localcat.type from r_item_localcat left join t_localcat on r_item_localcat.lcid=t_localcat.lcid where item_loc_id =@item_loc_id and deleted=0 and r_item_localcat.lcid not in (select lcid from t_localcat where plcid=-3) and r_item_localcat.lcid<>-3",itemID);
+            DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("Select r_item_localcat.lcid,t_localcat.plcid,t_localcat.description,t_localcat.type from r_item_localcat left join t_localcat on r_item_localcat.lcid=t_localcat.lcid where item_loc_id =@item_loc_id and deleted=0 and r_item_localcat.lcid not in (select lcid from t_localcat where type=2) and r_item_localcat.lcid<>-3",itemID);
             for (int i = 0; i < _dt.Rows.Count; i++)
             {
                 GalveVan.Logic.Category.Category _newCat = new GalveVan.Logic.Category.Category();
@@ -2642,7 +2647,7 @@ namespace GalveVan.Logic.Items
         public static List<GalveVan.Logic.Category.Category> GetCategorysForItemTransaction(int itemID)
         {
             List<GalveVan.Logic.Category.Category> _catList = new List<GalveVan.Logic.Category.Category>();
-            DataTable _dt = DatabaseHelper.U_Instance.ExcuteQueryTransaction("Select r_item_localcat.lcid,t_localcat.plcid,t_localcat.description,t_localcat.type from r_item_localcat left join t_localcat on r_item_localcat.lcid=t_localcat.lcid where item_loc_id =@item_loc_id and deleted=0 and r_item_localcat.lcid not in (select lcid from t_localcat where plcid=-2) and r_item_localcat.lcid<>-2",itemID);
+            DataTable _dt = DatabaseHelper.U_Instance.ExcuteQueryTransaction("Select r_item_localcat.lcid,t_localcat.plcid,t_localcat.description,t_localcat.type from r_item_localcat left join t_localcat on r_item_localcat.lcid=t_localcat.lcid where item_loc_id =@item_loc_id and deleted=0 and r_item_localcat.lcid not in (select lcid from t_localcat where type=1) and r_item_localcat.lcid<>-2",itemID);
     
                     for (int i = 0; i < _dt.Rows.Count; i++)
                     {
@@ -2766,7 +2771,7 @@ namespace GalveVan.Logic.Items
         /// </summary>
         public static void GetRecycleItems(StreamWriter sw, BackgroundWorker reporter, ref int num)
         {
-            DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("Select  T.* from t_item as T where T.loc_id in (select item_loc_id from r_item_localcat as R where R.deleted=1) or T.loc_delete = 1");
+            DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("Select " + CsvColumns + " from t_item as T where T.loc_id in (select item_loc_id from r_item_localcat as R where R.deleted=1) or T.loc_delete = 1");
             if (_dt != null && _dt.Rows.Count > 0)
             {
                 CsvStreamWriter cs = new CsvStreamWriter();
@@ -4924,7 +4929,7 @@ namespace GalveVan.Logic.Items
         /// </summary>
         public static void GetIllegalItems(StreamWriter sw, BackgroundWorker reporter, ref int num)
         {
-            DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("Select  T.* from t_item as T where T.item_status=-2 and loc_delete=0");
+            DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("Select " + CsvColumns + " from t_item as T where T.item_status=-2 and loc_delete=0");
   
             if (_dt != null && _dt.Rows.Count > 0)
             {
