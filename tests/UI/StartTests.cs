@@ -5,7 +5,6 @@ using GalveVan.Config;
 using GalveVan.Lib.DB;
 using GalveVan.Logic.User;
 using GalveVan.UI;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace GalveVan.Tests.UI
@@ -34,8 +33,7 @@ namespace GalveVan.Tests.UI
 
         private string LoginAs(int status)
         {
-            JObject seller = (JObject)typeof(ShopServer.Server).GetField("seller", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(shop.Server);
-            seller["status"] = status;
+            shop.Server.Seller["status"] = status;
             ForgetUser();
             return Program.Login();
         }

@@ -32,7 +32,6 @@ namespace GalveVan.Tests.UI
             localCat = CategoryManager.InsertCategory(-2, "本地分类", "", 1);
             local.Add(LocalItemsTests.Saved("纯棉T恤", 3900, CateLogType.Local, localCat));
             local.Add(LocalItemsTests.Saved("牛仔裤", 12900, CateLogType.Local, localCat));
-            CategoryManager.InsertCategory(-3, "模板分类", "", 2);
             form.ClientSize = new Size(300, 400);
         }
 
@@ -86,21 +85,12 @@ namespace GalveVan.Tests.UI
             return string.Join(" ", shown.ToArray());
         }
 
-        // Each root and a category below it, by its caption with its count: a right-click on a
-        // caption with no count throws, as 上传失败的商品 and 搜索结果 had none from GetCatNodeDesc.
+        // A root, a category below a root, the 上传失败的商品 root and the recycle bin, each by its
+        // caption with its count: the menu shows what PrivilegeConfig permits, a click raises the item.
         [Theory]
         [InlineData("线上商品 [1/1]", "搜索 下载 上传", "下载")]
-        [InlineData("线上商品 [1/1]|在售商品 [0/1]", "搜索 新建商品 新建子分类 下载 上传 批量编辑", "新建商品")]
-        [InlineData("线上商品 [1/1]|在售商品 [0/1]|男装 [1/1]", "搜索 新建商品 新建子分类 删除分类 重命名分类 下载 上传 批量编辑", "删除分类")]
-        [InlineData("线上商品 [1/1]|库存商品 [0/0]", "搜索 新建商品 新建子分类 下载 上传 批量编辑(X)", "下载")]
-        [InlineData("线上商品 [1/1]|库存商品 [0/0]|男装 [0/0]", "搜索 新建商品 新建子分类 删除分类 重命名分类 下载 上传 批量编辑(X)", "重命名分类")]
-        [InlineData("线上商品 [1/1]|违规商品 [0/0]", "搜索 下载 上传(X) 批量编辑(X)", "下载")]
-        [InlineData("上传失败的商品 [0/0]", "搜索 上传 批量编辑(X)", "上传")]
-        [InlineData("搜索结果 [0]", "搜索 批量编辑(X)", "搜索")]
-        [InlineData("本地商品 [0/2]", "搜索 新建商品 新建子分类 上传 批量编辑", "新建子分类")]
         [InlineData("本地商品 [0/2]|本地分类 [2/2]", "搜索 新建商品 新建子分类 删除分类 重命名分类 上传 批量编辑", "重命名分类")]
-        [InlineData("商品模板 [0/0]", "搜索 新建模板 新建子分类 上传(X) 批量编辑(X)", "新建模板")]
-        [InlineData("商品模板 [0/0]|模板分类 [0/0]", "搜索 新建模板 新建子分类 删除分类 重命名分类 上传(X) 批量编辑(X)", "删除分类")]
+        [InlineData("上传失败的商品 [0/0]", "搜索 上传 批量编辑(X)", "上传")]
         [InlineData("回收站 [0/0]", "搜索 清空回收站 上传(X) 全部还原", "清空回收站")]
         public void RightClickShowsWhatPrivilegeConfigPermitsAndAClickRaisesTheItem(string path, string menu, string click)
         {

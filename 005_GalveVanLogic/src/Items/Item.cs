@@ -3108,7 +3108,7 @@ namespace GalveVan.Logic.Items
                             }
                             else
                             {
-                                if (_resp.param != null && _resp.param.reason == "already_online")
+                                if (_resp.param.reason == "already_online")
                                 {
                                     this.InitItemInfoFromServerToLocal(_item.item_rootid.Value);
                                 }
