@@ -529,7 +529,7 @@ namespace GalveVan.Logic.Category
             }
             finally
             {
-                DatabaseHelper.G_Instance.DisposeTransaction();
+                DatabaseHelper.U_Instance.DisposeTransaction();
             }
         }
         /// <summary>
