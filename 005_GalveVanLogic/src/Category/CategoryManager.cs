@@ -661,6 +661,8 @@ namespace GalveVan.Logic.Category
                 catch (Exception e)
                 {
                     Console.WriteLine(e.StackTrace);
+                    message = "失败：" + e.Message;
+                    return message;
                 }
                 finally
                 {
@@ -723,6 +725,8 @@ namespace GalveVan.Logic.Category
                     catch (Exception e)
                     {
                         Console.WriteLine(e.StackTrace);
+                        message = "失败：" + e.Message;
+                        return message;
                     }
                     finally
                     {
@@ -775,6 +779,8 @@ namespace GalveVan.Logic.Category
                         catch (Exception e)
                         {
                             Console.WriteLine(e.StackTrace);
+                            message = "失败：" + e.Message;
+                            return message;
                         }
                         finally
                         {
@@ -848,6 +854,8 @@ namespace GalveVan.Logic.Category
                 catch (Exception e)
                 {
                     Console.WriteLine(e.StackTrace);
+                    message = "失败：" + e.Message;
+                    return message;
                 }
                 finally
                 {
@@ -901,6 +909,8 @@ namespace GalveVan.Logic.Category
                     catch (Exception e)
                     {
                         Console.WriteLine(e.StackTrace);
+                        message = "失败：" + e.Message;
+                        return message;
                     }
                     finally
                     {
@@ -940,6 +950,8 @@ namespace GalveVan.Logic.Category
                         catch (Exception e)
                         {
                             Console.WriteLine(e.StackTrace);
+                            message = "失败：" + e.Message;
+                            return message;
                         }
                         finally
                         {
@@ -1184,7 +1196,7 @@ namespace GalveVan.Logic.Category
         /// </summary>
         /// <param name="item"></param>
         /// <param name="ToCatID"></param>
-        public static void CopyItemFromLocalToLocal(Items.Item item, int ToCatID)
+        public static string CopyItemFromLocalToLocal(Items.Item item, int ToCatID)
         {
 
             string[] ss = new string[2];
@@ -1213,14 +1225,16 @@ namespace GalveVan.Logic.Category
             catch (Exception e)
             {
                 Console.WriteLine(e.StackTrace);
+                return "失败：" + e.Message;
             }
             finally
             {
                 DatabaseHelper.U_Instance.DisposeTransaction();
             }
+            return "";
         }
 
-        public static void CopyItemFromTemplateToTemplate(Items.Item item, int ToCatID)
+        public static string CopyItemFromTemplateToTemplate(Items.Item item, int ToCatID)
         {
 
             string[] ss = new string[2];
@@ -1248,11 +1262,13 @@ namespace GalveVan.Logic.Category
             catch (Exception e)
             {
                 Console.WriteLine(e.StackTrace);
+                return "失败：" + e.Message;
             }
             finally
             {
                 DatabaseHelper.U_Instance.DisposeTransaction();
             }
+            return "";
         }
 
         /// <summary>
@@ -1260,7 +1276,7 @@ namespace GalveVan.Logic.Category
         /// </summary>
         /// <param name="item"></param>
         /// <param name="type"></param>
-        public static void CopyItemFromLocalToSellOrStock(Items.Item item, Items.CateLogType type)
+        public static string CopyItemFromLocalToSellOrStock(Items.Item item, Items.CateLogType type)
         {
             // Status and loc_type are set on the in-memory item before SaveForReDo, so the saved
             // data carries them. A type other than Sell or Stock keeps the current status but
@@ -1296,11 +1312,13 @@ namespace GalveVan.Logic.Category
             catch (Exception e)
             {
                 System.Console.WriteLine(e.StackTrace);
+                return "失败：" + e.Message;
             }
             finally
             {
                 DatabaseHelper.U_Instance.DisposeTransaction();
             }
+            return "";
         }
 
         /// <summary>
@@ -1404,6 +1422,7 @@ namespace GalveVan.Logic.Category
             catch (Exception e)
             {
                 Console.WriteLine(e.StackTrace);
+                return "失败：" + e.Message;
             }
             finally
             {
@@ -1487,6 +1506,7 @@ namespace GalveVan.Logic.Category
             catch (Exception e)
             {
                 Console.WriteLine(e.StackTrace);
+                return "失败：" + e.Message;
             }
             finally
             {
@@ -1678,19 +1698,19 @@ namespace GalveVan.Logic.Category
             string message = "";
             if (FromType == Items.CateLogType.Local && ToType == Items.CateLogType.Local)
             {
-                CopyItemFromLocalToLocal(item, ToCatID);
+                message = CopyItemFromLocalToLocal(item, ToCatID);
             }
             else if (FromType == Items.CateLogType.Template && ToType == Items.CateLogType.Template)
             {
-                CopyItemFromTemplateToTemplate(item, ToCatID);
+                message = CopyItemFromTemplateToTemplate(item, ToCatID);
             }
             else if (FromType == Items.CateLogType.Local && ToType == Items.CateLogType.Sell)
             {
-                CopyItemFromLocalToSellOrStock(item, ToType);
+                message = CopyItemFromLocalToSellOrStock(item, ToType);
             }
             else if (FromType == Items.CateLogType.Local && ToType == Items.CateLogType.Stock)
             {
-                CopyItemFromLocalToSellOrStock(item, ToType);
+                message = CopyItemFromLocalToSellOrStock(item, ToType);
             }
             else if (FromType == Items.CateLogType.Stock && ToType == Items.CateLogType.Stock)
             {
