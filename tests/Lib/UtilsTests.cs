@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
 using System.Windows.Forms;
 using GalveVan.Lib.Util;
 using GalveVan.UI;
@@ -27,6 +30,8 @@ namespace GalveVan.Tests.Lib
 
             Assert.Null(Utils.DeserializeSrvResp<Shop>("<html>502</html>"));
             Assert.Equal("PARSE_ERR", Utils.LastSrvErr);
+
+            Assert.Equal("{\"err\":\"商品名重复\"}", Utils.DumpStream(new MemoryStream(Encoding.UTF8.GetBytes("{\"err\":\"商品名重复\"}"))));
         }
 
         [Fact]
@@ -56,6 +61,16 @@ namespace GalveVan.Tests.Lib
             Assert.Equal(1, Utils.GetPageCount(10, 10));
             Assert.Equal(2, Utils.GetPageCount(20, 10));
             Assert.Equal(3, Utils.GetPageCount(25, 10));
+        }
+
+        [Fact]
+        public void BindValuesSortByTheirNumber()
+        {
+            List<AddValueForBind> list = new List<AddValueForBind>();
+            list.Add(new AddValueForBind("十", 10));
+            list.Add(new AddValueForBind("二", 2));
+            list.Sort();
+            Assert.Equal("二", list[0].Display);
         }
 
         [Fact]

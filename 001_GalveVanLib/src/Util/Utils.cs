@@ -357,8 +357,10 @@ namespace GalveVan.Lib.Util
 
         /// <summary>
         /// There is a single snapshot slot, shared by every TextBox and ComboBox that uses these
-        /// helpers. Backing up one control overwrites the snapshot of any other.
+        /// helpers. Backing up one control overwrites the snapshot of any other; a control whose
+        /// snapshot was overwritten is restored empty, as one never backed up.
         /// </summary>
+        private static Control lastTextBox = null;
         private static string lastTextBoxContent = null;
         private static int lastTextBoxSelectionStart = 0;
         private static int lastTextBoxSelectionLength = 0;
@@ -370,6 +372,7 @@ namespace GalveVan.Lib.Util
         /// <param name="textBox"></param>
         private static void BackupTextBox(TextBox textBox)
         {
+            lastTextBox = textBox;
             lastTextBoxContent = textBox.Text;
             lastTextBoxSelectionStart = textBox.SelectionStart;
             lastTextBoxSelectionLength = textBox.SelectionLength;
@@ -381,7 +384,7 @@ namespace GalveVan.Lib.Util
         /// <param name="textBox"></param>
         private static void RestoreTextbox(TextBox textBox)
         {
-            textBox.Text = lastTextBoxContent;
+            textBox.Text = textBox == lastTextBox ? lastTextBoxContent : null;
             textBox.SelectionStart = lastTextBoxSelectionStart;
             textBox.SelectionLength = lastTextBoxSelectionLength;
         }
@@ -392,6 +395,7 @@ namespace GalveVan.Lib.Util
         /// <param name="comboBox"></param>
         public static void BackupComboBoxText(ComboBox comboBox)
         {
+            lastTextBox = comboBox;
             lastTextBoxContent = comboBox.Text;
             lastTextBoxSelectionStart = comboBox.SelectionStart;
             lastTextBoxSelectionLength = comboBox.SelectionLength;
@@ -403,7 +407,7 @@ namespace GalveVan.Lib.Util
         /// <param name="comboBox"></param>
         public static void RestoreComboBoxText(ComboBox comboBox)
         {
-            comboBox.Text = lastTextBoxContent;
+            comboBox.Text = comboBox == lastTextBox ? lastTextBoxContent : null;
             comboBox.SelectionStart = lastTextBoxSelectionStart;
             comboBox.SelectionLength = lastTextBoxSelectionLength;
         }
@@ -657,10 +661,8 @@ namespace GalveVan.Lib.Util
         /// <returns></returns>
         public static string DumpStream(Stream stream)
         {
-            // This reads the whole stream in one call, so the stream must support Length.
-            Byte[] bu = new byte[stream.Length];
-            stream.Read(bu, 0, (int)stream.Length);
-            return Encoding.ASCII.GetString(bu);
+            // Reads to the end as UTF-8, the encoding of the server's replies.
+            return new StreamReader(stream, Encoding.UTF8).ReadToEnd();
         }
 
         /// <summary>
@@ -828,8 +830,13 @@ namespace GalveVan.Lib.Util
 
         public int CompareTo(AddValueForBind other)
         {
-            // Sorting is by ValueStr using culture-aware string comparison.
-            return this.ValueStr.CompareTo(other.ValueStr);
+            // Sorting is by ValueStr using culture-aware string comparison, or by Value when
+            // both were made with the long constructor.
+            if (this.ValueStr == null && other.ValueStr == null)
+            {
+                return this.Value.CompareTo(other.Value);
+            }
+            return string.Compare(this.ValueStr, other.ValueStr);
         }
 
         #endregion
