@@ -303,10 +303,17 @@ namespace GalveVan.Tests.Logic
                 new List<string>(StdAttributeManager.GetSubAttName(PHONE, NOKIA).Keys).ToArray());
             Assert.Empty(StdAttributeManager.GetStdAtt(DRESS).CatRoot.Child);
             Assert.Equal(PHONE, Rows("select icid from key_attributes"));
+            Assert.NotNull(StdAttributeManager.GetSubAtt(PHONE, N97));
 
             shop.Dispose();
             shop = null;
             Assert.Equal(NOKIA, StdAttributeManager.GetStdAtt(PHONE).CatRoot.Child[0].StdattID);
+
+            // Expired while the server is away: the stored tree and sub-attributes are kept and used.
+            DatabaseHelper.G_Instance.ExcuteNonQuery("update key_attributes set last_time=@t", DateTime.Now.AddHours(-3).ToString());
+            Assert.True(StdAttributeManager.CheckAttributeInfo(PHONE, N97, "401:GSM,301:1", null));
+            Assert.Equal(NOKIA, StdAttributeManager.GetStdAtt(PHONE).CatRoot.Child[0].StdattID);
+            Assert.Equal(N97, Rows("select sub_att_id from std_attributes"));
         }
 
         [Fact]
@@ -316,6 +323,7 @@ namespace GalveVan.Tests.Logic
 
             Assert.True(StdAttributeManager.CheckAttributeInfo(PHONE, N97, "401:GSM,301:1", null));
             Assert.False(StdAttributeManager.CheckAttributeInfo(PHONE, N97, "401:GSM", null));
+            Assert.False(StdAttributeManager.CheckAttributeInfo(PHONE, N97, "401:GSM,301", null));
             Assert.False(StdAttributeManager.CheckAttributeInfo(PHONE, N97, "301:黑色", null));
             Assert.False(StdAttributeManager.CheckAttributeInfo(PHONE, "2b0000000000000000000099", "301:1", null));
         }

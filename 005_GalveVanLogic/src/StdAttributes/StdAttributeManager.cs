@@ -350,8 +350,9 @@ namespace GalveVan.Logic.StdAttributes
             return subatt;
         }
         /// <summary>
-        ///示标准化与否：0，不是
-        ///              1，是
+        ///示标准化与否：0，未知（提交时向服务器查询）
+        ///              1，不是
+        ///              2，是
         /// </summary>
         /// <param name="icid"></param>
         public static void UpdataClassStd(string icid,int isstdatt)
@@ -379,10 +380,14 @@ namespace GalveVan.Logic.StdAttributes
                 if (DateTime.Now - lasttime > overtime)
                 {
                     StdAttTree fathernode = GetStdAttFromServer(icid);
-                    UpdataStdAttJson(icid, fathernode);
-                    DeleteLocalStdAttr(icid);
-                    subatt = GetSubAttFromServer(pid);
-                    SaveLocalSubAttr(subatt, icid);
+                    // A failed fetch keeps the cached tree and sub-attributes.
+                    if (fathernode != null && fathernode.CatRoot.StdattID != "wrong")
+                    {
+                        UpdataStdAttJson(icid, fathernode);
+                        DeleteLocalStdAttr(icid);
+                        subatt = GetSubAttFromServer(pid);
+                        SaveLocalSubAttr(subatt, icid);
+                    }
                 }
                 else
                 {
@@ -424,7 +429,7 @@ namespace GalveVan.Logic.StdAttributes
                         if (values[0] == item.idse)
                         {
                             int num = 0;
-                            if (Int32.TryParse(values[1].ToString(), out num))
+                            if (values.Length > 1 && Int32.TryParse(values[1].ToString(), out num))
                             {
                                 find = true;
                             }
@@ -445,7 +450,8 @@ namespace GalveVan.Logic.StdAttributes
         }
 
         /// <summary>
-        /// 根据icid查询标准化与否（0：不是）（1：是）
+        /// 根据icid查询标准化与否（0：未知）（1：不是）（2：是）; only 1 gives false, so an unknown
+        /// category is still checked against the server's standard attributes.
         /// </summary>
         /// <param name="icid"></param>
         /// <returns></returns>
@@ -485,8 +491,16 @@ namespace GalveVan.Logic.StdAttributes
                 if (DateTime.Now - lasttime > overtime)
                 {
                     stdatt = GetStdAttFromServer(icid);
-                    UpdataStdAttJson(icid, stdatt);
-                    DeleteLocalStdAttr(icid);
+                    // A failed fetch keeps the cached tree and sub-attributes.
+                    if (stdatt == null || stdatt.CatRoot.StdattID == "wrong")
+                    {
+                        stdatt = LoadLocalStdAttr(icid);
+                    }
+                    else
+                    {
+                        UpdataStdAttJson(icid, stdatt);
+                        DeleteLocalStdAttr(icid);
+                    }
                 }
                 else
                 {
