@@ -119,6 +119,7 @@ namespace GalveVan.Tests.Logic
             Assert.Equal(ApplicationConfig.CLIENT_VERSION, Scalar(DatabaseHelper.U_Instance, "select version from db_version"));
             Assert.Contains(",scid,", Columns("t_item"));
             Assert.Contains(",xb,", Columns("t_item"));
+            Assert.Contains(",loc_last_time,", Columns("t_item"));
             string schema = Schema();
 
             Assert.True(GalveVan.Logic.DbMigration.DbMigration.UpgradeDatabse());

@@ -167,6 +167,8 @@ namespace GalveVan.Logic.DbMigration
                 ExcuteSqlDdl(UpgradeDbResource.sql_script_1_3_1_0);
                 AddColumn("scid", "CHAR NOT NULL ON CONFLICT FAIL DEFAULT 0", "t_item");
                 AddColumn("xb", "INT NOT NULL ON CONFLICT FAIL DEFAULT 0", "t_item");
+                AddColumn("pid", "CHAR(24) NOT NULL ON CONFLICT FAIL DEFAULT 0", "t_item");
+                AddColumn("loc_last_time", "CHAR(24) NOT NULL ON CONFLICT FAIL DEFAULT 0", "t_item");
 
             }
 

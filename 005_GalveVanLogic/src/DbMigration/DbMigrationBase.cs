@@ -164,9 +164,11 @@ namespace GalveVan.Logic.DbMigration
             else if (curVersion == appliedVersion)
             {
                 log.DebugFormat("Upgrading");
-                DoUpgrade();
-                SetTargateVersion();
-                ret = true;
+                ret = DoUpgrade();
+                if (ret)
+                {
+                    SetTargateVersion();
+                }
              }
             else
             {
