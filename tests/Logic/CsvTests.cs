@@ -236,6 +236,21 @@ namespace GalveVan.Tests.Logic
         }
 
         [Fact]
+        public void DictionaryFilesMayHoldATitleAndBlankLines()
+        {
+            string file = Path.Combine(folder.Dir, "dict.txt");
+            string un = File.ReadAllText(Path.Combine(DATA, "../../../005_GalveVanLogic/src/Resources/UN.txt"), Encoding.UTF8);
+            File.WriteAllText(file, "版本:1\r\n\r\n" + un.Replace("[/商品类目]", "\r\n[/商品类目]"), Encoding.UTF8);
+            TaobaoCSVImportor taobao = new TaobaoCSVImportor();
+            taobao.InitializeDict(file);
+            List<Item> items = taobao.ConvertTaobao2Lorbefen(taobao.GetDataTableFromCSV(Path.Combine(DATA, "taobao.csv")), worker);
+            Assert.Equal("1c0000000000000000000111", items[0].icid.Value);
+
+            File.WriteAllText(file, "版本:1\r\n\r\n" + File.ReadAllText(Path.Combine(DATA, "paipai_dict.txt"), Encoding.UTF8) + "\r\n", Encoding.UTF8);
+            new PaipaiCSVImportor().InitializeDict(file);
+        }
+
+        [Fact]
         public void PaipaiExportConvertsThroughItsDictionaryAndSaves()
         {
             PaipaiCSVImportor importor = new PaipaiCSVImportor();

@@ -263,8 +263,12 @@ namespace GalveVan.Logic.CSV
                 }
 
                 string[] att = lines[i].Split(new string[] { ":" }, StringSplitOptions.None);
-                // A key already in the section is ignored, so the first occurrence wins. A line
-                // with no ":" throws on att[1].
+                // A key already in the section is ignored, so the first occurrence wins. A blank
+                // line, one with no ":" or one before the first section holds no entry.
+                if (att.Length < 2 || atts == null)
+                {
+                    continue;
+                }
                 if (!atts.ContainsKey(att[0]))
                 {
                     atts.Add(att[0], att[1]);
@@ -300,8 +304,7 @@ namespace GalveVan.Logic.CSV
         // 从外部文件初始化字典
         public void InitializeDict(string filename)
         {
-            // Unlike the byte[] overload, this keeps blank lines. A blank line inside a section
-            // throws at att[1].
+            // Unlike the byte[] overload, this keeps blank lines; they hold no entry.
             string[] lines = File.ReadAllLines(filename, Encoding.Default);
 
             InitializeDict(lines);

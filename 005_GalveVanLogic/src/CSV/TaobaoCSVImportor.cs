@@ -246,7 +246,7 @@ namespace GalveVan.Logic.CSV
                 catch (Exception ex)
                 {
                     log.ErrorFormat(MethodBase.GetCurrentMethod().Name + " : " + ex.Message);
-                    
+                    throw;
                 }
             }
             else
@@ -279,7 +279,7 @@ namespace GalveVan.Logic.CSV
             catch(Exception ex)
             {
                 log.ErrorFormat(MethodBase.GetCurrentMethod().Name + " : " + ex.Message);
-                
+                throw;
             }
             temp = row["宝贝数量"].ToString();
             try
@@ -289,6 +289,7 @@ namespace GalveVan.Logic.CSV
             catch (Exception ex)
             {
                 log.ErrorFormat(MethodBase.GetCurrentMethod().Name + " : " + ex.Message);
+                throw;
             }
             temp = row["发票"].ToString();
             if (temp == "1")
@@ -382,6 +383,11 @@ namespace GalveVan.Logic.CSV
                     continue;
                 }
                 string[] sarray = lines[i].Split(new string[] { ":" }, StringSplitOptions.None);
+                // A blank line, one without ":" or one before the first section holds no entry.
+                if (sarray.Length < 2 || dict == null)
+                {
+                    continue;
+                }
                 if (!dict.ContainsKey(sarray[0]))
                 {
                     dict.Add(sarray[0], sarray[1]);
