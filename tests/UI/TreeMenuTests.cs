@@ -60,6 +60,22 @@ namespace GalveVan.Tests.UI
             return found;
         }
 
+        private void ShowTree()
+        {
+            tree.ForNormalUsage = true;
+            tree.Dock = DockStyle.Fill;
+            form.Controls.Add(tree);
+            form.Show();
+            tree.Init();
+            Application.DoEvents();
+        }
+
+        private void RightClick(TreeNode node)
+        {
+            Rectangle bounds = node.Bounds;
+            Raise(tree, "OnMouseUp", new MouseEventArgs(MouseButtons.Right, 1, bounds.X + 2, bounds.Y + bounds.Height / 2, 0));
+        }
+
         private static void Raise(Control control, string method, MouseEventArgs e)
         {
             control.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
@@ -94,19 +110,12 @@ namespace GalveVan.Tests.UI
         [InlineData("回收站 [0/0]", "搜索 清空回收站 上传(X) 全部还原", "清空回收站")]
         public void RightClickShowsWhatPrivilegeConfigPermitsAndAClickRaisesTheItem(string path, string menu, string click)
         {
-            tree.ForNormalUsage = true;
-            tree.Dock = DockStyle.Fill;
-            form.Controls.Add(tree);
             ToolStripItem clicked = null;
             tree.TreeNodeContextMenuClicked += delegate(object sender, ToolStripItemClickedEventArgs e) { clicked = e.ClickedItem; };
-            form.Show();
-            tree.Init();
-            Application.DoEvents();
+            ShowTree();
 
             TreeNode node = Node(path);
-            Rectangle bounds = node.Bounds;
-            MouseEventArgs right = new MouseEventArgs(MouseButtons.Right, 1, bounds.X + 2, bounds.Y + bounds.Height / 2, 0);
-            Raise(tree, "OnMouseUp", right);
+            RightClick(node);
             Assert.Same(node, tree.SelectedNode);
             Assert.Equal(menu, Menu());
 
@@ -125,6 +134,23 @@ namespace GalveVan.Tests.UI
             Application.DoEvents();
             Assert.Same(item, clicked);
             tree.ContextMenuStrip.Close();
+        }
+
+        // A category added to the tree has its plain name until the counts are refreshed: a right-click
+        // shows its menu, 批量编辑 hidden with no count to read, and GetRootType finds its root.
+        [Fact]
+        public void CategoryAddedWithoutItsCountShowsItsMenuAndRoot()
+        {
+            ShowTree();
+            TreeNode added = new TreeNode("新分类");
+            added.Tag = new NodeTag(CategoryManager.InsertCategory(-2, "新分类", "", 1), "", 1, CateLogType.LocalCategory);
+            tree.AddCategoryTreeNode(added, 1);
+
+            RightClick(added);
+            Assert.Same(added, tree.SelectedNode);
+            Assert.Equal("搜索 新建商品 新建子分类 删除分类 重命名分类 上传", Menu());
+            tree.ContextMenuStrip.Close();
+            Assert.Equal(CateLogType.LocalCategory, tree.GetRootType(added));
         }
 
         [Fact]

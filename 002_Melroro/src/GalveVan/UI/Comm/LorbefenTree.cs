@@ -987,19 +987,21 @@ namespace GalveVan.UI.Comm
                     //获取当前的编号
                     string backstr = string.Empty;
                     int part=-1;
-                    // Reads the number shown in the node text. For "名称 [3/12]" the part after '/'
-                    // up to ']' gives 12; for "名称 [7]" the part between '[' and ']' gives 7. Text
-                    // with no '[' and ']' makes the Substring arguments invalid. If parsing fails,
-                    // TryParse sets part to 0, not -1.
-                    if (tn.Text.Contains("/"))
+                    // Reads the number shown at the end of the node text. For "名称 [3/12]" the part
+                    // after the last '/' up to the last ']' gives 12; for "名称 [7]" the part between
+                    // the last '[' and ']' gives 7. Text that does not end in a bracketed count, or
+                    // whose count does not parse, leaves part at -1.
+                    if (tn.Text.Contains("/") && tn.Text.EndsWith("]"))
                     {
-                        backstr = tn.Text.Substring(tn.Text.IndexOf('/') + 1, tn.Text.IndexOf(']') - tn.Text.IndexOf('/') - 1);
-                        int.TryParse(backstr,out part);
+                        backstr = tn.Text.Substring(tn.Text.LastIndexOf('/') + 1, tn.Text.LastIndexOf(']') - tn.Text.LastIndexOf('/') - 1);
+                        if (!int.TryParse(backstr,out part))
+                            part = -1;
                     }
-                    else
+                    else if (tn.Text.Contains("[") && tn.Text.EndsWith("]"))
                     {
-                        backstr = tn.Text.Substring(tn.Text.IndexOf('[') + 1, tn.Text.IndexOf(']') - tn.Text.IndexOf('[') - 1);
-                        int.TryParse(backstr,out part);
+                        backstr = tn.Text.Substring(tn.Text.LastIndexOf('[') + 1, tn.Text.LastIndexOf(']') - tn.Text.LastIndexOf('[') - 1);
+                        if (!int.TryParse(backstr,out part))
+                            part = -1;
                     }
 
                     // Default permission string, used when neither the node nor its parent or
@@ -1101,10 +1103,10 @@ namespace GalveVan.UI.Comm
         /// <returns></returns>
         public CateLogType GetRootType(TreeNode node)
         {
-            // Matches on displayed text and walks up through parents until a known root caption is
-            // found. If ChangeDescForNode has replaced a root caption, or the walk reaches the top
-            // without a match, node becomes null and the next call throws.
-            switch (node.Text)
+            // Matches on displayed text without its count (GetKey, as ChangeDescForNode appends one)
+            // and walks up through parents until a known root caption is found. If the walk reaches
+            // the top without a match, node becomes null and the next call throws.
+            switch (GetKey(node.Text))
             {
                 case "本地商品":
                     return CateLogType.LocalCategory;
