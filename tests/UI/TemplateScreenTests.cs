@@ -157,7 +157,7 @@ namespace GalveVan.Tests.UI
         public void TemplateRootListsItsItemsWithEveryColumnAndSortsByAColumn()
         {
             Template("B dress", 1999);
-            Template("A dress", 2500);
+            Template("A dress", 10000);
             Open();
             Assert.Equal("商品模板 [2/2]", Source.TemplateRoot.Text);
             Assert.Equal("在售商品 [0/0]", Source.OnlineRoot.Text);
@@ -174,9 +174,12 @@ namespace GalveVan.Tests.UI
             MethodInfo columnClick = typeof(ListView).GetMethod("OnColumnClick", BindingFlags.NonPublic | BindingFlags.Instance);
             columnClick.Invoke(List, new object[] { new ColumnClickEventArgs(0) });
             Assert.Equal("A dress", Row(0)[0]);
-            Assert.Equal("25.00", Row(0)[2]);
+            Assert.Equal("100.00", Row(0)[2]);
             columnClick.Invoke(List, new object[] { new ColumnClickEventArgs(0) });
             Assert.Equal("B dress", Row(0)[0]);
+            // Prices sort as numbers: 19.99 before 100.00.
+            columnClick.Invoke(List, new object[] { new ColumnClickEventArgs(2) });
+            Assert.Equal(new string[] { "19.99", "100.00" }, new string[] { Row(0)[2], Row(1)[2] });
         }
 
         [Fact]

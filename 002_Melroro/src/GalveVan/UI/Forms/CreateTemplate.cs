@@ -392,6 +392,12 @@ namespace GalveVan.UI.Forms
 			{
 				IComparable xValue = column.GetValue(x) as IComparable;
 				IComparable yValue = column.GetValue(y) as IComparable;
+				// The price column shows text ("100.00" before "20.00"); prices compare as numbers.
+				if (column.Text == "价格")
+				{
+					xValue = x.item_price;
+					yValue = y.item_price;
+				}
 				int result = 0;
 				if (xValue == null || yValue == null)
 				{
@@ -642,6 +648,7 @@ namespace GalveVan.UI.Forms
                 
 				createItemForm.Close();
 			}
+			createItemForm.Dispose();
 		}
 
 		/// <summary>
@@ -675,6 +682,7 @@ namespace GalveVan.UI.Forms
 				item.Save(item.Item_Cats, CateLogType.Template);
 				createItemForm.Close();
 			}
+			createItemForm.Dispose();
 		}
 
 		private void lorbefenItemList1_SelectedIndexChanged(object sender, EventArgs e)
