@@ -22,7 +22,8 @@ namespace GalveVan.UI.Controls
         {
             if (e.Index < 0 || e.Index > this.Items.Count - 1)
             {
-                e.Graphics.FillRectangle(new SolidBrush(this.BackColor), this.ClientRectangle);
+                using (Brush backBrush = new SolidBrush(this.BackColor))
+                    e.Graphics.FillRectangle(backBrush, this.ClientRectangle);
                 return;
             }
 
@@ -33,7 +34,8 @@ namespace GalveVan.UI.Controls
                 rect.Height = this.ClientRectangle.Top + this.ClientRectangle.Height - e.Bounds.Top;
             }
 
-            e.Graphics.FillRectangle(new SolidBrush(this.BackColor), rect);
+            using (Brush backBrush = new SolidBrush(this.BackColor))
+                e.Graphics.FillRectangle(backBrush, rect);
 
             bool itemChecked = ((e.State & DrawItemState.Selected) == DrawItemState.Selected);
             RadioButtonState radioButtonState = itemChecked ? RadioButtonState.CheckedNormal : RadioButtonState.UncheckedNormal;
@@ -110,6 +112,7 @@ namespace GalveVan.UI.Controls
                 }
                 num++;
             }
+            format.Dispose();
         }
 
         protected override void OnHandleCreated(EventArgs e)

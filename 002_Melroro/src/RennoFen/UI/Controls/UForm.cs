@@ -81,7 +81,7 @@ namespace RennoFen.UI.Controls
             
 
             miniButton = new UButton();
-            miniButton.Name = "maxButton";
+            miniButton.Name = "miniButton";
             miniButton.Image = RennoFen.UI.Properties.Resource.minimize;
             miniButton.Size = new Size(20, 20);
             miniButton.Location = new Point(-100, -100);
@@ -207,7 +207,8 @@ namespace RennoFen.UI.Controls
             // The icon is drawn at button size, and left shifts the title past it.
             if (ShowIcon)
             {
-                e.Graphics.DrawImage(this.Icon.ToBitmap(), arcSize / 4 + borderWidth, arcSize / 4 + borderWidth, closeButton.Width, closeButton.Height);
+                using (Bitmap icon = this.Icon.ToBitmap())
+                    e.Graphics.DrawImage(icon, arcSize / 4 + borderWidth, arcSize / 4 + borderWidth, closeButton.Width, closeButton.Height);
                 left += arcSize / 4 + borderWidth + closeButton.Width;
             }
             // Buttons are placed on every paint so they follow resizing. With width 300, arcSize
@@ -223,7 +224,7 @@ namespace RennoFen.UI.Controls
             e.Graphics.DrawString(
                 Text,
                 titleFont,
-                new System.Drawing.SolidBrush(System.Drawing.SystemColors.ControlText),
+                System.Drawing.SystemBrushes.ControlText,
                 arcSize / 4 + borderWidth + left,arcSize/4+borderWidth + ( closeButton.Height - titleFont.Height)/2
             );
         }
@@ -264,6 +265,7 @@ namespace RennoFen.UI.Controls
             
             // The gloss is at least 20 px tall, or the corner size if that is larger.
             int addHeight = TopLeft.Height > 20 ? TopLeft.Height : 20;
+            sb.Dispose();
             // Fades from opaque white at the top edge to fully transparent at addHeight.
             sb = new LinearGradientBrush(new Point(Bounds.Width / 2, 0), new Point(Bounds.Width / 2, addHeight), Color.White, Color.FromArgb(0, Color.White));
             // Winding fills overlaps between the corner ellipses and the polygon; Alternate would
@@ -281,6 +283,9 @@ namespace RennoFen.UI.Controls
             });
             Region r = new Region(gp);
             e.Graphics.FillRegion(sb, r);
+            sb.Dispose();
+            r.Dispose();
+            gp.Dispose();
 
             Pen p = new Pen(borderColor, borderWidth);
 
@@ -294,6 +299,7 @@ namespace RennoFen.UI.Controls
             e.Graphics.DrawLine(p, TopRight.X + TopRight.Width, TopRight.Y + TopRight.Height / 2, TopRight.X + TopRight.Width, ButtomRight.Y + 1 + ButtomRight.Height / 2);
             e.Graphics.DrawLine(p, ButtomRight.X + 1 + ButtomRight.Width / 2, ButtomRight.Y + ButtomRight.Height, ButtomLeft.X + ButtomLeft.Width / 2, ButtomRight.Y + ButtomRight.Height);
             e.Graphics.DrawLine(p, ButtomLeft.X, ButtomLeft.Y + 1 + ButtomLeft.Height / 2, ButtomLeft.X, TopLeft.Y + TopLeft.Height / 2);
+            p.Dispose();
             
         }
     }
