@@ -1831,6 +1831,7 @@ namespace GalveVan.Logic.Items
             catch (Exception _e)
             {
                 Console.WriteLine(_e.StackTrace);
+                throw;
             }
             finally
             {
@@ -2086,6 +2087,7 @@ namespace GalveVan.Logic.Items
             catch (Exception _e)
             {
                 Console.WriteLine(_e.StackTrace);
+                throw;
             }
             finally
             {
