@@ -316,6 +316,14 @@ namespace GalveVan.Tests.Logic
         }
 
         [Fact]
+        public void ALogFileKeepsEveryLineOfItsContent()
+        {
+            string path = Path.Combine(folder.Dir, "log.csv");
+            ItemLog.WriteFile(path, "a,商品下载,1,成功\r\n\r\nb,商品下载,2,成功");
+            Assert.Equal(new string[] { "a,商品下载,1,成功", "", "b,商品下载,2,成功" }, ItemLog.ReadFile(path).ToArray());
+        }
+
+        [Fact]
         public void APictureGoesToTheShopAndComesBackUnchanged()
         {
             string path = Picture("blue.jpg", Color.Blue);

@@ -14,20 +14,21 @@ namespace GalveVan.Logic.Items
     {
         private static ILog log = LogManager.GetLogger(typeof(ItemLog));
         /// <summary>
-        /// Splits on CRLF and writes one line per pair. Text after the last CR is never written,
-        /// and a CR at index 0 stops the loop.
+        /// Splits on CRLF and writes one line per pair; the text after the last CRLF is written
+        /// as it is.
         /// </summary>
         public static void WriteFile(string path, string content)
         {                
             using (StreamWriter sw = new StreamWriter(path, false , System.Text.Encoding.Default))
             {
                 int index = 0;
-                while ((index = content.IndexOf('\r')) > 0)
+                while ((index = content.IndexOf('\r')) >= 0)
                 {
                     string line = content.Substring(0, index);
                     content = content.Substring(index + 2);            
                     sw.WriteLine(line);
                 }            
+                sw.Write(content);
                 sw.Close();
             }
         }
