@@ -1043,7 +1043,7 @@ namespace GalveVan.Logic.Items
             {
                 this.item_price = int.Parse(dr["item_price"].ToString());
             }
-            if (dr["item_has_invoice"] != null && (bool)dr["item_has_invoice"])
+            if (dr["item_has_invoice"] != System.DBNull.Value && (bool)dr["item_has_invoice"])
             {
                 this.item_has_invoice = 1;
             }
@@ -1051,7 +1051,7 @@ namespace GalveVan.Logic.Items
             {
                 this.item_has_invoice = 0;
             }
-            if (dr["item_has_warranty"] != null && (bool)dr["item_has_warranty"])
+            if (dr["item_has_warranty"] != System.DBNull.Value && (bool)dr["item_has_warranty"])
             {
                 this.item_has_warranty = 1;
             }
@@ -1059,7 +1059,7 @@ namespace GalveVan.Logic.Items
             {
                 this.item_has_warranty = 0;
             }
-            if (dr["loc_is_recommand"] != null && (bool)dr["loc_is_recommand"])
+            if (dr["loc_is_recommand"] != System.DBNull.Value && (bool)dr["loc_is_recommand"])
             {
                 this.loc_is_recommand = 1;
             }
