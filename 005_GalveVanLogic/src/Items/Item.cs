@@ -4321,7 +4321,7 @@ namespace GalveVan.Logic.Items
 
                 if (srvItem.item_status == ItemStatus.SrvIllegal)
                 {
-                    _item.item_status = ItemStatus.Illegal;
+                    srvItem.item_status = ItemStatus.Illegal;
                 }
 
                 _item.SyncDownloadPictures(srvItem);
