@@ -3043,7 +3043,7 @@ namespace GalveVan.Logic.Items
                 {
                     DatabaseHelper.U_Instance.ExcuteNonQuery("delete from r_item_localcat where item_loc_id = (select loc_id from t_item where item_rootid=@rootId)", _item.item_rootid.Value);
                     DatabaseHelper.U_Instance.ExcuteNonQuery("delete from t_item where item_rootid=@rootId", _item.item_rootid.Value);
-                    DatabaseHelper.U_Instance.ExcuteNonQuery("delete from u_action_history where item_loc_id=(select loc_id from t_item where item_rootid=@rootId)", _item.item_rootid.Value);
+                    DatabaseHelper.U_Instance.ExcuteNonQuery("delete from u_action_history where item_loc_id=@locId", _item.loc_id);
                     ItemLog.WriteSyncResultInfo(writer, ActionType.DELETE, _item, Utils.GetHttpRetInfo(_resp.err));
                 }
             }
@@ -3056,7 +3056,7 @@ namespace GalveVan.Logic.Items
                     {
                         DatabaseHelper.U_Instance.ExcuteNonQuery("delete from r_item_localcat where item_loc_id = (select loc_id from t_item where item_rootid=@rootId)", _item.item_rootid.Value);
                         DatabaseHelper.U_Instance.ExcuteNonQuery("delete from t_item where item_rootid=@rootId", _item.item_rootid.Value);
-                        DatabaseHelper.U_Instance.ExcuteNonQuery("delete from u_action_history where item_loc_id=(select loc_id from t_item where item_rootid=@rootId)", _item.item_rootid.Value);
+                        DatabaseHelper.U_Instance.ExcuteNonQuery("delete from u_action_history where item_loc_id=@locId", _item.loc_id);
                         ItemLog.WriteSyncResultInfo(writer, ActionType.DELETE, _item, Utils.GetHttpRetInfo(_resp.err));
                     }
                     else
@@ -3065,7 +3065,7 @@ namespace GalveVan.Logic.Items
                         {
                             DatabaseHelper.U_Instance.ExcuteNonQuery("delete from r_item_localcat where item_loc_id = (select loc_id from t_item where item_rootid=@rootId)", _item.item_rootid.Value);
                             DatabaseHelper.U_Instance.ExcuteNonQuery("delete from t_item where item_rootid=@rootId", _item.item_rootid.Value);
-                            DatabaseHelper.U_Instance.ExcuteNonQuery("delete from u_action_history where item_loc_id=(select loc_id from t_item where item_rootid=@rootId)", _item.item_rootid.Value);
+                            DatabaseHelper.U_Instance.ExcuteNonQuery("delete from u_action_history where item_loc_id=@locId", _item.loc_id);
                         }
                         ItemLog.WriteSyncResultInfo(writer, ActionType.DELETE, _item, Utils.GetHttpRetInfo(_resp.err));
                     }
