@@ -2352,14 +2352,17 @@ namespace GalveVan.Logic.Items
             if (type == CateLogType.Illegal)
             {
                 Item.GetIllegalItems(sw,reporter,ref num);
+                return;
             }
             else if (type == CateLogType.Recycle)
             {
                 Item.GetRecycleItems(sw, reporter, ref num);
+                return;
             }
             else if (type == CateLogType.SellAndStock)
             {
                 Item.GetSellAndStockItems(sw, reporter, ref num);
+                return;
             }
 
             StringBuilder sql = new StringBuilder();
