@@ -1167,7 +1167,7 @@ namespace GalveVan.Logic.Items
             else
             {
                 String _str = "7,14,28,45";
-                if (_str.IndexOf(item_period.ToString()) == -1)
+                if (("," + _str + ",").IndexOf("," + item_period.ToString() + ",") == -1)
                 {
                     sql.Append("7" + ",");
                 }
