@@ -3616,6 +3616,10 @@ namespace GalveVan.Logic.Items
                         uploadFinished = null;
                     }
                 }
+                else
+                {
+                    throw new Exception(Utils.LastSrvErr);
+                }
             }
             catch (HttpFatalException e)
             {
@@ -3779,6 +3783,10 @@ namespace GalveVan.Logic.Items
                         uploadFinished = null;
                     }
                 }
+                else
+                {
+                    throw new Exception(Utils.LastSrvErr);
+                }
             }
             catch (HttpFatalException e)
             {
@@ -3909,6 +3917,10 @@ namespace GalveVan.Logic.Items
                         uploadFinished(_downloadLogFileName, string.Empty);
                         uploadFinished = null;
                     }
+                }
+                else
+                {
+                    throw new Exception(Utils.LastSrvErr);
                 }
             }
             catch (HttpFatalException e)
