@@ -4579,8 +4579,11 @@ namespace GalveVan.Logic.Items
         public int GetImageFromServerToLocal(string imgId)
         {
             System.Drawing.Bitmap _srvImg = new System.Drawing.Bitmap(1024, 1024);
+            System.Drawing.Bitmap _blankImg = _srvImg;
             ItemManager.DownloadPicture(imgId, ref _srvImg);
             int _locImgID = PictureHelper.StoreImage(_srvImg);
+            _srvImg.Dispose();
+            _blankImg.Dispose();
             if (_locImgID <= 0)
             {
                 _locImgID = -1;
