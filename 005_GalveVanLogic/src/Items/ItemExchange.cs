@@ -254,7 +254,7 @@ namespace GalveVan.Logic.Items
 
                 // When conversion dropped rows, progress jumps to the full total so the bar
                 // completes.
-                if (products.Count < dataTable.Rows.Count)
+                if (products == null || products.Count < dataTable.Rows.Count)
                 {
                     reporter.ReportProgress(dataTable.Rows.Count*2);
                 }
