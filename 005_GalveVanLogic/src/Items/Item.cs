@@ -1043,7 +1043,7 @@ namespace GalveVan.Logic.Items
             {
                 this.item_price = int.Parse(dr["item_price"].ToString());
             }
-            if (dr["item_has_invoice"] != null && (bool)dr["item_has_invoice"])
+            if (dr["item_has_invoice"] != System.DBNull.Value && (bool)dr["item_has_invoice"])
             {
                 this.item_has_invoice = 1;
             }
@@ -1051,7 +1051,7 @@ namespace GalveVan.Logic.Items
             {
                 this.item_has_invoice = 0;
             }
-            if (dr["item_has_warranty"] != null && (bool)dr["item_has_warranty"])
+            if (dr["item_has_warranty"] != System.DBNull.Value && (bool)dr["item_has_warranty"])
             {
                 this.item_has_warranty = 1;
             }
@@ -1059,7 +1059,7 @@ namespace GalveVan.Logic.Items
             {
                 this.item_has_warranty = 0;
             }
-            if (dr["loc_is_recommand"] != null && (bool)dr["loc_is_recommand"])
+            if (dr["loc_is_recommand"] != System.DBNull.Value && (bool)dr["loc_is_recommand"])
             {
                 this.loc_is_recommand = 1;
             }
@@ -1167,7 +1167,7 @@ namespace GalveVan.Logic.Items
             else
             {
                 String _str = "7,14,28,45";
-                if (_str.IndexOf(item_period.ToString()) == -1)
+                if (("," + _str + ",").IndexOf("," + item_period.ToString() + ",") == -1)
                 {
                     sql.Append("7" + ",");
                 }
@@ -1831,6 +1831,7 @@ namespace GalveVan.Logic.Items
             catch (Exception _e)
             {
                 Console.WriteLine(_e.StackTrace);
+                throw;
             }
             finally
             {
@@ -2086,6 +2087,7 @@ namespace GalveVan.Logic.Items
             catch (Exception _e)
             {
                 Console.WriteLine(_e.StackTrace);
+                throw;
             }
             finally
             {
@@ -2350,14 +2352,17 @@ namespace GalveVan.Logic.Items
             if (type == CateLogType.Illegal)
             {
                 Item.GetIllegalItems(sw,reporter,ref num);
+                return;
             }
             else if (type == CateLogType.Recycle)
             {
                 Item.GetRecycleItems(sw, reporter, ref num);
+                return;
             }
             else if (type == CateLogType.SellAndStock)
             {
                 Item.GetSellAndStockItems(sw, reporter, ref num);
+                return;
             }
 
             StringBuilder sql = new StringBuilder();
@@ -3041,7 +3046,7 @@ namespace GalveVan.Logic.Items
                 {
                     DatabaseHelper.U_Instance.ExcuteNonQuery("delete from r_item_localcat where item_loc_id = (select loc_id from t_item where item_rootid=@rootId)", _item.item_rootid.Value);
                     DatabaseHelper.U_Instance.ExcuteNonQuery("delete from t_item where item_rootid=@rootId", _item.item_rootid.Value);
-                    DatabaseHelper.U_Instance.ExcuteNonQuery("delete from u_action_history where item_loc_id=(select loc_id from t_item where item_rootid=@rootId)", _item.item_rootid.Value);
+                    DatabaseHelper.U_Instance.ExcuteNonQuery("delete from u_action_history where item_loc_id=@locId", _item.loc_id);
                     ItemLog.WriteSyncResultInfo(writer, ActionType.DELETE, _item, Utils.GetHttpRetInfo(_resp.err));
                 }
             }
@@ -3054,7 +3059,7 @@ namespace GalveVan.Logic.Items
                     {
                         DatabaseHelper.U_Instance.ExcuteNonQuery("delete from r_item_localcat where item_loc_id = (select loc_id from t_item where item_rootid=@rootId)", _item.item_rootid.Value);
                         DatabaseHelper.U_Instance.ExcuteNonQuery("delete from t_item where item_rootid=@rootId", _item.item_rootid.Value);
-                        DatabaseHelper.U_Instance.ExcuteNonQuery("delete from u_action_history where item_loc_id=(select loc_id from t_item where item_rootid=@rootId)", _item.item_rootid.Value);
+                        DatabaseHelper.U_Instance.ExcuteNonQuery("delete from u_action_history where item_loc_id=@locId", _item.loc_id);
                         ItemLog.WriteSyncResultInfo(writer, ActionType.DELETE, _item, Utils.GetHttpRetInfo(_resp.err));
                     }
                     else
@@ -3063,7 +3068,7 @@ namespace GalveVan.Logic.Items
                         {
                             DatabaseHelper.U_Instance.ExcuteNonQuery("delete from r_item_localcat where item_loc_id = (select loc_id from t_item where item_rootid=@rootId)", _item.item_rootid.Value);
                             DatabaseHelper.U_Instance.ExcuteNonQuery("delete from t_item where item_rootid=@rootId", _item.item_rootid.Value);
-                            DatabaseHelper.U_Instance.ExcuteNonQuery("delete from u_action_history where item_loc_id=(select loc_id from t_item where item_rootid=@rootId)", _item.item_rootid.Value);
+                            DatabaseHelper.U_Instance.ExcuteNonQuery("delete from u_action_history where item_loc_id=@locId", _item.loc_id);
                         }
                         ItemLog.WriteSyncResultInfo(writer, ActionType.DELETE, _item, Utils.GetHttpRetInfo(_resp.err));
                     }
@@ -3611,6 +3616,10 @@ namespace GalveVan.Logic.Items
                         uploadFinished = null;
                     }
                 }
+                else
+                {
+                    throw new Exception(Utils.LastSrvErr);
+                }
             }
             catch (HttpFatalException e)
             {
@@ -3774,6 +3783,10 @@ namespace GalveVan.Logic.Items
                         uploadFinished = null;
                     }
                 }
+                else
+                {
+                    throw new Exception(Utils.LastSrvErr);
+                }
             }
             catch (HttpFatalException e)
             {
@@ -3904,6 +3917,10 @@ namespace GalveVan.Logic.Items
                         uploadFinished(_downloadLogFileName, string.Empty);
                         uploadFinished = null;
                     }
+                }
+                else
+                {
+                    throw new Exception(Utils.LastSrvErr);
                 }
             }
             catch (HttpFatalException e)
@@ -4319,7 +4336,7 @@ namespace GalveVan.Logic.Items
 
                 if (srvItem.item_status == ItemStatus.SrvIllegal)
                 {
-                    _item.item_status = ItemStatus.Illegal;
+                    srvItem.item_status = ItemStatus.Illegal;
                 }
 
                 _item.SyncDownloadPictures(srvItem);
@@ -4562,8 +4579,11 @@ namespace GalveVan.Logic.Items
         public int GetImageFromServerToLocal(string imgId)
         {
             System.Drawing.Bitmap _srvImg = new System.Drawing.Bitmap(1024, 1024);
+            System.Drawing.Bitmap _blankImg = _srvImg;
             ItemManager.DownloadPicture(imgId, ref _srvImg);
             int _locImgID = PictureHelper.StoreImage(_srvImg);
+            _srvImg.Dispose();
+            _blankImg.Dispose();
             if (_locImgID <= 0)
             {
                 _locImgID = -1;
