@@ -136,6 +136,21 @@ namespace GalveVan.Tests.UI
             tree.ContextMenuStrip.Close();
         }
 
+        // A tree of the shop's categories alone: a right-click on one, with no root above it, shows
+        // the menu of a node with no privileges.
+        [Fact]
+        public void ShopCategoryWithNoRootAboveShowsTheMenuOfNoPrivileges()
+        {
+            tree.ForCategoryUsage = true;
+            form.Controls.Add(tree);
+            form.Show();
+            tree.Init();
+            TreeNode node = Node("男装 [1/1]");
+            RightClick(node);
+            Assert.Same(node, tree.SelectedNode);
+            Assert.Equal("", Menu());
+        }
+
         // A category added to the tree has its plain name until the counts are refreshed: a right-click
         // shows its menu, 批量编辑 hidden with no count to read, and GetRootType finds its root.
         [Fact]

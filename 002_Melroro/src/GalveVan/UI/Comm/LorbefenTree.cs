@@ -1013,11 +1013,11 @@ namespace GalveVan.UI.Comm
                     {
                         privilgestr = PrivilegeConfig.privilegeTable[GetKey(SelectedNode.Text)] as string;
                     }
-                    else if (PrivilegeConfig.privilegeTable.ContainsKey(GetKey(SelectedNode.Parent.Text)))
+                    else if (SelectedNode.Parent != null && PrivilegeConfig.privilegeTable.ContainsKey(GetKey(SelectedNode.Parent.Text)))
                     {
                         privilgestr = PrivilegeConfig.privilegeTable[GetKey(SelectedNode.Parent.Text) + "Child"] as string;
                     }
-                    else if (PrivilegeConfig.privilegeTable.ContainsKey(GetKey(SelectedNode.Parent.Parent.Text)))
+                    else if (SelectedNode.Parent != null && SelectedNode.Parent.Parent != null && PrivilegeConfig.privilegeTable.ContainsKey(GetKey(SelectedNode.Parent.Parent.Text)))
                     {
                         privilgestr = PrivilegeConfig.privilegeTable[GetKey(SelectedNode.Parent.Parent.Text) + "Child"] as string;
                     }
