@@ -265,6 +265,23 @@ namespace GalveVan.Tests.Cbtpa
         }
 
         [Fact]
+        public void ClockCountsUpByWholeMinutesAndStopsWithNoTimeLeft()
+        {
+            SevenSegmentClock clock = new SevenSegmentClock();
+            clock.ToatlMinutes = 2;
+            clock.Timer = new System.Windows.Forms.Timer();
+            MethodInfo tick = typeof(SevenSegmentClock).GetMethod("TimerOnTick", BindingFlags.NonPublic | BindingFlags.Instance);
+            for (int i = 0; i < 60; i++)
+                tick.Invoke(clock, new object[] { null, EventArgs.Empty });
+            Assert.Equal("1:0", clock.InitMinute + ":" + clock.InitSecond);
+
+            clock.ToatlMinutes = 0;
+            clock.Start();
+            tick.Invoke(clock, new object[] { null, EventArgs.Empty });
+            Assert.False(clock.Timer.Enabled);
+        }
+
+        [Fact]
         public void CheckTreeLinksChecksAndReturnsTheCheckedRows()
         {
             DataTable table = new DataTable();

@@ -217,8 +217,9 @@ namespace Melroro.Cbtpa.UI.ControlUI
 
             // At 0 seconds with a style other than Nothing, the clock borrows a minute. For
             // example, 1:00 becomes 60 seconds and 0 minutes, then the decrement gives 0:59. In
-            // Nothing style the minute never changes.
-            if (minutes >= 0)
+            // Nothing style the minute never changes. At 0:00 the clock has run out and the tick
+            // changes nothing.
+            if (minutes > 0 || (minutes == 0 && seconds > 0))
             {
                 if (seconds == 0)
                 {
@@ -243,6 +244,7 @@ namespace Melroro.Cbtpa.UI.ControlUI
                             ClockColor = Color.Red;
                         else
                             ClockColor = Color.Black;
+                addedSecond++;
                 if (addedSecond == 60)
                 {
 
@@ -250,11 +252,9 @@ namespace Melroro.Cbtpa.UI.ControlUI
                     addedSecond = 0;
 
                 }
-                addedSecond++;
 
             }
-            // Stops the timer at 0:00 whatever the style. This check sits outside the minutes >= 0
-            // block.
+            // Stops the timer at 0:00 whatever the style. This check sits outside the block above.
             if (minutes == 0 && seconds == 0)
             {
 
@@ -269,12 +269,14 @@ namespace Melroro.Cbtpa.UI.ControlUI
         /// <param name="e"></param>
         protected override void OnPaint(PaintEventArgs e)
         {
-            // Each paint draws into a new bitmap from DrawClock, replacing m_Bitmap.
+            // Each paint draws into a new bitmap from DrawClock, replacing m_Bitmap, and frees it
+            // once drawn.
             m_Bitmap = DrawClock();
 
             Graphics g = e.Graphics;
             g.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
             g.DrawImageUnscaled(m_Bitmap, 0, 0);
+            m_Bitmap.Dispose();
 
         }
 
@@ -356,11 +358,14 @@ namespace Melroro.Cbtpa.UI.ControlUI
             size = daclk.MeasureString(paintStr, scaledFont);
             _clockStringWidth = (int)(size.Width);
             _clockStringHeight = (int)(size.Height);
-            daclk.DrawString(paintStr, scaledFont, new SolidBrush(_clockColor),
-                (destRect.Width - size.Width) / 2, (destRect.Height - size.Height) / 2
-                );
+            using (Brush brush = new SolidBrush(_clockColor))
+                daclk.DrawString(paintStr, scaledFont, brush,
+                    (destRect.Width - size.Width) / 2, (destRect.Height - size.Height) / 2
+                    );
+            scaledFont.Dispose();
 
             g.Restore(state);
+            g.Dispose();
             return m_Bitmap;
         }
 
