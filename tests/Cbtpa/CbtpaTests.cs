@@ -290,19 +290,20 @@ namespace GalveVan.Tests.Cbtpa
             table.Rows.Add(new object[] { "1", "0", "计算机应用", "" });
             table.Rows.Add(new object[] { "11", "1", "基础知识", "true" });
             table.Rows.Add(new object[] { "12", "1", "操作", "" });
-            TreeViewEx tree = new TreeViewEx();
+            TreeViewEx tree = new TreeViewEx("考试专业");
             tree.CheckBoxes = true;
             tree.IfSelectedChange = true;
             tree.DataSource = table;
             tree.CreateCheckTree();
+            Assert.Single(tree.Nodes);
             Assert.Equal(1, tree.GetSelectedValues().Rows.Count);
 
-            tree.Nodes[0].Nodes[1].Checked = true;
+            tree.Nodes[0].Nodes[0].Nodes[1].Checked = true;
             DataTable checkedRows = tree.GetSelectedValues();
             Assert.Equal(new object[] { "计算机应用", "基础知识", "操作" },
                 new object[] { checkedRows.Rows[0]["name"], checkedRows.Rows[1]["name"], checkedRows.Rows[2]["name"] });
 
-            tree.Nodes[0].Checked = false;
+            tree.Nodes[0].Nodes[0].Checked = false;
             Assert.Equal(0, tree.GetSelectedValues().Rows.Count);
         }
     }

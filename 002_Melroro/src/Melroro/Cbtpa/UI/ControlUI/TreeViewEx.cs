@@ -23,8 +23,7 @@ namespace Melroro.Cbtpa.UI.ControlUI
 		private bool ifSelectedChange=false;
 		public TreeViewEx()
 		{
-			// Hooked up only in the parameterless constructor; a tree built with
-			// TreeViewEx(string) never links checkboxes.
+			// TreeViewEx(string) calls this constructor too, so every tree links checkboxes.
 			this.AfterCheck += new TreeViewEventHandler(tree_AfterCheck);
 		}
 
@@ -42,9 +41,9 @@ namespace Melroro.Cbtpa.UI.ControlUI
 		}
 
 		/// <summary>
-		/// Adds a root node here, and createTree adds another one when RootName is set.
+		/// Adds the root node here; createTree and CreateCheckTree fill it rather than add another.
 		/// </summary>
-		public TreeViewEx(string nodeName)
+		public TreeViewEx(string nodeName) : this()
 		{
 			this.nodeName = nodeName;
 			rootNode = new TreeNode(nodeName);
@@ -96,7 +95,7 @@ namespace Melroro.Cbtpa.UI.ControlUI
 			// Doubling single quotes keeps a value such as O'Brien from breaking the filter
 			// expression.
 			childView.RowFilter = this.parentIdName + "='" + Convert.ToString(rootParentIdValue).Replace("'", "''") + "'";
-			if(this.nodeName !="")
+			if(this.nodeName !="" && !Nodes.Contains(rootNode))
 			{
 				rootNode = new TreeNode(nodeName);
 				Nodes.Add(rootNode);
@@ -237,7 +236,7 @@ namespace Melroro.Cbtpa.UI.ControlUI
 		{
 			DataView childView = this.treeData.DefaultView;
 			childView.RowFilter = this.parentIdName + "='" + Convert.ToString(rootParentIdValue).Replace("'", "''") + "'";
-			if(this.nodeName !="")
+			if(this.nodeName !="" && !Nodes.Contains(rootNode))
 			{
 				rootNode = new TreeNode(nodeName);
 				Nodes.Add(rootNode);
