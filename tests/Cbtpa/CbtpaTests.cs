@@ -73,15 +73,24 @@ namespace GalveVan.Tests.Cbtpa
             form.SendList = new ArrayList(new object[] { Examinee("1", "张三", "会计", ExamineeListToDataTable.Login) });
             form.SendNetMessage = new NetMessage("开始考试");
             RichTextBox tip = Find<RichTextBox>(form);
+            // Loading sends on a worker thread; the box must still change on the form's thread.
+            Thread formThread = Thread.CurrentThread;
+            bool changedElsewhere = false;
+            tip.TextChanged += delegate { changedElsewhere |= Thread.CurrentThread != formThread; };
 
-            form.Send();
+            form.Show();
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (!tip.Text.StartsWith("发送完毕") && DateTime.Now < end)
+                Application.DoEvents();
             acknowledge.Join();
             machine.Stop();
             Assert.Equal("开始考试", received);
             Assert.Equal("发送完毕\n127.0.0.1 01 成功\n正在发送指令...", tip.Text);
+            Assert.False(changedElsewhere);
 
             form.Send();
             Assert.Equal("发送完毕\n127.0.0.1 01 失败\n正在发送指令...", tip.Text);
+            form.Close();
         }
 
         [Fact]

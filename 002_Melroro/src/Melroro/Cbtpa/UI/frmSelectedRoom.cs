@@ -67,12 +67,28 @@ namespace Melroro.Cbtpa.UI
 
         /// <summary>
         /// Starts Send on a separate thread so Load returns and the dialog shows while the commands
-        /// go out.
+        /// go out. It is a background thread, so it does not keep the program running once closed.
         /// </summary>
         private void ThreadSend()
         {
             System.Threading.Thread thread = new System.Threading.Thread(new System.Threading.ThreadStart(this.Send));
+            thread.IsBackground = true;
             thread.Start();
+        }
+
+        /// <summary>
+        /// Runs a change to the controls on the form's own thread, as Send runs on another one,
+        /// and drops it once the dialog is disposed. The box is asked rather than the form: under
+        /// Mono the form's own handle is still being made while its Load starts Send.
+        /// </summary>
+        private void UpdateUI(MethodInvoker update)
+        {
+            if (rtextMessageTip.IsDisposed)
+                return;
+            if (rtextMessageTip.InvokeRequired)
+                rtextMessageTip.Invoke(update);
+            else
+                update();
         }
 
         /// <summary>
@@ -80,11 +96,14 @@ namespace Melroro.Cbtpa.UI
         /// </summary>
         public void Send()
         {
-            this.Cursor=System.Windows.Forms.Cursors.WaitCursor;
-            // OK stays disabled until every target has been tried, so the dialog cannot be
-            // confirmed mid-send.
-            this.btnOk.Enabled=false;
-            this.rtextMessageTip.Text ="正在发送指令...";
+            UpdateUI(delegate
+            {
+                this.Cursor=System.Windows.Forms.Cursors.WaitCursor;
+                // OK stays disabled until every target has been tried, so the dialog cannot be
+                // confirmed mid-send.
+                this.btnOk.Enabled=false;
+                this.rtextMessageTip.Text ="正在发送指令...";
+            });
             //发送
             foreach(IExamineeInfo examinee in sendList)
             {
@@ -98,30 +117,33 @@ namespace Melroro.Cbtpa.UI
                     {
                         // Each result is put in front of the earlier text, so the newest is on
                         // top: after A then B the box reads "B … 失败", "A … 成功", "正在发送指令...".
-                        rtextMessageTip.Text = examinee.IPAdress + " " + examinee.SeatID + " 成功\n" + rtextMessageTip.Text;
+                        UpdateUI(delegate { rtextMessageTip.Text = examinee.IPAdress + " " + examinee.SeatID + " 成功\n" + rtextMessageTip.Text; });
                     }
                     else
                     {
-                        rtextMessageTip.Text = examinee.IPAdress + " " + examinee.SeatID + " 失败\n" + rtextMessageTip.Text;
+                        UpdateUI(delegate { rtextMessageTip.Text = examinee.IPAdress + " " + examinee.SeatID + " 失败\n" + rtextMessageTip.Text; });
                     }
                 }
                 else
                 {
                     if (LinkExamTool.Send(examinee.IPAdress, this.sendNetMessage, this.clientEvent) == LinkNetWorkState.Successful)
                     {
-                        rtextMessageTip.Text = examinee.IPAdress + " " + examinee.SeatID + " 成功\n" + rtextMessageTip.Text;
+                        UpdateUI(delegate { rtextMessageTip.Text = examinee.IPAdress + " " + examinee.SeatID + " 成功\n" + rtextMessageTip.Text; });
                     }
                     else
                     {
-                        rtextMessageTip.Text = examinee.IPAdress + " " + examinee.SeatID + " 失败\n" + rtextMessageTip.Text;
+                        UpdateUI(delegate { rtextMessageTip.Text = examinee.IPAdress + " " + examinee.SeatID + " 失败\n" + rtextMessageTip.Text; });
                     }
                 }
             }
 
             // The completion line therefore ends up as the first line.
-            rtextMessageTip.Text ="发送完毕\n"+rtextMessageTip.Text;
-            this.Cursor=Cursors.Default;
-            this.btnOk.Enabled =true;
+            UpdateUI(delegate
+            {
+                rtextMessageTip.Text ="发送完毕\n"+rtextMessageTip.Text;
+                this.Cursor=Cursors.Default;
+                this.btnOk.Enabled =true;
+            });
 
         }
 
