@@ -177,6 +177,16 @@ namespace Melroro.Cbtpa.UI.ControlUI
 		}
 
 		/// <summary>
+		/// Frees the image list with its container when the grid's styles are disposed.
+		/// </summary>
+		protected override void Dispose(bool disposing)
+		{
+			if(disposing && components!=null)
+				components.Dispose();
+			base.Dispose(disposing);
+		}
+
+		/// <summary>
 		/// The images come from this class's resources. ImageSize forces each one to 48x18, and
 		/// that size drives the centring.
 		/// </summary>

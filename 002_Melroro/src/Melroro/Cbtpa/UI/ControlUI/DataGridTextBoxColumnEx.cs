@@ -85,13 +85,13 @@ namespace Melroro.Cbtpa.UI.ControlUI
 							switch(d.ImageName)
 							{
 								case "red":
-									foreBrush=new SolidBrush(Color.Red);
+									foreBrush=Brushes.Red;
 									break;
 								case "blue":
-									foreBrush=new SolidBrush(Color.Blue);
+									foreBrush=Brushes.Blue;
 									break;
 								case "black":
-									foreBrush=new SolidBrush(Color.Black);
+									foreBrush=Brushes.Black;
 									break;
 							}
 							imageFile=d.ImageName;
@@ -108,7 +108,8 @@ namespace Melroro.Cbtpa.UI.ControlUI
 				// image is drawn at the same origin as the text, on top of it.
 				if(ifImage && System.IO.File.Exists(imageFile))
 				{	
-					g.DrawImage(Image.FromFile(imageFile),bounds.X,bounds.Y+2);
+					using(Image image=Image.FromFile(imageFile))
+						g.DrawImage(image,bounds.X,bounds.Y+2);
 						
 				}				
 			}			
@@ -116,7 +117,8 @@ namespace Melroro.Cbtpa.UI.ControlUI
 			{
 				base.Paint(g,bounds,source,rowNum,backBrush,foreBrush,alignToRight);
 			}
-			if(e!=null && e.DisposeByPainter) 
+			// e is made here for this cell alone, so its font is freed once the cell is drawn.
+			if(e!=null) 
 				e.Dispose();
 		}
 	}
