@@ -255,6 +255,7 @@ namespace Melroro.Cbtpa.UI.ControlUI
                 // ShowDialog blocks until the form closes, so the focus step below runs only after
                 // the window is gone.
                 form.ShowDialog(this);
+                form.Dispose();
                 //显示信息后，把焦点返回到原有的控件上 
                 if (focusControl != null && !focusControl.IsDisposed)
                 {
@@ -480,21 +481,27 @@ namespace Melroro.Cbtpa.UI.ControlUI
 		public void SetDisplay(IExamineeInfo exam)
 		{
             // A name over 4 characters shows its first 4 plus "..", and the full name goes into
-            // the tooltip. A 6-character name shows 4 characters and "..".
+            // the tooltip. A 6-character name shows 4 characters and "..". A shorter name clears
+            // the tooltip.
             if (exam.Name.Length > 4)
             {
                 this.lblName.Text = "   姓名:" + exam.Name.Substring(0, 4) + "..";
                 this.InfoTip.SetToolTip(this.lblName, "姓名:" + exam.Name);
             }
             else
+            {
                 this.lblName.Text = "   姓名:" + exam.Name;
+                this.InfoTip.SetToolTip(this.lblName, null);
+            }
 			this.lblExamineid.Text="准考证号:"+exam.ExamineeID;
 			this.lblSex.Text="性别:"+exam.Sex;
-			// Without PaperInfo, the specialty label keeps whatever text it had before.
+			// Without PaperInfo, the specialty label is left empty.
 			if(exam.PaperInfo!=null)
 			{
 				this.lblSpecialty.Text="报考专业:"+exam.PaperInfo.SpecialityName;
 			}
+			else
+				this.lblSpecialty.Text="报考专业:";
 			this.lblSeatId.Text="座位号:"+exam.SeatID;			
 		}
 

@@ -309,8 +309,9 @@ namespace Melroro.Cbtpa.UI.ControlUI
 		private void ExamineeInfo_SizeChanged(object sender, System.EventArgs e)
 		{		
 			// The grid is resized to the whole control. The grid's Fill dock inside panel1 governs
-			// its layout.
+			// its layout, so the column widths, fractions of the control width, are set again.
 			examineeInfoDataGrid.Size = this.Size;
+			InitGridTableStyle();
 		}
 		private void chBoxAllSelect_Click(object sender, System.EventArgs e)
 		{

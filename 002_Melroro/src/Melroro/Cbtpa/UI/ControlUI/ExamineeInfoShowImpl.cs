@@ -77,6 +77,8 @@ namespace  Melroro.Cbtpa.UI.ControlUI
 				SetLableTxt(iExamineeInfoShow.SpecialityLabel,"报考专业:");
 			    // 报考级别
 		        SetLableTxt(iExamineeInfoShow.SpecialityLevelLabel,"报考级别:");
+				// 报考科目
+				SetLableTxt(iExamineeInfoShow.LblSubject, "报考科目:");
 			}
 
 			//所在试室
@@ -87,8 +89,9 @@ namespace  Melroro.Cbtpa.UI.ControlUI
 				SetLableTxt(iExamineeInfoShow.LblRound, "考试场次:测试场" + "(" + iExamineeInfo.RoundID + ")");
 			else
 			{
-				// The round label is left unchanged if the round file is missing, the round name
-				// is empty, or the lookup throws.
+				// The round label is left empty if the round file is missing, the round name is
+				// empty, or the lookup throws; a failed lookup is logged.
+				SetLableTxt(iExamineeInfoShow.LblRound, "考试场次:");
 				try
 				{
 					string fileName = CommonPath.GetRoundInfPath();
@@ -100,7 +103,10 @@ namespace  Melroro.Cbtpa.UI.ControlUI
 							SetLableTxt(iExamineeInfoShow.LblRound, "考试场次:" + roundName);
 					}
 				}
-				catch{}
+				catch(Exception ex)
+				{
+					log.Error("读取考试场次失败!",ex);
+				}
 			}
 
 			// 工作单位
@@ -113,14 +119,21 @@ namespace  Melroro.Cbtpa.UI.ControlUI
 			string filePath = CommonPath.GetExamineePhotoPath(filename);
 			// The old photo is cleared first, so a missing or unreadable file leaves the box empty
 			// rather than showing the previous candidate.
+			Image oldPhoto = iExamineeInfoShow.PhotoPictureBox.Image;
 			iExamineeInfoShow.PhotoPictureBox.Image = null;
+			if (oldPhoto != null)
+				oldPhoto.Dispose();
 			if (File.Exists(filePath))
 			{
 				FileStream fp = null;
 				try
 				{
                     fp = new FileStream (filePath,FileMode.Open,FileAccess.Read);
-					Image pic = Image.FromStream(fp); 
+					// Copied into a bitmap of its own: an image read from a stream needs that stream
+					// while it is shown, and the stream is closed below.
+					Image pic;
+					using (Image photo = Image.FromStream(fp))
+						pic = new Bitmap(photo);
 
 					// The box height follows the photo's aspect ratio at the box's current width.
 					// For example, a 120-wide box and a 300x400 photo give 120*400/300 = 160, so
