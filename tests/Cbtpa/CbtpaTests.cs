@@ -73,15 +73,24 @@ namespace GalveVan.Tests.Cbtpa
             form.SendList = new ArrayList(new object[] { Examinee("1", "张三", "会计", ExamineeListToDataTable.Login) });
             form.SendNetMessage = new NetMessage("开始考试");
             RichTextBox tip = Find<RichTextBox>(form);
+            // Loading sends on a worker thread; the box must still change on the form's thread.
+            Thread formThread = Thread.CurrentThread;
+            bool changedElsewhere = false;
+            tip.TextChanged += delegate { changedElsewhere |= Thread.CurrentThread != formThread; };
 
-            form.Send();
+            form.Show();
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (!tip.Text.StartsWith("发送完毕") && DateTime.Now < end)
+                Application.DoEvents();
             acknowledge.Join();
             machine.Stop();
             Assert.Equal("开始考试", received);
             Assert.Equal("发送完毕\n127.0.0.1 01 成功\n正在发送指令...", tip.Text);
+            Assert.False(changedElsewhere);
 
             form.Send();
             Assert.Equal("发送完毕\n127.0.0.1 01 失败\n正在发送指令...", tip.Text);
+            form.Close();
         }
 
         [Fact]
@@ -265,6 +274,23 @@ namespace GalveVan.Tests.Cbtpa
         }
 
         [Fact]
+        public void ClockCountsUpByWholeMinutesAndStopsWithNoTimeLeft()
+        {
+            SevenSegmentClock clock = new SevenSegmentClock();
+            clock.ToatlMinutes = 2;
+            clock.Timer = new System.Windows.Forms.Timer();
+            MethodInfo tick = typeof(SevenSegmentClock).GetMethod("TimerOnTick", BindingFlags.NonPublic | BindingFlags.Instance);
+            for (int i = 0; i < 60; i++)
+                tick.Invoke(clock, new object[] { null, EventArgs.Empty });
+            Assert.Equal("1:0", clock.InitMinute + ":" + clock.InitSecond);
+
+            clock.ToatlMinutes = 0;
+            clock.Start();
+            tick.Invoke(clock, new object[] { null, EventArgs.Empty });
+            Assert.False(clock.Timer.Enabled);
+        }
+
+        [Fact]
         public void CheckTreeLinksChecksAndReturnsTheCheckedRows()
         {
             DataTable table = new DataTable();
@@ -273,19 +299,20 @@ namespace GalveVan.Tests.Cbtpa
             table.Rows.Add(new object[] { "1", "0", "计算机应用", "" });
             table.Rows.Add(new object[] { "11", "1", "基础知识", "true" });
             table.Rows.Add(new object[] { "12", "1", "操作", "" });
-            TreeViewEx tree = new TreeViewEx();
+            TreeViewEx tree = new TreeViewEx("考试专业");
             tree.CheckBoxes = true;
             tree.IfSelectedChange = true;
             tree.DataSource = table;
             tree.CreateCheckTree();
+            Assert.Single(tree.Nodes);
             Assert.Equal(1, tree.GetSelectedValues().Rows.Count);
 
-            tree.Nodes[0].Nodes[1].Checked = true;
+            tree.Nodes[0].Nodes[0].Nodes[1].Checked = true;
             DataTable checkedRows = tree.GetSelectedValues();
             Assert.Equal(new object[] { "计算机应用", "基础知识", "操作" },
                 new object[] { checkedRows.Rows[0]["name"], checkedRows.Rows[1]["name"], checkedRows.Rows[2]["name"] });
 
-            tree.Nodes[0].Checked = false;
+            tree.Nodes[0].Nodes[0].Checked = false;
             Assert.Equal(0, tree.GetSelectedValues().Rows.Count);
         }
     }
