@@ -48,6 +48,8 @@ namespace Melroro.Cbtpa.UI.ControlUI
 			//获取列在表格显示列中的位置	
 			int col=DataGridTableStyle.GridColumnStyles.IndexOf(this);			
 			DataGridCellPaintEventArgs e=new DataGridCellPaintEventArgs(rowNum,col,cellValue);
+			// e is made here for this cell alone, so its font is freed once the cell is drawn.
+			e.DisposeByPainter=true;
 			if(e!=null)
 			{
 				//设置绘图背景颜色
@@ -117,8 +119,7 @@ namespace Melroro.Cbtpa.UI.ControlUI
 			{
 				base.Paint(g,bounds,source,rowNum,backBrush,foreBrush,alignToRight);
 			}
-			// e is made here for this cell alone, so its font is freed once the cell is drawn.
-			if(e!=null) 
+			if(e!=null && e.DisposeByPainter) 
 				e.Dispose();
 		}
 	}
