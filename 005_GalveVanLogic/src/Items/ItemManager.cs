@@ -729,7 +729,8 @@ namespace GalveVan.Logic.Items
                 SrvCommitResp resp = Utils.DeserializeCommitSrvResp(newstr);
                 if ("ok" == resp.err)
                 {
-                    string iids = resp.iid;
+                    // A reply of ok without iids holds no picture id, as one of no ids.
+                    string iids = resp.iid ?? "";
                     string[] iidstrs = iids.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
                     SrvCommitPicturesResp rspc = new SrvCommitPicturesResp();

@@ -69,8 +69,8 @@ namespace GalveVan.Logic.Model
 
             try
             {
-                // If any step throws, the commit is skipped, the message is printed, and the
-                // tables keep whatever was added before the failure.
+                // If any step throws, the commit is skipped, the message is printed and the
+                // exception is passed on to the caller.
                 DatabaseHelper.G_Instance.BeginTransaction();
                 BuildClassesTree(queue);
                 DatabaseHelper.G_Instance.CommitTransaction();
@@ -80,6 +80,7 @@ namespace GalveVan.Logic.Model
 
 
                 Console.WriteLine(e.Message);
+                throw;
             }
             finally
             {
