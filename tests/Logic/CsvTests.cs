@@ -239,7 +239,7 @@ namespace GalveVan.Tests.Logic
         public void DictionaryFilesMayHoldATitleAndBlankLines()
         {
             string file = Path.Combine(folder.Dir, "dict.txt");
-            string un = File.ReadAllText(Path.Combine(DATA, "../../../005_GalveVanLogic/src/Resources/UN.txt"), Encoding.UTF8);
+            string un = File.ReadAllText(Path.Combine(DATA, "../../../GalveVan.Logic/src/Resources/UN.txt"), Encoding.UTF8);
             File.WriteAllText(file, "版本:1\r\n\r\n" + un.Replace("[/商品类目]", "\r\n[/商品类目]"), Encoding.UTF8);
             TaobaoCSVImportor taobao = new TaobaoCSVImportor();
             taobao.InitializeDict(file);
