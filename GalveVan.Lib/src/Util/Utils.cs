@@ -439,15 +439,14 @@ namespace GalveVan.Lib.Util
             {
                 return;
             }
-            // The flag is true when the text does not match REGEX_CURRENCY, so true means the
-            // input is rejected. A rejected edit is rolled back to the snapshot and the balloon
-            // tip is shown.
-            bool valid = !ApplicationConfig.REGEX_CURRENCY.IsMatch(textBox.Text);
+            // The text is invalid when it does not match REGEX_CURRENCY. A rejected edit is
+            // rolled back to the snapshot and the balloon tip is shown.
+            bool invalid = !ApplicationConfig.REGEX_CURRENCY.IsMatch(textBox.Text);
             // When zero is not allowed, exactly "0.00" is rejected even if it matches the pattern.
             // Other zero spellings such as "0" or "0.0" are not caught by this comparison.
-            if (!allowZero && !valid && textBox.Text == "0.00") { valid = true; }
+            if (!allowZero && !invalid && textBox.Text == "0.00") { invalid = true; }
             //如果发现不符合格式,需要恢复选项
-            if (valid)
+            if (invalid)
             {
                 // This relies on TextBoxKeyPress having stored the text before the change. Setting
                 // Text raises TextChanged again, which then checks the restored text.
@@ -459,7 +458,7 @@ namespace GalveVan.Lib.Util
             {
                 tip = ApplicationConfig.TIP_ERROR_FLOAT_FORMAT_0;
             }
-            BalloonTip(valid, textBox, tip);
+            BalloonTip(invalid, textBox, tip);
         }
 
         /// <summary>
@@ -473,14 +472,14 @@ namespace GalveVan.Lib.Util
             TextBox textBox = sender as TextBox;
             if (textBox == null) { return; }
 
-            // Same rule as the currency handler: true means the text failed REGEX_INTEGER and will
+            // Same rule as the currency handler: invalid means the text failed REGEX_INTEGER and will
             // be rolled back.
-            bool valid = !ApplicationConfig.REGEX_INTEGER.IsMatch(textBox.Text);
+            bool invalid = !ApplicationConfig.REGEX_INTEGER.IsMatch(textBox.Text);
             // When zero is not allowed, only the exact text "0" is rejected here. Inputs like "00"
             // depend on the pattern alone.
-            if (!allowZero && !valid && textBox.Text == "0") { valid = true; }
+            if (!allowZero && !invalid && textBox.Text == "0") { invalid = true; }
             //如果发现不符合格式,需要恢复选项
-            if (valid)
+            if (invalid)
             {
                 RestoreTextbox(textBox);
             }
@@ -490,7 +489,7 @@ namespace GalveVan.Lib.Util
             {
                 tip = ApplicationConfig.TIP_ERROR_INT_FORMAT_0;
             }
-            BalloonTip(valid, textBox, tip);
+            BalloonTip(invalid, textBox, tip);
         }
 
         /// <summary>
