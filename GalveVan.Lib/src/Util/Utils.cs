@@ -649,8 +649,7 @@ namespace GalveVan.Lib.Util
 
         public static int GetCurrentTime()
         {
-            string str = "2008";
-            return Convert.ToInt32(str);
+            return 2008;
         }
 
         /// <summary>
