@@ -672,12 +672,9 @@ namespace GalveVan.Lib.Util
         {
             //字符串含"," 会引起解析错误
             //简单处理 将","转为值为28 的字符, 还原时反过来处理
-            byte src = 0;
             // Commas become the character with value 28 and RevertString turns them back. The
             // round trip is exact only if the content held no value-28 character to begin with.
-            src = 28;
-
-            char dest = (char)src;
+            char dest = (char)28;
 
             // A null content throws here.
             return content.Replace(',', dest);
@@ -687,12 +684,9 @@ namespace GalveVan.Lib.Util
         {
             //字符串含"," 会引起解析错误
             //简单处理 将值为28 的字符转为",", 还原时反过来处理
-            byte src = 0;
-            src = 28;
+            char src = (char)28;
 
-            char dest = (char)src;
-
-            return content.Replace(dest, ',');
+            return content.Replace(src, ',');
         }
 
         /// <summary>
