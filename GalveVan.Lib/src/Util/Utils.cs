@@ -598,13 +598,13 @@ namespace GalveVan.Lib.Util
             }
         }
 
-        public static bool IsDouble(string integer, ref double output)
+        public static bool IsDouble(string number, ref double output)
         {
             try
             {
                 // double.Parse follows the current culture, so the decimal separator depends on
                 // the system settings.
-                output = double.Parse(integer.Trim());
+                output = double.Parse(number.Trim());
                 return true;
             }
             catch (Exception ex)
