@@ -24,7 +24,7 @@ namespace GalveVan.Config
         public static readonly string CLIENT_VERSION = "1.4.0.0";
         /// <summary>
         /// TIP_ERROR_* below use string.Format at type initialization, but they only read consts
-        /// (MAX_FLOAT, MIN_FLOAT_1, MAX_INT), which are compile-time values. So their position in
+        /// (the MIN_* and MAX_* limits), which are compile-time values. So their position in
         /// the file does not matter. If one of those limits ever becomes static readonly, it must
         /// be declared above these lines, or the message will show 0.
         /// </summary>
@@ -33,13 +33,13 @@ namespace GalveVan.Config
         /// Shows as "数值范围：0~999999.99". The upper bound is the same value that FLOAT_PAT enforces
         /// with six integer digits and two decimals.
         /// </summary>
-        public static readonly string TIP_ERROR_FLOAT_FORMAT_0 = string.Format("数值范围：{0}~{1}", 0.0, MAX_FLOAT);
+        public static readonly string TIP_ERROR_FLOAT_FORMAT_0 = string.Format("数值范围：{0}~{1}", MIN_FLOAT_0, MAX_FLOAT);
         public static readonly string TIP_ERROR_FLOAT_FORMAT_1 = string.Format("数值范围：{0}~{1}", MIN_FLOAT_1, MAX_FLOAT);
         /// <summary>
         /// Shows as "数值范围：0~99999". This matches the five-digit cap in INTEGER_PAT.
         /// </summary>
-        public static readonly string TIP_ERROR_INT_FORMAT_0 = string.Format("数值范围：{0}~{1}", 0, MAX_INT);
-        public static readonly string TIP_ERROR_INT_FORMAT_1 = string.Format("数值范围：{0}~{1}", 1, MAX_INT);
+        public static readonly string TIP_ERROR_INT_FORMAT_0 = string.Format("数值范围：{0}~{1}", MIN_INT_0, MAX_INT);
+        public static readonly string TIP_ERROR_INT_FORMAT_1 = string.Format("数值范围：{0}~{1}", MIN_INT_1, MAX_INT);
 
         /// <summary>
         /// 提示不是自动发货的商品
