@@ -25,7 +25,7 @@ namespace Melroro.Cbtpa.Common
         }
 
         /// <summary>The room's rounds marked Examed="1", as RoundInfo.</summary>
-        public IList GetExamedRoundsByRoomID2(string roomId)
+        public IList GetExamedRoundsByRoomID(string roomId)
         {
             if (!examedRounds.Contains(roomId))
                 examedRounds[roomId] = RoundInfo.GetRoundsByRoomID(roomId, true);

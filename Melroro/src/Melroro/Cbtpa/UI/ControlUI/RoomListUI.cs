@@ -70,7 +70,7 @@ namespace Melroro.Cbtpa.UI.ControlUI
             ManageRoom exam = ManageRoom.GetManageRoom();
             foreach (RoomInfo info in place.GetRoomInfoList())
             {
-                IList examedRounds = exam.GetExamedRoundsByRoomID2(info.RoomID);
+                IList examedRounds = exam.GetExamedRoundsByRoomID(info.RoomID);
                 if (!ifAllShow && examedRounds.Count <= 0) continue;
                 TreeNode roomNode = new TreeNode("试室： " + info.Name);
                 roomNode.Tag = info;
