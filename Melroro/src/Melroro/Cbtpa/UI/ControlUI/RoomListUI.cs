@@ -67,10 +67,10 @@ namespace Melroro.Cbtpa.UI.ControlUI
             // Tag type depends on depth: IExamPlace at the root, RoomInfo for rooms, RoundInfo for
             // rounds. OnClickEvent gets that tag, so handlers must check its type.
             rootNode.Tag = place;
-            ManageRoom exam = ManageRoom.GetManageRoom();
+            ManageRoom manageRoom = ManageRoom.GetManageRoom();
             foreach (RoomInfo info in place.GetRoomInfoList())
             {
-                IList examedRounds = exam.GetExamedRoundsByRoomID(info.RoomID);
+                IList examedRounds = manageRoom.GetExamedRoundsByRoomID(info.RoomID);
                 if (!ifAllShow && examedRounds.Count <= 0) continue;
                 TreeNode roomNode = new TreeNode("试室： " + info.Name);
                 roomNode.Tag = info;
@@ -84,8 +84,8 @@ namespace Melroro.Cbtpa.UI.ControlUI
                     roundNode.Tag = round;
                     if (!ifAllShow)
                     {
-                        foreach (RoundInfo info2 in examedRounds)
-                            if (round.RoundID == info2.RoundID)
+                        foreach (RoundInfo examedRound in examedRounds)
+                            if (round.RoundID == examedRound.RoundID)
                                 roomNode.Nodes.Add(roundNode);
                     }
                     else
