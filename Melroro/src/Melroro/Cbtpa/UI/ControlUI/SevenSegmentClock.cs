@@ -322,8 +322,8 @@ namespace Melroro.Cbtpa.UI.ControlUI
             g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
             g.SmoothingMode = SmoothingMode.HighQuality;
 
-            SevenSegmentDisplay daclk = new SevenSegmentDisplay(g);
-            daclk.IsDrawShadow = _isDrawShadow;
+            SevenSegmentDisplay display = new SevenSegmentDisplay(g);
+            display.IsDrawShadow = _isDrawShadow;
 
             GraphicsState state = g.Save();
             g.TranslateTransform(destRect.X, destRect.Y);
@@ -351,15 +351,15 @@ namespace Melroro.Cbtpa.UI.ControlUI
             // 448x64 area and text measuring 100x20 gives min(4.48, 3.2) = 3.2 times the font
             // size. The text is measured again at the new size to centre it and to set
             // ClockStringWidth and ClockStringHeight.
-            SizeF size = daclk.MeasureString(paintStr, this.Font);
+            SizeF size = display.MeasureString(paintStr, this.Font);
             float scale = (float)Math.Min(destRect.Width / size.Width,
                 destRect.Height / size.Height);
             Font scaledFont = new Font(this.Font.FontFamily, scale * this.Font.SizeInPoints);
-            size = daclk.MeasureString(paintStr, scaledFont);
+            size = display.MeasureString(paintStr, scaledFont);
             _clockStringWidth = (int)(size.Width);
             _clockStringHeight = (int)(size.Height);
             using (Brush brush = new SolidBrush(_clockColor))
-                daclk.DrawString(paintStr, scaledFont, brush,
+                display.DrawString(paintStr, scaledFont, brush,
                     (destRect.Width - size.Width) / 2, (destRect.Height - size.Height) / 2
                     );
             scaledFont.Dispose();
