@@ -352,7 +352,7 @@ namespace Melroro.Cbtpa.UI.ControlUI
             // size. The text is measured again at the new size to centre it and to set
             // ClockStringWidth and ClockStringHeight.
             SizeF size = display.MeasureString(paintStr, this.Font);
-            float scale = (float)Math.Min(destRect.Width / size.Width,
+            float scale = Math.Min(destRect.Width / size.Width,
                 destRect.Height / size.Height);
             Font scaledFont = new Font(this.Font.FontFamily, scale * this.Font.SizeInPoints);
             size = display.MeasureString(paintStr, scaledFont);
