@@ -163,22 +163,22 @@ namespace Melroro.Cbtpa.UI.ControlUI
 				tableStyle.GridColumnStyles["报考专业编码"].Width =  0;
 				// Widths are fractions of the current grid width, for example 0.1 of a 480 pixel
 				// grid is 48 pixels; Convert.ToUInt16 rounds and throws on a negative value.
-				tableStyle.GridColumnStyles["报考级别"].Width = (int)Convert.ToUInt16(dataGridList.Width*0.1);
+				tableStyle.GridColumnStyles["报考级别"].Width = Convert.ToUInt16(dataGridList.Width*0.1);
 				tableStyle.GridColumnStyles["报考级别"].Alignment = HorizontalAlignment.Center;
-				tableStyle.GridColumnStyles["报考专业"].Width = (int)Convert.ToUInt16(dataGridList.Width*0.2);
+				tableStyle.GridColumnStyles["报考专业"].Width = Convert.ToUInt16(dataGridList.Width*0.2);
 				tableStyle.GridColumnStyles["报考专业"].Alignment = HorizontalAlignment.Center;
 
 				tableStyle.GridColumnStyles["报考科目编码"].Width = 0;
 					
-				tableStyle.GridColumnStyles["报考科目"].Width = (int)Convert.ToUInt16(dataGridList.Width*0.15);
+				tableStyle.GridColumnStyles["报考科目"].Width = Convert.ToUInt16(dataGridList.Width*0.15);
 				tableStyle.GridColumnStyles["报考科目"].Alignment = HorizontalAlignment.Center;
-				tableStyle.GridColumnStyles["座位号"].Width = (int)Convert.ToUInt16(dataGridList.Width * 0.09);
+				tableStyle.GridColumnStyles["座位号"].Width = Convert.ToUInt16(dataGridList.Width * 0.09);
 				tableStyle.GridColumnStyles["座位号"].Alignment = HorizontalAlignment.Center;
 				
 				tableStyle.GridColumnStyles["考试场次"].Width = 0;
 
 
-				tableStyle.GridColumnStyles["考试时间"].Width = (int)Convert.ToUInt16(dataGridList.Width * 0.35);
+				tableStyle.GridColumnStyles["考试时间"].Width = Convert.ToUInt16(dataGridList.Width * 0.35);
 				tableStyle.GridColumnStyles["考试时间"].Alignment = HorizontalAlignment.Center;
 					
 				
@@ -193,15 +193,15 @@ namespace Melroro.Cbtpa.UI.ControlUI
 					opButtonColumn.HeaderText = "删除";
 
 					opButtonColumn.MappingName = dt.Columns["删除"].ColumnName;
-					opButtonColumn.Width = (int)Convert.ToUInt16(dataGridList.Width*0.1);
+					opButtonColumn.Width = Convert.ToUInt16(dataGridList.Width*0.1);
 					opButtonColumn.CellButtonClicked += new DataGridCellButtonClickEventHandler(Delete);
 					tableStyle.GridColumnStyles.Add(opButtonColumn);
 					tableStyle.GridColumnStyles["删除"].Alignment = HorizontalAlignment.Center;
 
 					// The button column only sees clicks through these forwarded grid mouse
 					// events.
-					dataGridList.MouseDown += new MouseEventHandler(((DataGridButtonColumn)opButtonColumn).HandleMouseDown);
-					dataGridList.MouseUp += new MouseEventHandler(((DataGridButtonColumn)opButtonColumn).HandleMouseUp);
+					dataGridList.MouseDown += new MouseEventHandler(opButtonColumn.HandleMouseDown);
+					dataGridList.MouseUp += new MouseEventHandler(opButtonColumn.HandleMouseUp);
 				}
 
 				// Cleared first, so the style added above is re-added once with the button column.

@@ -140,15 +140,15 @@ namespace Melroro.Cbtpa.UI.ControlUI
 
 				// Column widths are fractions of the grid width, for example 0.52 of 304 pixels is
 				// 158; a hidden column with width 0 stays bound.
-				tableStyle.GridColumnStyles["编号"].Width = (int)Convert.ToUInt16(dataGridList.Width * 0.07);
+				tableStyle.GridColumnStyles["编号"].Width = Convert.ToUInt16(dataGridList.Width * 0.07);
 				tableStyle.GridColumnStyles["编号"].Alignment = HorizontalAlignment.Center;;	
-				tableStyle.GridColumnStyles["违纪类型"].Width = (int)Convert.ToUInt16(dataGridList.Width * 0.1);
+				tableStyle.GridColumnStyles["违纪类型"].Width = Convert.ToUInt16(dataGridList.Width * 0.1);
 				tableStyle.GridColumnStyles["违纪类型"].Alignment = HorizontalAlignment.Center;
 				tableStyle.GridColumnStyles["是否收卷"].Width = 0;
 
-				tableStyle.GridColumnStyles["违纪时间"].Width = (int)Convert.ToUInt16(dataGridList.Width*0.2);
+				tableStyle.GridColumnStyles["违纪时间"].Width = Convert.ToUInt16(dataGridList.Width*0.2);
 				tableStyle.GridColumnStyles["违纪时间"].Alignment = HorizontalAlignment.Center;
-				tableStyle.GridColumnStyles["违纪内容"].Width = (int)Convert.ToUInt16(dataGridList.Width * 0.52);
+				tableStyle.GridColumnStyles["违纪内容"].Width = Convert.ToUInt16(dataGridList.Width * 0.52);
 				tableStyle.GridColumnStyles["违纪内容"].Alignment = HorizontalAlignment.Center;
 				
 
@@ -160,7 +160,7 @@ namespace Melroro.Cbtpa.UI.ControlUI
 				opButtonColumn.HeaderText = "删除";
 
 				opButtonColumn.MappingName = dt.Columns["删除"].ColumnName;
-				opButtonColumn.Width = (int)Convert.ToUInt16(dataGridList.Width*0.1);
+				opButtonColumn.Width = Convert.ToUInt16(dataGridList.Width*0.1);
 				
 				// Removing before adding keeps a handler from being attached twice, so each click
 				// raises Delete once.
