@@ -236,7 +236,6 @@ namespace Melroro.Cbtpa.UI.ControlUI
 						}
 						else
 						{
-							DataTable dt = (DataTable)dataGridList.DataSource;
 						
 				
 							if(rowIndex != -1)
