@@ -220,7 +220,6 @@ namespace Melroro.Cbtpa.UI.ControlUI
 
 				if(ifShowImageButton)
 				{
-					GridColumnStylesCollection clms = tableStyle.GridColumnStyles;
 					if(DGDataSource.Columns.Contains("违纪处理")==false)
 						DGDataSource.Columns.Add("违纪处理");
 					else
@@ -582,7 +581,7 @@ namespace Melroro.Cbtpa.UI.ControlUI
 		/// </summary>
 		public IList GetSelectedExamineeList()
 		{
-			return (IList)SelectedExamineeList();
+			return SelectedExamineeList();
 		}
 
 		/// <summary>
