@@ -534,17 +534,17 @@ namespace Melroro.Cbtpa.UI.ControlUI
 				// cell makes Convert.ToBoolean throw here, and nothing catches it.
 				if(Convert.ToBoolean(examineeInfoDataGrid[i,0].ToString()) == true)
 				{
-					IExamineeInfo ExamineeInfo = new Melroro.Cbtpa.Common.XmlImpl.ExamineeInfo();
-					ExamineeInfo.ExamStatus = 
+					IExamineeInfo info = new Melroro.Cbtpa.Common.XmlImpl.ExamineeInfo();
+					info.ExamStatus = 
 						ExamineeListToDataTable.GetExamStateByHanZI(examineeInfoDataGrid[i,1].ToString());
-					ExamineeInfo.ExamineeID = examineeInfoDataGrid[i,3].ToString();
-					ExamineeInfo.Name = examineeInfoDataGrid[i,4].ToString();
-					ExamineeInfo.Sex =  examineeInfoDataGrid[i,5].ToString();
-					ExamineeInfo.SeatID = examineeInfoDataGrid[i,8].ToString();
-					ExamineeInfo.IPAdress = examineeInfoDataGrid[i,9].ToString();
-					ExamineeInfo.RoomID = this.RoomID;
-					ExamineeInfo.RoundID = this.RoundID;
-					list.Add(ExamineeInfo);
+					info.ExamineeID = examineeInfoDataGrid[i,3].ToString();
+					info.Name = examineeInfoDataGrid[i,4].ToString();
+					info.Sex =  examineeInfoDataGrid[i,5].ToString();
+					info.SeatID = examineeInfoDataGrid[i,8].ToString();
+					info.IPAdress = examineeInfoDataGrid[i,9].ToString();
+					info.RoomID = this.RoomID;
+					info.RoundID = this.RoundID;
+					list.Add(info);
 				}
 			}
 			return list;
