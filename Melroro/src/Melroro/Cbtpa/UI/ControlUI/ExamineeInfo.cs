@@ -323,7 +323,7 @@ namespace Melroro.Cbtpa.UI.ControlUI
 				if(DGDataSource != null)
 				{
 					for(int i = 0 ; i < DGDataSource.Rows.Count;i++)
-						examineeInfoDataGrid[i,0] = true;
+						examineeInfoDataGrid[i,(int)DataColumns.selected] = true;
 				}
 			}
 			else
@@ -332,7 +332,7 @@ namespace Melroro.Cbtpa.UI.ControlUI
 				if(DGDataSource != null)
 				{
 					for(int i = 0 ; i < DGDataSource.Rows.Count;i++)
-						examineeInfoDataGrid[i,0] = false;
+						examineeInfoDataGrid[i,(int)DataColumns.selected] = false;
 				}
 			}
 		}
@@ -358,12 +358,12 @@ namespace Melroro.Cbtpa.UI.ControlUI
 				{				
 					// A click in column 0 toggles that row's check box directly, because the grid
 					// is read-only and would not edit the cell itself.
-					if(hti.Column ==0)
+					if(hti.Column ==(int)DataColumns.selected)
 					{
-						if(Convert.ToBoolean(examineeInfoDataGrid[hti.Row,0].ToString()) ==true)
-							examineeInfoDataGrid[hti.Row,0] = false;
+						if(Convert.ToBoolean(examineeInfoDataGrid[hti.Row,(int)DataColumns.selected].ToString()) ==true)
+							examineeInfoDataGrid[hti.Row,(int)DataColumns.selected] = false;
 						else
-							examineeInfoDataGrid[hti.Row,0] = true;
+							examineeInfoDataGrid[hti.Row,(int)DataColumns.selected] = true;
 					}
 					else
 					{
@@ -379,12 +379,12 @@ namespace Melroro.Cbtpa.UI.ControlUI
 									// number, 4 is name, 5 is sex, 8 is seat and 9 is workstation
 									// address. They must stay in line with the column order of the
 									// data table.
-									string examid = examineeInfoDataGrid[hti.Row,3].ToString();
-									string seatid = examineeInfoDataGrid[hti.Row,8].ToString();
-									string ipAddress = examineeInfoDataGrid[hti.Row,9].ToString();
+									string examid = examineeInfoDataGrid[hti.Row,(int)DataColumns.examId].ToString();
+									string seatid = examineeInfoDataGrid[hti.Row,(int)DataColumns.seatId].ToString();
+									string ipAddress = examineeInfoDataGrid[hti.Row,(int)DataColumns.ipAddress].ToString();
 									// The status cell holds display text. GetExamStateByHanZI
 									// turns it back into a state value for listeners.
-									string examstate = ExamineeListToDataTable.GetExamStateByHanZI(examineeInfoDataGrid[hti.Row,1].ToString());
+									string examstate = ExamineeListToDataTable.GetExamStateByHanZI(examineeInfoDataGrid[hti.Row,(int)DataColumns.state].ToString());
 									
 									DataGridClickEventArg e1 = new DataGridClickEventArg(examid,seatid,ipAddress,examstate);
 									if(this.dataGridClick!=null)
@@ -398,10 +398,10 @@ namespace Melroro.Cbtpa.UI.ControlUI
 									if(examineeInfoDataGrid.IsSelected(rowIndex))
 										examineeInfoDataGrid.UnSelect(rowIndex);
 									
-									string examid = examineeInfoDataGrid[hti.Row,3].ToString();
-									string seatid = examineeInfoDataGrid[hti.Row,8].ToString();
-									string ipAddress = examineeInfoDataGrid[hti.Row,9].ToString();
-									string examstate = ExamineeListToDataTable.GetExamStateByHanZI(examineeInfoDataGrid[hti.Row,1].ToString());
+									string examid = examineeInfoDataGrid[hti.Row,(int)DataColumns.examId].ToString();
+									string seatid = examineeInfoDataGrid[hti.Row,(int)DataColumns.seatId].ToString();
+									string ipAddress = examineeInfoDataGrid[hti.Row,(int)DataColumns.ipAddress].ToString();
+									string examstate = ExamineeListToDataTable.GetExamStateByHanZI(examineeInfoDataGrid[hti.Row,(int)DataColumns.state].ToString());
 									
 									DataGridClickEventArg e1 = new DataGridClickEventArg(examid,seatid,ipAddress,examstate);
 									if(this.dataGridClick!=null)
@@ -456,10 +456,10 @@ namespace Melroro.Cbtpa.UI.ControlUI
 			// Both indexes must be set for it to fire.
 			if(examineeInfoDataGrid.CurrentRowIndex != -1 && rowIndex!=-1)
 			{
-				string examid = examineeInfoDataGrid[rowIndex,3].ToString();
-				string seatid = examineeInfoDataGrid[rowIndex,8].ToString();
-				string ipAddress = examineeInfoDataGrid[rowIndex,9].ToString();
-				string examstate = ExamineeListToDataTable.GetExamStateByHanZI(examineeInfoDataGrid[rowIndex,1].ToString());
+				string examid = examineeInfoDataGrid[rowIndex,(int)DataColumns.examId].ToString();
+				string seatid = examineeInfoDataGrid[rowIndex,(int)DataColumns.seatId].ToString();
+				string ipAddress = examineeInfoDataGrid[rowIndex,(int)DataColumns.ipAddress].ToString();
+				string examstate = ExamineeListToDataTable.GetExamStateByHanZI(examineeInfoDataGrid[rowIndex,(int)DataColumns.state].ToString());
 									
 				DataGridClickEventArg e1 = new DataGridClickEventArg(examid,seatid,ipAddress ,examstate);
 				if(this.dataGridDoubleClick!=null)
@@ -479,12 +479,12 @@ namespace Melroro.Cbtpa.UI.ControlUI
 					// IDs, so the caller must set RoomID and RoundID before the buttons are used.
 					IExamineeInfo info =new Melroro.Cbtpa.Common.XmlImpl.ExamineeInfo();
 					info.ExamStatus = 
-						ExamineeListToDataTable.GetExamStateByHanZI(examineeInfoDataGrid[e.RowIndex,1].ToString());
-					info.ExamineeID = examineeInfoDataGrid[e.RowIndex,3].ToString();
-					info.Name = examineeInfoDataGrid[e.RowIndex,4].ToString();
-					info.Sex =  examineeInfoDataGrid[e.RowIndex,5].ToString();
-					info.SeatID = examineeInfoDataGrid[e.RowIndex,8].ToString();
-					info.IPAdress = examineeInfoDataGrid[e.RowIndex,9].ToString();
+						ExamineeListToDataTable.GetExamStateByHanZI(examineeInfoDataGrid[e.RowIndex,(int)DataColumns.state].ToString());
+					info.ExamineeID = examineeInfoDataGrid[e.RowIndex,(int)DataColumns.examId].ToString();
+					info.Name = examineeInfoDataGrid[e.RowIndex,(int)DataColumns.examName].ToString();
+					info.Sex =  examineeInfoDataGrid[e.RowIndex,(int)DataColumns.sex].ToString();
+					info.SeatID = examineeInfoDataGrid[e.RowIndex,(int)DataColumns.seatId].ToString();
+					info.IPAdress = examineeInfoDataGrid[e.RowIndex,(int)DataColumns.ipAddress].ToString();
 					info.RoomID = this.RoomID;
 					info.RoundID = this.RoundID;
 					
@@ -501,12 +501,12 @@ namespace Melroro.Cbtpa.UI.ControlUI
 				{
 					IExamineeInfo info =new Melroro.Cbtpa.Common.XmlImpl.ExamineeInfo();
 					info.ExamStatus = 
-						ExamineeListToDataTable.GetExamStateByHanZI(examineeInfoDataGrid[e.RowIndex,1].ToString());
-					info.ExamineeID = examineeInfoDataGrid[e.RowIndex,3].ToString();
-					info.Name = examineeInfoDataGrid[e.RowIndex,4].ToString();
-					info.Sex =  examineeInfoDataGrid[e.RowIndex,5].ToString();
-					info.SeatID = examineeInfoDataGrid[e.RowIndex,8].ToString();
-					info.IPAdress = examineeInfoDataGrid[e.RowIndex,9].ToString();
+						ExamineeListToDataTable.GetExamStateByHanZI(examineeInfoDataGrid[e.RowIndex,(int)DataColumns.state].ToString());
+					info.ExamineeID = examineeInfoDataGrid[e.RowIndex,(int)DataColumns.examId].ToString();
+					info.Name = examineeInfoDataGrid[e.RowIndex,(int)DataColumns.examName].ToString();
+					info.Sex =  examineeInfoDataGrid[e.RowIndex,(int)DataColumns.sex].ToString();
+					info.SeatID = examineeInfoDataGrid[e.RowIndex,(int)DataColumns.seatId].ToString();
+					info.IPAdress = examineeInfoDataGrid[e.RowIndex,(int)DataColumns.ipAddress].ToString();
 					info.RoomID = this.RoomID;
 					info.RoundID = this.RoundID;
 					ExceptionProcess(info);
@@ -532,16 +532,16 @@ namespace Melroro.Cbtpa.UI.ControlUI
 			{
 				// Column 0 must hold a value whose text parses as a boolean. An empty or DBNull
 				// cell makes Convert.ToBoolean throw here, and nothing catches it.
-				if(Convert.ToBoolean(examineeInfoDataGrid[i,0].ToString()) == true)
+				if(Convert.ToBoolean(examineeInfoDataGrid[i,(int)DataColumns.selected].ToString()) == true)
 				{
 					IExamineeInfo info = new Melroro.Cbtpa.Common.XmlImpl.ExamineeInfo();
 					info.ExamStatus = 
-						ExamineeListToDataTable.GetExamStateByHanZI(examineeInfoDataGrid[i,1].ToString());
-					info.ExamineeID = examineeInfoDataGrid[i,3].ToString();
-					info.Name = examineeInfoDataGrid[i,4].ToString();
-					info.Sex =  examineeInfoDataGrid[i,5].ToString();
-					info.SeatID = examineeInfoDataGrid[i,8].ToString();
-					info.IPAdress = examineeInfoDataGrid[i,9].ToString();
+						ExamineeListToDataTable.GetExamStateByHanZI(examineeInfoDataGrid[i,(int)DataColumns.state].ToString());
+					info.ExamineeID = examineeInfoDataGrid[i,(int)DataColumns.examId].ToString();
+					info.Name = examineeInfoDataGrid[i,(int)DataColumns.examName].ToString();
+					info.Sex =  examineeInfoDataGrid[i,(int)DataColumns.sex].ToString();
+					info.SeatID = examineeInfoDataGrid[i,(int)DataColumns.seatId].ToString();
+					info.IPAdress = examineeInfoDataGrid[i,(int)DataColumns.ipAddress].ToString();
 					info.RoomID = this.RoomID;
 					info.RoundID = this.RoundID;
 					list.Add(info);
