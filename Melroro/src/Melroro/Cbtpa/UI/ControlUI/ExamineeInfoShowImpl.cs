@@ -139,8 +139,8 @@ namespace  Melroro.Cbtpa.UI.ControlUI
 					// For example, a 120-wide box and a 300x400 photo give 120*400/300 = 160, so
 					// the height becomes 161. Integer division truncates, and the +1 absorbs the
 					// lost fraction.
-					int a = iExamineeInfoShow.PhotoPictureBox.Width*pic.Height/pic.Width;
-					iExamineeInfoShow.PhotoPictureBox.Height = a+1;
+					int photoHeight = iExamineeInfoShow.PhotoPictureBox.Width*pic.Height/pic.Width;
+					iExamineeInfoShow.PhotoPictureBox.Height = photoHeight+1;
 
 					iExamineeInfoShow.PhotoPictureBox.Image = pic;
 				}
