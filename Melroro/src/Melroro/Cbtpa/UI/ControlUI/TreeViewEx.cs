@@ -182,8 +182,7 @@ namespace Melroro.Cbtpa.UI.ControlUI
 		/// <returns>被选中节点所绑定的数据行组成的DataTable</returns>
 		public DataTable GetSelectedValues()
 		{
-			DataTable list = new DataTable();
-			list = treeData.Copy();
+			DataTable list = treeData.Copy();
 			list.Rows.Clear();
 			if (this.CheckBoxes)
 			{
