@@ -61,14 +61,14 @@ namespace Melroro.Cbtpa.UI.ControlUI
         /// FontforeBrush stays null otherwise.
         /// </summary>
         public MyColumnStyle(string headName, int perWidth, string dataColumnName,
-            string dataType, ArrayList dataList, Brush fantForeBrush)
+            string dataType, ArrayList dataList, Brush fontforeBrush)
         {
             HeadName = headName;
             PerWidth = perWidth;
             DataColumnName = dataColumnName;
             DataType = dataType;
             DataList = dataList;
-            FontforeBrush = fantForeBrush;
+            FontforeBrush = fontforeBrush;
         }
     }
 }
