@@ -520,11 +520,11 @@ namespace GalveVan.UI.Comm
         /// <returns>选择的类别Node集合</returns>
         public List<TreeNode> GetCheckNodes()
         {
-            // A fresh list is needed because GetRootNode only appends; reusing the old list would
+            // A fresh list is needed because AddCheckedNodes only appends; reusing the old list would
             // repeat nodes from earlier calls. The order is depth-first, with each parent before
             // its children.
             checknodes = new List<TreeNode>();
-            GetRootNode(null);
+            AddCheckedNodes(null);
             return checknodes;
         }
 
@@ -561,7 +561,7 @@ namespace GalveVan.UI.Comm
             }
         }
 
-        private void GetRootNode(TreeNode ptn)
+        private void AddCheckedNodes(TreeNode ptn)
         {
 
             if (ptn != null)
@@ -572,7 +572,7 @@ namespace GalveVan.UI.Comm
                     {
                         checknodes.Add(tn);
                     }
-                    GetRootNode(tn);
+                    AddCheckedNodes(tn);
                 }
             }
             else
@@ -583,7 +583,7 @@ namespace GalveVan.UI.Comm
                     {
                         checknodes.Add(tn);
                     }
-                    GetRootNode(tn);
+                    AddCheckedNodes(tn);
                 }
             }
         }
