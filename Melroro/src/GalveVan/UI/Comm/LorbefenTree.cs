@@ -775,33 +775,33 @@ namespace GalveVan.UI.Comm
         /// The return stops only the current level, so after a match in a subtree, later siblings
         /// are still searched.
         /// </summary>
-        public void SetSelectedNode(NodeTag lcid)
+        public void SetSelectedNode(NodeTag tag)
         {
             foreach (TreeNode tn in Nodes)
             {
                 NodeTag nt = tn.Tag as NodeTag;
-                if (nt != null && nt.LCID == lcid.LCID && nt.DetailType == lcid.DetailType)
+                if (nt != null && nt.LCID == tag.LCID && nt.DetailType == tag.DetailType)
                 {
                     SelectedNode = tn;
                     tn.Checked = true;
                     return;
                 }
-                SetSelectedNode(tn, lcid);
+                SetSelectedNode(tn, tag);
             }
         }
 
-        private void SetSelectedNode(TreeNode tn1, NodeTag lcid)
+        private void SetSelectedNode(TreeNode parent, NodeTag tag)
         {
-            foreach (TreeNode tn in tn1.Nodes)
+            foreach (TreeNode tn in parent.Nodes)
             {
                 NodeTag nt = tn.Tag as NodeTag;
-                if (nt != null && nt.LCID == lcid.LCID && nt.DetailType == lcid.DetailType)
+                if (nt != null && nt.LCID == tag.LCID && nt.DetailType == tag.DetailType)
                 {
                     SelectedNode = tn;
                     tn.Checked = true;
                     return;
                 }
-                SetSelectedNode(tn, lcid);
+                SetSelectedNode(tn, tag);
             }
         }
 
