@@ -345,8 +345,7 @@ namespace GalveVan.UI.Forms
 			{
 				// An index past the end wraps round: with 5 items, n = 7 returns item 2. The list
 				// must not be empty when this is called.
-				Item item = Objects[n % Objects.Count];
-				return item;
+				return Objects[n % Objects.Count];
 			}
 
 			public override int GetObjectCount()
