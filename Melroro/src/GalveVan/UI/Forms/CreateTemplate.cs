@@ -500,9 +500,9 @@ namespace GalveVan.UI.Forms
 
 			// The tooltip repeats the row's first-column text, the title, which may be cut off in
 			// the column.
-			lorbefenItemList1.RowFormatter = delegate(OLVListItem Item)
+			lorbefenItemList1.RowFormatter = delegate(OLVListItem olvItem)
 			{
-				Item.ToolTipText = Item.Text;
+				olvItem.ToolTipText = olvItem.Text;
 			};
 
 		}
