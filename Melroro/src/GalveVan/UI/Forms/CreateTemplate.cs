@@ -552,8 +552,8 @@ namespace GalveVan.UI.Forms
             }
             switch (item.GetShippingMode())
             {
-                case ShippingMode.Smart:
-                    // Smart mode expects at least three costs, in the order 平邮, 快递, EMS.
+                case ShippingMode.BuyerPay:
+                    // The buyer's costs: at least three, in the order 平邮, 快递, EMS.
                     double[] costs = item.GetShipingCost();
                     if (costs != null)
                     {
@@ -562,7 +562,7 @@ namespace GalveVan.UI.Forms
                         _sb.Append("EMS:" + costs[2].ToString("0.00") + " ");
                     }
                     break;
-                case ShippingMode.NormalTemplate:
+                case ShippingMode.ScTemplate:
                     // Shows the name of the first template whose Scid equals the item's scid.
                     for (int i = 0; i < Model.SCTEmplateList.Count; i++)
                     {
@@ -573,7 +573,7 @@ namespace GalveVan.UI.Forms
                         }
                     }
                     break;
-                case ShippingMode.NoUsefulLife:
+                case ShippingMode.SellerPay:
                     _sb.Append("卖家付费");
                     break;
             }
