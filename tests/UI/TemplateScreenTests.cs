@@ -199,7 +199,7 @@ namespace GalveVan.Tests.UI
         public void NewTemplateIsSavedInTheStorageCategoryWithTheValuesTyped()
         {
             Open();
-            Get<RadioButton>(screen, "rb_use_temp").Checked = true;
+            Get<RadioButton>(screen, "rb_new_temp").Checked = true;
             Storage.SelectedNode = Storage.TemplateRoot;
 
             Form editor = StartEditing(delegate(Form dialog)

@@ -35,8 +35,8 @@ namespace GalveVan.UI.Forms
         /// </summary>
         private VirtualDataSource Datasource = new VirtualDataSource();
 		private GroupBox groupBox3;
-		private RadioButton rb_use_temp;
-		private RadioButton rb_create_temp;
+		private RadioButton rb_new_temp;
+		private RadioButton rb_existing_temp;
 		private FastObjectListView lorbefenItemList1;
 		private OLVColumn olvColumnName;
 		private OLVColumn olvColumnClass;
@@ -71,8 +71,8 @@ namespace GalveVan.UI.Forms
 			this.lorbefenTree2 = new LorbefenTree();
 			this.button1 = new Button();
 			this.groupBox3 = new GroupBox();
-			this.rb_use_temp = new RadioButton();
-			this.rb_create_temp = new RadioButton();
+			this.rb_new_temp = new RadioButton();
+			this.rb_existing_temp = new RadioButton();
 			this.groupBox1.SuspendLayout();
 			((System.ComponentModel.ISupportInitialize)(this.lorbefenItemList1)).BeginInit();
 			this.groupBox2.SuspendLayout();
@@ -246,38 +246,38 @@ namespace GalveVan.UI.Forms
 			// 
 			// groupBox3
 			// 
-			this.groupBox3.Controls.Add(this.rb_use_temp);
-			this.groupBox3.Controls.Add(this.rb_create_temp);
+			this.groupBox3.Controls.Add(this.rb_new_temp);
+			this.groupBox3.Controls.Add(this.rb_existing_temp);
 			this.groupBox3.Location = new Point(7, 10);
 			this.groupBox3.Name = "groupBox3";
 			this.groupBox3.Size = new Size(946, 34);
 			this.groupBox3.TabIndex = 4;
 			this.groupBox3.TabStop = false;
 			// 
-			// rb_use_temp
+			// rb_new_temp
 			// 
-			this.rb_use_temp.AutoSize = true;
-			this.rb_use_temp.Location = new Point(107, 12);
-			this.rb_use_temp.Name = "rb_use_temp";
-			this.rb_use_temp.Size = new Size(71, 16);
-			this.rb_use_temp.TabIndex = 5;
-			this.rb_use_temp.TabStop = true;
-			this.rb_use_temp.Text = "新建模板";
-			this.rb_use_temp.UseVisualStyleBackColor = true;
-			this.rb_use_temp.CheckedChanged += new EventHandler(this.rb_use_temp_CheckedChanged);
+			this.rb_new_temp.AutoSize = true;
+			this.rb_new_temp.Location = new Point(107, 12);
+			this.rb_new_temp.Name = "rb_new_temp";
+			this.rb_new_temp.Size = new Size(71, 16);
+			this.rb_new_temp.TabIndex = 5;
+			this.rb_new_temp.TabStop = true;
+			this.rb_new_temp.Text = "新建模板";
+			this.rb_new_temp.UseVisualStyleBackColor = true;
+			this.rb_new_temp.CheckedChanged += new EventHandler(this.rb_new_temp_CheckedChanged);
 			// 
-			// rb_create_temp
+			// rb_existing_temp
 			// 
-			this.rb_create_temp.AutoSize = true;
-			this.rb_create_temp.Checked = true;
-			this.rb_create_temp.Location = new Point(14, 12);
-			this.rb_create_temp.Name = "rb_create_temp";
-			this.rb_create_temp.Size = new Size(95, 16);
-			this.rb_create_temp.TabIndex = 4;
-			this.rb_create_temp.TabStop = true;
-			this.rb_create_temp.Text = "使用已有模板";
-			this.rb_create_temp.UseVisualStyleBackColor = true;
-			this.rb_create_temp.CheckedChanged += new EventHandler(this.rb_create_temp_CheckedChanged);
+			this.rb_existing_temp.AutoSize = true;
+			this.rb_existing_temp.Checked = true;
+			this.rb_existing_temp.Location = new Point(14, 12);
+			this.rb_existing_temp.Name = "rb_existing_temp";
+			this.rb_existing_temp.Size = new Size(95, 16);
+			this.rb_existing_temp.TabIndex = 4;
+			this.rb_existing_temp.TabStop = true;
+			this.rb_existing_temp.Text = "使用已有模板";
+			this.rb_existing_temp.UseVisualStyleBackColor = true;
+			this.rb_existing_temp.CheckedChanged += new EventHandler(this.rb_existing_temp_CheckedChanged);
 			// 
 			// CreateTemplate
 			// 
@@ -595,9 +595,8 @@ namespace GalveVan.UI.Forms
 				MessageBox.Show("请选择生成模板的分类。", "信息", MessageBoxButtons.OK, MessageBoxIcon.Information);
 				return;
 			}
-			// rb_use_temp is the button labelled 新建模板, so Checked means starting from a blank
-			// template.
-			if (rb_use_temp.Checked)
+			// 新建模板 starts from a blank template.
+			if (rb_new_temp.Checked)
 			{
 				CreateItem();
 			}
@@ -711,9 +710,9 @@ namespace GalveVan.UI.Forms
 			this.Close();
 		}
 
-		private void rb_create_temp_CheckedChanged(object sender, EventArgs e)
+		private void rb_existing_temp_CheckedChanged(object sender, EventArgs e)
 		{
-			if (rb_create_temp.Checked)
+			if (rb_existing_temp.Checked)
 			{
 				groupBox1.Visible = true;
 				// Undoes the other handler's shift of 271 pixels: 50 + 271 = 321 and 249 + 271 =
@@ -725,9 +724,9 @@ namespace GalveVan.UI.Forms
 			}
 		}
 
-		private void rb_use_temp_CheckedChanged(object sender, EventArgs e)
+		private void rb_new_temp_CheckedChanged(object sender, EventArgs e)
 		{
-			if (rb_use_temp.Checked)
+			if (rb_new_temp.Checked)
 			{
 				groupBox1.Visible = false;
 				groupBox2.Location = new Point(7, 50);
