@@ -166,17 +166,17 @@ namespace RennoFen.UI.Controls
 
         bool isDrag = false;
 
-        Point oP= new Point();
+        Point dragStart= new Point();
 
         /// <summary>
-        /// oP is the client point where the drag began. Client coordinates move with the form, so
+        /// dragStart is the client point where the drag began. Client coordinates move with the form, so
         /// shifting by the delta keeps that point under the cursor: press at (50,10), move to
         /// (55,12), and the form moves by (5,2).
         /// </summary>
         void exForm_MouseDown(object sender, MouseEventArgs e)
         {
             isDrag = true;
-            oP = e.Location;
+            dragStart = e.Location;
         }
 
         void exForm_MouseUp(object sender, MouseEventArgs e)
@@ -189,7 +189,7 @@ namespace RennoFen.UI.Controls
             if (isDrag)
             {
                 Point tp = e.Location;
-                this.Location = new Point(Location.X + (tp.X - oP.X), Location.Y + (tp.Y - oP.Y));
+                this.Location = new Point(Location.X + (tp.X - dragStart.X), Location.Y + (tp.Y - dragStart.Y));
             }
         }
 
