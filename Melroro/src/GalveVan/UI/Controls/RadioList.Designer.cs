@@ -75,32 +75,32 @@ namespace GalveVan.UI.Controls
             RadioButtonRenderer.DrawRadioButton(e.Graphics, point, radioButtonState);
             var str = this.Items[e.Index].ToString();
 
-            var strlsit = new List<string>();
+            var segments = new List<string>();
             var stritems = str.Split(new string[] { "<b>" }, StringSplitOptions.RemoveEmptyEntries);
             foreach (var item in stritems)
             {
                 var val = item.Split(new string[] { "</b>" }, StringSplitOptions.RemoveEmptyEntries);
                 if (val.Length == 1 && item.IndexOf("</b>") == -1)
                 {
-                    strlsit.Add("");
+                    segments.Add("");
                 }
                 foreach (var p in val)
                 {
-                    strlsit.Add(p);
+                    segments.Add(p);
                 }
                 if (val.Length == 1 && item.IndexOf("</b>") != -1)
                 {
-                    strlsit.Add("");
+                    segments.Add("");
                 }
             }
 
             var format = new StringFormat(StringFormat.GenericTypographic);
             format.LineAlignment = StringAlignment.Center;
             var point1 = new PointF(re.X, re.Y);
-            int num = 0;
-            foreach (var item in strlsit)
+            int segmentIndex = 0;
+            foreach (var item in segments)
             {
-                if (num % 2 == 0)
+                if (segmentIndex % 2 == 0)
                 {
                     e.Graphics.DrawString(item, e.Font, Brushes.Red, new Rectangle((int)point1.X, re.Y, re.Width, re.Height), format);
                     point1 = new PointF(point1.X + e.Graphics.MeasureString(item, e.Font, re.Width, format).Width, re.Y);
@@ -110,7 +110,7 @@ namespace GalveVan.UI.Controls
                     e.Graphics.DrawString(item, e.Font, checkBrush, new Rectangle((int)point1.X, re.Y, re.Width, re.Height), format);
                     point1 = new PointF(point1.X + e.Graphics.MeasureString(item, e.Font, re.Width, format).Width, re.Y);
                 }
-                num++;
+                segmentIndex++;
             }
             format.Dispose();
         }
