@@ -520,11 +520,11 @@ namespace GalveVan.UI.Comm
         /// <returns>选择的类别Node集合</returns>
         public List<TreeNode> GetCheckNodes()
         {
-            // A fresh list is needed because GetRootNode only appends; reusing the old list would
+            // A fresh list is needed because AddCheckedNodes only appends; reusing the old list would
             // repeat nodes from earlier calls. The order is depth-first, with each parent before
             // its children.
             checknodes = new List<TreeNode>();
-            GetRootNode(null);
+            AddCheckedNodes(null);
             return checknodes;
         }
 
@@ -561,7 +561,7 @@ namespace GalveVan.UI.Comm
             }
         }
 
-        private void GetRootNode(TreeNode ptn)
+        private void AddCheckedNodes(TreeNode ptn)
         {
 
             if (ptn != null)
@@ -572,7 +572,7 @@ namespace GalveVan.UI.Comm
                     {
                         checknodes.Add(tn);
                     }
-                    GetRootNode(tn);
+                    AddCheckedNodes(tn);
                 }
             }
             else
@@ -583,7 +583,7 @@ namespace GalveVan.UI.Comm
                     {
                         checknodes.Add(tn);
                     }
-                    GetRootNode(tn);
+                    AddCheckedNodes(tn);
                 }
             }
         }
@@ -775,33 +775,33 @@ namespace GalveVan.UI.Comm
         /// The return stops only the current level, so after a match in a subtree, later siblings
         /// are still searched.
         /// </summary>
-        public void SetSelectedNode(NodeTag lcid)
+        public void SetSelectedNode(NodeTag tag)
         {
             foreach (TreeNode tn in Nodes)
             {
                 NodeTag nt = tn.Tag as NodeTag;
-                if (nt != null && nt.LCID == lcid.LCID && nt.DetailType == lcid.DetailType)
+                if (nt != null && nt.LCID == tag.LCID && nt.DetailType == tag.DetailType)
                 {
                     SelectedNode = tn;
                     tn.Checked = true;
                     return;
                 }
-                SetSelectedNode(tn, lcid);
+                SetSelectedNode(tn, tag);
             }
         }
 
-        private void SetSelectedNode(TreeNode tn1, NodeTag lcid)
+        private void SetSelectedNode(TreeNode parent, NodeTag tag)
         {
-            foreach (TreeNode tn in tn1.Nodes)
+            foreach (TreeNode tn in parent.Nodes)
             {
                 NodeTag nt = tn.Tag as NodeTag;
-                if (nt != null && nt.LCID == lcid.LCID && nt.DetailType == lcid.DetailType)
+                if (nt != null && nt.LCID == tag.LCID && nt.DetailType == tag.DetailType)
                 {
                     SelectedNode = tn;
                     tn.Checked = true;
                     return;
                 }
-                SetSelectedNode(tn, lcid);
+                SetSelectedNode(tn, tag);
             }
         }
 
