@@ -308,16 +308,16 @@ namespace GalveVan.Logic.Category
             Array.Sort<Category>(srv.Children);//将cat.Children从小到大排序。
             Array.Sort<Category>(loc.Children);
 
-            int privilege = 0, cloud = 0;
+            int localIndex = 0, srvIndex = 0;
             // This is a merge of two Di-sorted lists. A local Di smaller than the current server
             // Di has no server match, so it is deleted with its children. A larger one means the
             // server entry is new, so it is inserted with its children. An equal Di keeps the
             // local row and only syncs its name and children. Example: local [a, c] and server [b,
             // c] give delete a, insert b, then keep c.
-            while (privilege < loc.ChildrenLength && cloud < srv.ChildrenLength)
+            while (localIndex < loc.ChildrenLength && srvIndex < srv.ChildrenLength)
             {
-                Category local_pcat = (Category)loc.Children[privilege];
-                Category srv_pcat = (Category)srv.Children[cloud];
+                Category local_pcat = (Category)loc.Children[localIndex];
+                Category srv_pcat = (Category)srv.Children[srvIndex];
 
                 int cp;//子目录的指向下标符。
                 int cc;//子目录的指向下标符。
@@ -329,7 +329,7 @@ namespace GalveVan.Logic.Category
                         CategoryManager.DeleteCategory(((Category)local_pcat.Children[i]).Lcid, 0);
                     }
                     CategoryManager.DeleteCategory(local_pcat.Lcid, 0);
-                    privilege++;
+                    localIndex++;
                 }
                 else if (local_pcat.Di.CompareTo(srv_pcat.Di) > 0)
                 {
@@ -338,7 +338,7 @@ namespace GalveVan.Logic.Category
                     {
                         CategoryManager.InsertCategory(plcid, srv_pcat.Children[i].Desc, srv_pcat.Children[i].Di, 0);
                     }
-                    cloud++;
+                    srvIndex++;
                 }
                 else
                 {
@@ -395,34 +395,34 @@ namespace GalveVan.Logic.Category
                         cc++;
                     }
 
-                    privilege++;
-                    cloud++;
+                    localIndex++;
+                    srvIndex++;
                 }
             }
 
             //单独处理父目录剩余的情形
-            while (privilege < loc.ChildrenLength)//local_cat为[...]
+            while (localIndex < loc.ChildrenLength)//local_cat为[...]
             {
-                Category local_pcat = (Category)loc.Children[privilege];
+                Category local_pcat = (Category)loc.Children[localIndex];
                 //可能还有子目录
                 for (int i = 0; i < local_pcat.ChildrenLength; i++)
                 {
                     CategoryManager.DeleteCategory(((Category)local_pcat.Children[i]).Lcid, 0);
                 }
                 CategoryManager.DeleteCategory(local_pcat.Lcid, 0);
-                privilege++;
+                localIndex++;
             }
             //user为[...]
-            while (cloud < srv.ChildrenLength)
+            while (srvIndex < srv.ChildrenLength)
             {
-                Category child = (Category)srv.Children[cloud];
+                Category child = (Category)srv.Children[srvIndex];
                 //添加此节点
                 int plcid = CategoryManager.InsertCategory(0, child.Desc, child.Di, 0);
                 for (int i = 0; i < child.ChildrenLength; i++)
                 {
                     CategoryManager.InsertCategory(plcid, child.Children[i].Desc, child.Children[i].Di, 0);
                 }
-                cloud++;
+                srvIndex++;
             }
         }
 
