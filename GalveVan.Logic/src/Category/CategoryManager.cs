@@ -278,7 +278,7 @@ namespace GalveVan.Logic.Category
             {
                 for (int i = 0; i < srv.ChildrenLength; i++)
                 {
-                    Category pcat = (Category)srv.Children[i];
+                    Category pcat = srv.Children[i];
                     int plcid = CategoryManager.InsertCategory(0, pcat.Desc, pcat.Di, 0);
                     for (int j = 0; j < pcat.ChildrenLength; j++)
                     {
@@ -294,10 +294,10 @@ namespace GalveVan.Logic.Category
             {
                 for (int i = 0; i < loc.ChildrenLength; i++)
                 {
-                    Category pcat = (Category)loc.Children[i];
+                    Category pcat = loc.Children[i];
                     for (int j = 0; j < pcat.ChildrenLength; j++)
                     {
-                        CategoryManager.DeleteCategory(((Category)pcat.Children[j]).Lcid, 0);
+                        CategoryManager.DeleteCategory(pcat.Children[j].Lcid, 0);
                     }
                     CategoryManager.DeleteCategory(pcat.Lcid, 0);
                 }
@@ -316,8 +316,8 @@ namespace GalveVan.Logic.Category
             // c] give delete a, insert b, then keep c.
             while (localIndex < loc.ChildrenLength && srvIndex < srv.ChildrenLength)
             {
-                Category local_pcat = (Category)loc.Children[localIndex];
-                Category srv_pcat = (Category)srv.Children[srvIndex];
+                Category local_pcat = loc.Children[localIndex];
+                Category srv_pcat = srv.Children[srvIndex];
 
                 int cp;//子目录的指向下标符。
                 int cc;//子目录的指向下标符。
@@ -326,7 +326,7 @@ namespace GalveVan.Logic.Category
                 {
                     for (int i = 0; i < local_pcat.ChildrenLength; i++)
                     {
-                        CategoryManager.DeleteCategory(((Category)local_pcat.Children[i]).Lcid, 0);
+                        CategoryManager.DeleteCategory(local_pcat.Children[i].Lcid, 0);
                     }
                     CategoryManager.DeleteCategory(local_pcat.Lcid, 0);
                     localIndex++;
@@ -355,8 +355,8 @@ namespace GalveVan.Logic.Category
                     cc = 0;
                     while (cp < local_pcat.ChildrenLength && cc < srv_pcat.ChildrenLength)
                     {
-                        Category local_child = ((Category)local_pcat.Children[cp]);
-                        Category srv_child = ((Category)srv_pcat.Children[cc]);
+                        Category local_child = local_pcat.Children[cp];
+                        Category srv_child = srv_pcat.Children[cc];
 
                         if (local_child.Di.CompareTo(srv_child.Di) < 0)
                         {
@@ -383,14 +383,14 @@ namespace GalveVan.Logic.Category
                     //单独处理子目录剩余的情形
                     while (cp < local_pcat.ChildrenLength)//local_cat为[...]
                     {
-                        Category child = (Category)local_pcat.Children[cp];
+                        Category child = local_pcat.Children[cp];
                         CategoryManager.DeleteCategory(child.Lcid, 0);
                         cp++;
                     }
                     //user为[...]
                     while (cc < srv_pcat.ChildrenLength)
                     {
-                        Category child = (Category)srv_pcat.Children[cc];
+                        Category child = srv_pcat.Children[cc];
                         CategoryManager.InsertCategory(local_pcat.Lcid, child.Desc, child.Di, 0);
                         cc++;
                     }
@@ -403,11 +403,11 @@ namespace GalveVan.Logic.Category
             //单独处理父目录剩余的情形
             while (localIndex < loc.ChildrenLength)//local_cat为[...]
             {
-                Category local_pcat = (Category)loc.Children[localIndex];
+                Category local_pcat = loc.Children[localIndex];
                 //可能还有子目录
                 for (int i = 0; i < local_pcat.ChildrenLength; i++)
                 {
-                    CategoryManager.DeleteCategory(((Category)local_pcat.Children[i]).Lcid, 0);
+                    CategoryManager.DeleteCategory(local_pcat.Children[i].Lcid, 0);
                 }
                 CategoryManager.DeleteCategory(local_pcat.Lcid, 0);
                 localIndex++;
@@ -415,7 +415,7 @@ namespace GalveVan.Logic.Category
             //user为[...]
             while (srvIndex < srv.ChildrenLength)
             {
-                Category child = (Category)srv.Children[srvIndex];
+                Category child = srv.Children[srvIndex];
                 //添加此节点
                 int plcid = CategoryManager.InsertCategory(0, child.Desc, child.Di, 0);
                 for (int i = 0; i < child.ChildrenLength; i++)
