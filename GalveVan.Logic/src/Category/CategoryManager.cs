@@ -1552,18 +1552,18 @@ namespace GalveVan.Logic.Category
                 // If the item already belongs to ToCatID, the relation move is skipped. The
                 // message stays empty, so the status change below still runs with d = -1.
                 int d = -1;
-                bool flag = false;
+                bool alreadyInTarget = false;
                 List<Category> cats = Items.Item.GetCategorysForItem(item.loc_id);
                 foreach (Category c in cats)
                 {
                     if (c.Lcid == ToCatID)
                     {
-                        flag = true;
+                        alreadyInTarget = true;
                         break;
                     }
                 }
 
-                if (!flag)//可移动
+                if (!alreadyInTarget)//可移动
                 {
                     message = MoveItemForStockOrSell(item.loc_id, FromCatID, ToCatID, item.item_name.Value, ref d);
                 }
@@ -1576,18 +1576,18 @@ namespace GalveVan.Logic.Category
             else if (FromType == Items.CateLogType.Stock && ToType == Items.CateLogType.Sell)
             {
                 int d = -1;
-                bool flag = false;
+                bool alreadyInTarget = false;
                 List<Category> cats = Items.Item.GetCategorysForItem(item.loc_id);
                 foreach (Category c in cats)
                 {
                     if (c.Lcid == ToCatID)
                     {
-                        flag = true;
+                        alreadyInTarget = true;
                         break;
                     }
                 }
 
-                if (!flag)
+                if (!alreadyInTarget)
                 {
                     message = MoveItemForStockOrSell(item.loc_id, FromCatID, ToCatID, item.item_name.Value, ref d);
                 }
