@@ -819,9 +819,9 @@ namespace GalveVan.Logic.Category
         public static string MoveItemForStockOrSell(int itemID, int FromCatID, int ToCatID, string itemName, ref int ID)
         {
             string message = "";
-            // d stays -1 unless an action row was written. ID is assigned only at the end, so
+            // actionId stays -1 unless an action row was written. ID is assigned only at the end, so
             // every early failure return leaves the caller's ID unchanged.
-            int d = -1;
+            int actionId = -1;
             if (FromCatID == ToCatID)
             {
                 message = "失败：应该移动到另一个分类下。";
@@ -848,7 +848,7 @@ namespace GalveVan.Logic.Category
                     string[] redoSqlArr = ("update r_item_localcat set lcid={0} where item_loc_id={1} and lcid={2}|" +
                         "delete from u_action_history where id={0}").Split('|');
                     string redoSql = String.Format(redoSqlArr[0], FromCatID, itemID, ToCatID) + "|" + String.Format(redoSqlArr[1], id);
-                    d = Item.InsertActionTableTransaction(undoSql, redoSql, 5);
+                    actionId = Item.InsertActionTableTransaction(undoSql, redoSql, 5);
                     DatabaseHelper.U_Instance.CommitTransaction();
                 }
                 catch (Exception e)
@@ -903,7 +903,7 @@ namespace GalveVan.Logic.Category
                         string redoSql = undoSql.Trim('|');
 
                         //插入历史信息表，用于redo和undo操作
-                        d = Item.InsertActionTableTransaction(undoSql2, redoSql, 6);
+                        actionId = Item.InsertActionTableTransaction(undoSql2, redoSql, 6);
                         DatabaseHelper.U_Instance.CommitTransaction();
                     }
                     catch (Exception e)
@@ -944,7 +944,7 @@ namespace GalveVan.Logic.Category
                             string redoSql = String.Format(redoSqlArr[0], FromCatID, itemID, ToCatID) +
                                 "|" + String.Format(redoSqlArr[1], id) +
                                 "|" + String.Format(redoSqlArr[1], append);
-                            d = Item.InsertActionTableTransaction(undoSql, redoSql, 7);
+                            actionId = Item.InsertActionTableTransaction(undoSql, redoSql, 7);
                             DatabaseHelper.U_Instance.CommitTransaction();
                         }
                         catch (Exception e)
@@ -972,7 +972,7 @@ namespace GalveVan.Logic.Category
                     }
                 }
             }
-            ID = d;
+            ID = actionId;
             return message;
         }
 
@@ -1550,8 +1550,8 @@ namespace GalveVan.Logic.Category
             else if (FromType == Items.CateLogType.Sell && ToType == Items.CateLogType.Stock)
             {
                 // If the item already belongs to ToCatID, the relation move is skipped. The
-                // message stays empty, so the status change below still runs with d = -1.
-                int d = -1;
+                // message stays empty, so the status change below still runs with actionId = -1.
+                int actionId = -1;
                 bool alreadyInTarget = false;
                 List<Category> cats = Items.Item.GetCategorysForItem(item.loc_id);
                 foreach (Category c in cats)
@@ -1565,17 +1565,17 @@ namespace GalveVan.Logic.Category
 
                 if (!alreadyInTarget)//可移动
                 {
-                    message = MoveItemForStockOrSell(item.loc_id, FromCatID, ToCatID, item.item_name.Value, ref d);
+                    message = MoveItemForStockOrSell(item.loc_id, FromCatID, ToCatID, item.item_name.Value, ref actionId);
                 }
-                // When d comes from the relation move, the status change is appended to that same
-                // action row, so one undo reverts both. When no u_action row has id d, the status
+                // When actionId comes from the relation move, the status change is appended to that same
+                // action row, so one undo reverts both. When no u_action row has id actionId, the status
                 // change gets its own row.
                 if (String.IsNullOrEmpty(message))// 可移动类目下移动  
-                    MoveItemFromSellToStock(item, FromCatID, d);
+                    MoveItemFromSellToStock(item, FromCatID, actionId);
             }
             else if (FromType == Items.CateLogType.Stock && ToType == Items.CateLogType.Sell)
             {
-                int d = -1;
+                int actionId = -1;
                 bool alreadyInTarget = false;
                 List<Category> cats = Items.Item.GetCategorysForItem(item.loc_id);
                 foreach (Category c in cats)
@@ -1589,20 +1589,20 @@ namespace GalveVan.Logic.Category
 
                 if (!alreadyInTarget)
                 {
-                    message = MoveItemForStockOrSell(item.loc_id, FromCatID, ToCatID, item.item_name.Value, ref d);
+                    message = MoveItemForStockOrSell(item.loc_id, FromCatID, ToCatID, item.item_name.Value, ref actionId);
                 }
                 if (String.IsNullOrEmpty(message))// 可移动类目下移动  
-                    MoveItemFromStockToSell(item, FromCatID, d);
+                    MoveItemFromStockToSell(item, FromCatID, actionId);
             }
             else if (FromType == Items.CateLogType.Stock && ToType == Items.CateLogType.Stock)
             {
-                int d = -1;
-                message = MoveItemForStockOrSell(item.loc_id, FromCatID, ToCatID, item.item_name.Value, ref d);
+                int actionId = -1;
+                message = MoveItemForStockOrSell(item.loc_id, FromCatID, ToCatID, item.item_name.Value, ref actionId);
             }
             else if (FromType == Items.CateLogType.Sell && ToType == Items.CateLogType.Sell)
             {
-                int d = -1;
-                message = MoveItemForStockOrSell(item.loc_id, FromCatID, ToCatID, item.item_name.Value, ref d);
+                int actionId = -1;
+                message = MoveItemForStockOrSell(item.loc_id, FromCatID, ToCatID, item.item_name.Value, ref actionId);
             }
             else if ((FromType == Items.CateLogType.Sell || FromType == Items.CateLogType.Stock) && ToType == Items.CateLogType.Recycle)//移到回收站
             {
