@@ -147,7 +147,7 @@ namespace GalveVan.Logic.CSV
             string imagefile = row["图片"].ToString();
             if (File.Exists(imagefile))
             {
-                int imgid = Convert.ToInt32(PictureHelper.ImportLocalPicture(imagefile).ToString());
+                int imgid = PictureHelper.ImportLocalPicture(imagefile);
                 // Any non-positive id from the import is normalised to -1.
                 if (imgid <= 0)   imgid = -1;  
                 item.item_img_locid[0] = imgid;

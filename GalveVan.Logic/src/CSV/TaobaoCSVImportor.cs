@@ -169,7 +169,7 @@ namespace GalveVan.Logic.CSV
                int index = Convert.ToInt16(subcategoryarray[2]);
                if (File.Exists(filename)&&index<4)
                {
-                   int numid = Convert.ToInt32(PictureHelper.ImportLocalPicture(filename).ToString());
+                   int numid = PictureHelper.ImportLocalPicture(filename);
                    if (numid <= 0)
                        numid = -1;
                    item.item_img_locid[index] = numid;
