@@ -161,12 +161,12 @@ namespace GalveVan.Logic.CSV
         private void ImageReplace(DataRow row, Item item, string folder)
         {
            string image = row["新图片"].ToString();
-           string[] categoryarray = image.Split(new string[] { ":;" }, StringSplitOptions.RemoveEmptyEntries);
-           foreach (string value in categoryarray)
+           string[] images = image.Split(new string[] { ":;" }, StringSplitOptions.RemoveEmptyEntries);
+           foreach (string value in images)
            {
-               string[] subcategoryarray = value.Split(new string[] { ":" }, StringSplitOptions.RemoveEmptyEntries);
-               string filename = folder + @"\" + subcategoryarray[0] + ".tbi";
-               int index = Convert.ToInt16(subcategoryarray[2]);
+               string[] imageParts = value.Split(new string[] { ":" }, StringSplitOptions.RemoveEmptyEntries);
+               string filename = folder + @"\" + imageParts[0] + ".tbi";
+               int index = Convert.ToInt16(imageParts[2]);
                if (File.Exists(filename)&&index<4)
                {
                    int numid = PictureHelper.ImportLocalPicture(filename);
