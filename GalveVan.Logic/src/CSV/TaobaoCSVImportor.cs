@@ -6,6 +6,7 @@ using System.Data;
 using System.IO;
 using System.Reflection;
 using GalveVan.Lib.Picture;
+using GalveVan.Config;
 using GalveVan.Logic.Classes;
 using GalveVan.Logic.Items;
 using GalveVan.Logic.Common;
@@ -167,7 +168,7 @@ namespace GalveVan.Logic.CSV
                string[] imageParts = value.Split(new string[] { ":" }, StringSplitOptions.RemoveEmptyEntries);
                string filename = folder + @"\" + imageParts[0] + ".tbi";
                int index = Convert.ToInt16(imageParts[2]);
-               if (File.Exists(filename)&&index<4)
+               if (File.Exists(filename)&&index<ApplicationConfig.PIC_MAX_COUNT)
                {
                    int numid = PictureHelper.ImportLocalPicture(filename);
                    if (numid <= 0)
