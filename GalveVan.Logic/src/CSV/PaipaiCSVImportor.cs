@@ -174,8 +174,8 @@ namespace GalveVan.Logic.CSV
             {
                 // The price is stored in hundredths, so "12.5" becomes 1250. A parse failure is
                 // logged and leaves item_price at its previous value.
-                double temp = Convert.ToDouble(attValue) * 100;
-                item.item_price = Convert.ToInt32(temp);
+                double price = Convert.ToDouble(attValue) * 100;
+                item.item_price = Convert.ToInt32(price);
             }
             catch (Exception e)
             {

@@ -266,15 +266,15 @@ namespace GalveVan.Logic.CSV
         /// <param name="item"></param>
         private void OtherReplace(DataRow row, Item item)
         {
-            string temp = row["新旧程度"].ToString();
-            if (temp == "0")
+            string attValue = row["新旧程度"].ToString();
+            if (attValue == "0")
                 item.item_quality = 0;
             else
                 item.item_quality = 1;
-            temp = row["宝贝价格"].ToString();
+            attValue = row["宝贝价格"].ToString();
             try
             {
-                double price = Convert.ToDouble(temp)*100;
+                double price = Convert.ToDouble(attValue)*100;
                 item.item_price =Convert.ToInt32(price);
             }
             catch(Exception ex)
@@ -282,23 +282,23 @@ namespace GalveVan.Logic.CSV
                 log.ErrorFormat(MethodBase.GetCurrentMethod().Name + " : " + ex.Message);
                 throw;
             }
-            temp = row["宝贝数量"].ToString();
+            attValue = row["宝贝数量"].ToString();
             try
             {
-                item.item_count = Convert.ToInt32(temp);
+                item.item_count = Convert.ToInt32(attValue);
             }
             catch (Exception ex)
             {
                 log.ErrorFormat(MethodBase.GetCurrentMethod().Name + " : " + ex.Message);
                 throw;
             }
-            temp = row["发票"].ToString();
-            if (temp == "1")
+            attValue = row["发票"].ToString();
+            if (attValue == "1")
                 item.item_has_invoice = 1;
             else
                 item.item_has_invoice = 0;
-            temp = row["保修"].ToString();
-            if (temp == "1")
+            attValue = row["保修"].ToString();
+            if (attValue == "1")
                 item.item_has_warranty = 1;
             else
                 item.item_has_warranty = 0;
