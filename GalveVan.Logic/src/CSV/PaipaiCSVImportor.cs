@@ -46,10 +46,9 @@ namespace GalveVan.Logic.CSV
         public DataTable GetDataTableFromCSV(string filename)
         {
             CsvStreamReader csvStream = new CsvStreamReader(filename, Encoding.Default);
-            DataTable table = new DataTable();
 
             //to get the column name
-            table = csvStream[1, -1, 1, -1];
+            DataTable table = csvStream[1, -1, 1, -1];
 
             // Index 0 is the header row already used for the columns, so the loop starts at 1.
             for (int i = 1; i < csvStream.RowCount; i++)
