@@ -35,8 +35,8 @@ namespace GalveVan.Logic.Classes
                 }
                 return;
             }
-            XbLabel XbLabel = GetXbLabel(xbJsonAdapter);
-            UpdateXbStatus(reporter, XbLabel);
+            XbLabel srvXbLabel = GetXbLabel(xbJsonAdapter);
+            UpdateXbStatus(reporter, srvXbLabel);
         }
 
         public static int GetXbOption(string icid)
