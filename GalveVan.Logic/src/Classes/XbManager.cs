@@ -77,19 +77,19 @@ namespace GalveVan.Logic.Classes
             }
             XbLabel xblabel = new XbLabel();
             xblabel.md5 = xbLabelJson.md5;
-            string[] stringArray;
-            foreach (string str in xbLabelJson.pairs)
+            string[] parts;
+            foreach (string pair in xbLabelJson.pairs)
             {
                 // Each pair is "icid_number"; entries without exactly one underscore or with a
                 // non-integer number are dropped.
-                stringArray = str.Split('_');
-                if (stringArray.Length == 2)
+                parts = pair.Split('_');
+                if (parts.Length == 2)
                 {
-                    int i = 0;
-                    if (Utils.IsInteger(stringArray[1], ref i))
+                    int xb = 0;
+                    if (Utils.IsInteger(parts[1], ref xb))
                     {
                         // A repeated icid keeps the last value.
-                        xblabel.icidXbMap[stringArray[0]] = i;
+                        xblabel.icidXbMap[parts[0]] = xb;
                     }
                 }
             }
