@@ -29,19 +29,19 @@ namespace GalveVan.Logic.ScTemplate
         private static ShippingCostTemplateList GetShippingCostTemplateList(SctplListJson sctplListJson)
         {
             ShippingCostTemplateList sctemplateList = new ShippingCostTemplateList();
-            ShippingCostTemplate temp;
+            ShippingCostTemplate template;
             foreach (SctplJson item in sctplListJson.sctpls)
             {
-                temp = new ShippingCostTemplate();
+                template = new ShippingCostTemplate();
                 // An scid not exactly 24 characters long becomes ID "0", so a bad server ID is not
                 // rejected here.
-                temp.Scid = new ID(item.scid);
+                template.Scid = new ID(item.scid);
                 // Name and status come HTML-encoded from the server and are decoded before
                 // storing.
-                temp.Name = HttpUtility.HtmlDecode(item.sc_name);
-                temp.Status = HttpUtility.HtmlDecode(item.sc_status);
+                template.Name = HttpUtility.HtmlDecode(item.sc_name);
+                template.Status = HttpUtility.HtmlDecode(item.sc_status);
                 
-                sctemplateList.Add(temp);
+                sctemplateList.Add(template);
             }
             return sctemplateList;
         }
