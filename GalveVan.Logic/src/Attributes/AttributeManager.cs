@@ -40,12 +40,12 @@ namespace GalveVan.Logic.Attributes
 
         private static JsonAttrRoot LoadLocalAtt(string icid)
         {
-            DataTable obj = DatabaseHelper.G_Instance.ExcuteQuery(
+            DataTable table = DatabaseHelper.G_Instance.ExcuteQuery(
                     @"select att from attributes where icid=@icid"
                     , new object[] { icid });
-            if (obj != null && obj.Rows.Count > 0)
+            if (table != null && table.Rows.Count > 0)
             {
-                byte[] bytes = obj.Rows[0]["att"] as byte[];
+                byte[] bytes = table.Rows[0]["att"] as byte[];
                 if (bytes != null)
                 {
                     return Utils.DeserializeSrvResp<JsonAttrRoot>(Encoding.UTF8.GetString(bytes));

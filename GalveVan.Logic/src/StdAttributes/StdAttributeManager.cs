@@ -136,12 +136,12 @@ namespace GalveVan.Logic.StdAttributes
         public static StdAttTree LoadLocalStdAttr(string icid)
         {
             StdAttTree stdatt = null;
-            DataTable obj = DatabaseHelper.G_Instance.ExcuteQuery(
+            DataTable table = DatabaseHelper.G_Instance.ExcuteQuery(
                     @"select key_att from key_attributes where icid=@icid"
                     , new object[] { icid });
-            if (obj != null && obj.Rows.Count > 0)
+            if (table != null && table.Rows.Count > 0)
             {
-                byte[] bytes = obj.Rows[0]["key_att"] as byte[];
+                byte[] bytes = table.Rows[0]["key_att"] as byte[];
                 if (bytes == null)
                 {
                     log.ErrorFormat(MethodBase.GetCurrentMethod().Name + " : bytes == null");
@@ -202,13 +202,13 @@ namespace GalveVan.Logic.StdAttributes
 
 
             //标准属性树形结构获取时间
-            DataTable obj = DatabaseHelper.G_Instance.ExcuteQuery(
+            DataTable table = DatabaseHelper.G_Instance.ExcuteQuery(
                     @"select last_time from key_attributes where icid=@icid"
                     , new object[] { icid });
             DateTime datetime = DateTime.MinValue;
-            if (obj != null && obj.Rows.Count > 0)
+            if (table != null && table.Rows.Count > 0)
             {
-                if (!DateTime.TryParse(obj.Rows[0]["last_time"].ToString(), out datetime))
+                if (!DateTime.TryParse(table.Rows[0]["last_time"].ToString(), out datetime))
                 {
                     log.ErrorFormat(MethodBase.GetCurrentMethod().Name + " : lasttime == null");
                     return datetime;
@@ -331,13 +331,13 @@ namespace GalveVan.Logic.StdAttributes
         /// <returns></returns>
         public static SubAttJsonAdapter GetSubAttFromLocal(string subattid)
         {
-            DataTable obj = DatabaseHelper.G_Instance.ExcuteQuery(
+            DataTable table = DatabaseHelper.G_Instance.ExcuteQuery(
                 @"select sub_att from std_attributes where sub_att_id=@subattid"
                 , new object[] { subattid });
             SubAttJsonAdapter subatt = null;
-            if (obj != null && obj.Rows.Count > 0)
+            if (table != null && table.Rows.Count > 0)
             {
-                byte[] bytes = obj.Rows[0]["sub_att"] as byte[];
+                byte[] bytes = table.Rows[0]["sub_att"] as byte[];
                 if (bytes == null)
                 {
                     log.ErrorFormat(MethodBase.GetCurrentMethod().Name + " : bytes == null");
