@@ -39,8 +39,7 @@ namespace GalveVan.Logic.StdAttributes
                     log.DebugFormat("StdAttr == null  Err:{0}", Utils.LastSrvErr);
                     return null;
                 }
-                StdAttTree root = GetStdAttTree(stdatt);
-                return root;
+                return GetStdAttTree(stdatt);
 
             }
             catch (HttpFatalException ex)
@@ -115,11 +114,10 @@ namespace GalveVan.Logic.StdAttributes
             byte[] data = Encoding.UTF8.GetBytes(ser);
             try
             {
-                string Time = string.Empty;
-                Time = DateTime.Now.ToString();
+                string time = DateTime.Now.ToString();
                 DatabaseHelper.G_Instance.ExcuteNonQuery(
                         @"insert into key_attributes values(@icid,@key_att,@last_time)"
-                        , new object[] { root.CatRoot.StdattID, data, Time});
+                        , new object[] { root.CatRoot.StdattID, data, time});
             }
             catch (Exception ex)
             {
@@ -429,7 +427,7 @@ namespace GalveVan.Logic.StdAttributes
                         if (values[0] == item.idse)
                         {
                             int num = 0;
-                            if (values.Length > 1 && Int32.TryParse(values[1].ToString(), out num))
+                            if (values.Length > 1 && Int32.TryParse(values[1], out num))
                             {
                                 find = true;
                             }
