@@ -468,8 +468,7 @@ namespace GalveVan.Logic.Classes
 
             DataRow dataRow = dataTable.Rows[0];
 
-            Classes categoryVersion = new Classes(icid, uint.Parse(dataRow["version"].ToString()));
-            return categoryVersion;
+            return new Classes(icid, uint.Parse(dataRow["version"].ToString()));
         }
 
         private void LoadSubClassNameIDVersion(ref Classes cat)
