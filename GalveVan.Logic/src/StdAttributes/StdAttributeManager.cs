@@ -85,20 +85,20 @@ namespace GalveVan.Logic.StdAttributes
             }
             for (int i = 0; i < stdatt.cats.Count; i++)
             {
-                StdAttNode keyattreoot = new StdAttNode();
-                keyattreoot.StdattID = stdatt.cats[i].id;
-                keyattreoot.Name = stdatt.cats[i].name;
-                root.CatRoot.Child.Add(keyattreoot);
+                StdAttNode keyAttNode = new StdAttNode();
+                keyAttNode.StdattID = stdatt.cats[i].id;
+                keyAttNode.Name = stdatt.cats[i].name;
+                root.CatRoot.Child.Add(keyAttNode);
                 if (stdatt.cats[i].arr_child == null)
                 {
                     continue;
                 }
                 for (int j = 0; j < stdatt.cats[i].arr_child.Count; j++)
                 {
-                    StdAttNode subattreoot = new StdAttNode();
-                    subattreoot.Name = stdatt.cats[i].arr_child[j].name;
-                    subattreoot.StdattID = stdatt.cats[i].arr_child[j].id;
-                    root.CatRoot.Child[i].Child.Add(subattreoot);
+                    StdAttNode subAttNode = new StdAttNode();
+                    subAttNode.Name = stdatt.cats[i].arr_child[j].name;
+                    subAttNode.StdattID = stdatt.cats[i].arr_child[j].id;
+                    root.CatRoot.Child[i].Child.Add(subAttNode);
                 }
 
             }
