@@ -205,14 +205,14 @@ namespace GalveVan.Logic.CSV
             string cat_prop_value = row["宝贝属性"].ToString();
             
             
-            string[] categoryarray = cat_prop_value.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries);
-            foreach (string value in categoryarray)
+            string[] props = cat_prop_value.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries);
+            foreach (string value in props)
             {
-                string[] subcategoryarray = value.Split(new string[] { ":" }, StringSplitOptions.RemoveEmptyEntries);
-                if (subcategoryarray.Length != 2)
+                string[] propParts = value.Split(new string[] { ":" }, StringSplitOptions.RemoveEmptyEntries);
+                if (propParts.Length != 2)
                     continue;
-                string key = category + "," + subcategoryarray[0];
-                string key1 = key + "," + subcategoryarray[1];
+                string key = category + "," + propParts[0];
+                string key1 = key + "," + propParts[1];
                 string youaprop = GetValueFromDict(_Taobao2LorbefenDict["商品属性名"], key);
                 string youavalue = GetValueFromDict(_Taobao2LorbefenDict["商品属性值"], key1);
                 if (!string.IsNullOrEmpty(youaprop) && !string.IsNullOrEmpty(youavalue))
