@@ -50,9 +50,9 @@ namespace GalveVan.Logic.CSV
         public DataTable GetDataTableFromCSV(string filename)
         {
             DataTable result = new DataTable();
-            string conver = File.ReadAllText(filename, Encoding.Default);
+            string text = File.ReadAllText(filename, Encoding.Default);
 
-            string[] lines = conver.Split(new string[] { "\n\"" }, StringSplitOptions.RemoveEmptyEntries);
+            string[] lines = text.Split(new string[] { "\n\"" }, StringSplitOptions.RemoveEmptyEntries);
             if (lines.Length < 2)
             {
                 return null;
@@ -357,8 +357,8 @@ namespace GalveVan.Logic.CSV
         /// <returns></returns>
         public void InitializeDict(byte[] data)
         {
-            string conver = Encoding.Default.GetString(data);
-            string[] lines = conver.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+            string text = Encoding.Default.GetString(data);
+            string[] lines = text.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
             InitializeDict(lines);
         }
         /// <summary>
