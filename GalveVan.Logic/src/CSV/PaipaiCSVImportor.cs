@@ -46,10 +46,9 @@ namespace GalveVan.Logic.CSV
         public DataTable GetDataTableFromCSV(string filename)
         {
             CsvStreamReader csvStream = new CsvStreamReader(filename, Encoding.Default);
-            DataTable table = new DataTable();
 
             //to get the column name
-            table = csvStream[1, -1, 1, -1];
+            DataTable table = csvStream[1, -1, 1, -1];
 
             // Index 0 is the header row already used for the columns, so the loop starts at 1.
             for (int i = 1; i < csvStream.RowCount; i++)
@@ -147,7 +146,7 @@ namespace GalveVan.Logic.CSV
             string imagefile = row["图片"].ToString();
             if (File.Exists(imagefile))
             {
-                int imgid = Convert.ToInt32(PictureHelper.ImportLocalPicture(imagefile).ToString());
+                int imgid = PictureHelper.ImportLocalPicture(imagefile);
                 // Any non-positive id from the import is normalised to -1.
                 if (imgid <= 0)   imgid = -1;  
                 item.item_img_locid[0] = imgid;
@@ -174,8 +173,8 @@ namespace GalveVan.Logic.CSV
             {
                 // The price is stored in hundredths, so "12.5" becomes 1250. A parse failure is
                 // logged and leaves item_price at its previous value.
-                double temp = Convert.ToDouble(attValue) * 100;
-                item.item_price = Convert.ToInt32(temp);
+                double price = Convert.ToDouble(attValue) * 100;
+                item.item_price = Convert.ToInt32(price);
             }
             catch (Exception e)
             {

@@ -6,6 +6,7 @@ using System.Data;
 using System.IO;
 using System.Reflection;
 using GalveVan.Lib.Picture;
+using GalveVan.Config;
 using GalveVan.Logic.Classes;
 using GalveVan.Logic.Items;
 using GalveVan.Logic.Common;
@@ -49,9 +50,9 @@ namespace GalveVan.Logic.CSV
         public DataTable GetDataTableFromCSV(string filename)
         {
             DataTable result = new DataTable();
-            string conver = File.ReadAllText(filename, Encoding.Default);
+            string text = File.ReadAllText(filename, Encoding.Default);
 
-            string[] lines = conver.Split(new string[] { "\n\"" }, StringSplitOptions.RemoveEmptyEntries);
+            string[] lines = text.Split(new string[] { "\n\"" }, StringSplitOptions.RemoveEmptyEntries);
             if (lines.Length < 2)
             {
                 return null;
@@ -161,15 +162,15 @@ namespace GalveVan.Logic.CSV
         private void ImageReplace(DataRow row, Item item, string folder)
         {
            string image = row["新图片"].ToString();
-           string[] categoryarray = image.Split(new string[] { ":;" }, StringSplitOptions.RemoveEmptyEntries);
-           foreach (string value in categoryarray)
+           string[] images = image.Split(new string[] { ":;" }, StringSplitOptions.RemoveEmptyEntries);
+           foreach (string value in images)
            {
-               string[] subcategoryarray = value.Split(new string[] { ":" }, StringSplitOptions.RemoveEmptyEntries);
-               string filename = folder + @"\" + subcategoryarray[0] + ".tbi";
-               int index = Convert.ToInt16(subcategoryarray[2]);
-               if (File.Exists(filename)&&index<4)
+               string[] imageParts = value.Split(new string[] { ":" }, StringSplitOptions.RemoveEmptyEntries);
+               string filename = folder + @"\" + imageParts[0] + ".tbi";
+               int index = Convert.ToInt16(imageParts[2]);
+               if (File.Exists(filename)&&index<ApplicationConfig.PIC_MAX_COUNT)
                {
-                   int numid = Convert.ToInt32(PictureHelper.ImportLocalPicture(filename).ToString());
+                   int numid = PictureHelper.ImportLocalPicture(filename);
                    if (numid <= 0)
                        numid = -1;
                    item.item_img_locid[index] = numid;
@@ -204,14 +205,14 @@ namespace GalveVan.Logic.CSV
             string cat_prop_value = row["宝贝属性"].ToString();
             
             
-            string[] categoryarray = cat_prop_value.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries);
-            foreach (string value in categoryarray)
+            string[] props = cat_prop_value.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries);
+            foreach (string value in props)
             {
-                string[] subcategoryarray = value.Split(new string[] { ":" }, StringSplitOptions.RemoveEmptyEntries);
-                if (subcategoryarray.Length != 2)
+                string[] propParts = value.Split(new string[] { ":" }, StringSplitOptions.RemoveEmptyEntries);
+                if (propParts.Length != 2)
                     continue;
-                string key = category + "," + subcategoryarray[0];
-                string key1 = key + "," + subcategoryarray[1];
+                string key = category + "," + propParts[0];
+                string key1 = key + "," + propParts[1];
                 string youaprop = GetValueFromDict(_Taobao2LorbefenDict["商品属性名"], key);
                 string youavalue = GetValueFromDict(_Taobao2LorbefenDict["商品属性值"], key1);
                 if (!string.IsNullOrEmpty(youaprop) && !string.IsNullOrEmpty(youavalue))
@@ -265,15 +266,15 @@ namespace GalveVan.Logic.CSV
         /// <param name="item"></param>
         private void OtherReplace(DataRow row, Item item)
         {
-            string temp = row["新旧程度"].ToString();
-            if (temp == "0")
+            string attValue = row["新旧程度"].ToString();
+            if (attValue == "0")
                 item.item_quality = 0;
             else
                 item.item_quality = 1;
-            temp = row["宝贝价格"].ToString();
+            attValue = row["宝贝价格"].ToString();
             try
             {
-                double price = Convert.ToDouble(temp)*100;
+                double price = Convert.ToDouble(attValue)*100;
                 item.item_price =Convert.ToInt32(price);
             }
             catch(Exception ex)
@@ -281,23 +282,23 @@ namespace GalveVan.Logic.CSV
                 log.ErrorFormat(MethodBase.GetCurrentMethod().Name + " : " + ex.Message);
                 throw;
             }
-            temp = row["宝贝数量"].ToString();
+            attValue = row["宝贝数量"].ToString();
             try
             {
-                item.item_count = Convert.ToInt32(temp);
+                item.item_count = Convert.ToInt32(attValue);
             }
             catch (Exception ex)
             {
                 log.ErrorFormat(MethodBase.GetCurrentMethod().Name + " : " + ex.Message);
                 throw;
             }
-            temp = row["发票"].ToString();
-            if (temp == "1")
+            attValue = row["发票"].ToString();
+            if (attValue == "1")
                 item.item_has_invoice = 1;
             else
                 item.item_has_invoice = 0;
-            temp = row["保修"].ToString();
-            if (temp == "1")
+            attValue = row["保修"].ToString();
+            if (attValue == "1")
                 item.item_has_warranty = 1;
             else
                 item.item_has_warranty = 0;
@@ -356,8 +357,8 @@ namespace GalveVan.Logic.CSV
         /// <returns></returns>
         public void InitializeDict(byte[] data)
         {
-            string conver = Encoding.Default.GetString(data);
-            string[] lines = conver.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+            string text = Encoding.Default.GetString(data);
+            string[] lines = text.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
             InitializeDict(lines);
         }
         /// <summary>

@@ -278,7 +278,7 @@ namespace GalveVan.Logic.Category
             {
                 for (int i = 0; i < srv.ChildrenLength; i++)
                 {
-                    Category pcat = (Category)srv.Children[i];
+                    Category pcat = srv.Children[i];
                     int plcid = CategoryManager.InsertCategory(0, pcat.Desc, pcat.Di, 0);
                     for (int j = 0; j < pcat.ChildrenLength; j++)
                     {
@@ -294,10 +294,10 @@ namespace GalveVan.Logic.Category
             {
                 for (int i = 0; i < loc.ChildrenLength; i++)
                 {
-                    Category pcat = (Category)loc.Children[i];
+                    Category pcat = loc.Children[i];
                     for (int j = 0; j < pcat.ChildrenLength; j++)
                     {
-                        CategoryManager.DeleteCategory(((Category)pcat.Children[j]).Lcid, 0);
+                        CategoryManager.DeleteCategory(pcat.Children[j].Lcid, 0);
                     }
                     CategoryManager.DeleteCategory(pcat.Lcid, 0);
                 }
@@ -308,16 +308,16 @@ namespace GalveVan.Logic.Category
             Array.Sort<Category>(srv.Children);//将cat.Children从小到大排序。
             Array.Sort<Category>(loc.Children);
 
-            int privilege = 0, cloud = 0;
+            int localIndex = 0, srvIndex = 0;
             // This is a merge of two Di-sorted lists. A local Di smaller than the current server
             // Di has no server match, so it is deleted with its children. A larger one means the
             // server entry is new, so it is inserted with its children. An equal Di keeps the
             // local row and only syncs its name and children. Example: local [a, c] and server [b,
             // c] give delete a, insert b, then keep c.
-            while (privilege < loc.ChildrenLength && cloud < srv.ChildrenLength)
+            while (localIndex < loc.ChildrenLength && srvIndex < srv.ChildrenLength)
             {
-                Category local_pcat = (Category)loc.Children[privilege];
-                Category srv_pcat = (Category)srv.Children[cloud];
+                Category local_pcat = loc.Children[localIndex];
+                Category srv_pcat = srv.Children[srvIndex];
 
                 int cp;//子目录的指向下标符。
                 int cc;//子目录的指向下标符。
@@ -326,10 +326,10 @@ namespace GalveVan.Logic.Category
                 {
                     for (int i = 0; i < local_pcat.ChildrenLength; i++)
                     {
-                        CategoryManager.DeleteCategory(((Category)local_pcat.Children[i]).Lcid, 0);
+                        CategoryManager.DeleteCategory(local_pcat.Children[i].Lcid, 0);
                     }
                     CategoryManager.DeleteCategory(local_pcat.Lcid, 0);
-                    privilege++;
+                    localIndex++;
                 }
                 else if (local_pcat.Di.CompareTo(srv_pcat.Di) > 0)
                 {
@@ -338,7 +338,7 @@ namespace GalveVan.Logic.Category
                     {
                         CategoryManager.InsertCategory(plcid, srv_pcat.Children[i].Desc, srv_pcat.Children[i].Di, 0);
                     }
-                    cloud++;
+                    srvIndex++;
                 }
                 else
                 {
@@ -355,8 +355,8 @@ namespace GalveVan.Logic.Category
                     cc = 0;
                     while (cp < local_pcat.ChildrenLength && cc < srv_pcat.ChildrenLength)
                     {
-                        Category local_child = ((Category)local_pcat.Children[cp]);
-                        Category srv_child = ((Category)srv_pcat.Children[cc]);
+                        Category local_child = local_pcat.Children[cp];
+                        Category srv_child = srv_pcat.Children[cc];
 
                         if (local_child.Di.CompareTo(srv_child.Di) < 0)
                         {
@@ -383,46 +383,46 @@ namespace GalveVan.Logic.Category
                     //单独处理子目录剩余的情形
                     while (cp < local_pcat.ChildrenLength)//local_cat为[...]
                     {
-                        Category child = (Category)local_pcat.Children[cp];
+                        Category child = local_pcat.Children[cp];
                         CategoryManager.DeleteCategory(child.Lcid, 0);
                         cp++;
                     }
                     //user为[...]
                     while (cc < srv_pcat.ChildrenLength)
                     {
-                        Category child = (Category)srv_pcat.Children[cc];
+                        Category child = srv_pcat.Children[cc];
                         CategoryManager.InsertCategory(local_pcat.Lcid, child.Desc, child.Di, 0);
                         cc++;
                     }
 
-                    privilege++;
-                    cloud++;
+                    localIndex++;
+                    srvIndex++;
                 }
             }
 
             //单独处理父目录剩余的情形
-            while (privilege < loc.ChildrenLength)//local_cat为[...]
+            while (localIndex < loc.ChildrenLength)//local_cat为[...]
             {
-                Category local_pcat = (Category)loc.Children[privilege];
+                Category local_pcat = loc.Children[localIndex];
                 //可能还有子目录
                 for (int i = 0; i < local_pcat.ChildrenLength; i++)
                 {
-                    CategoryManager.DeleteCategory(((Category)local_pcat.Children[i]).Lcid, 0);
+                    CategoryManager.DeleteCategory(local_pcat.Children[i].Lcid, 0);
                 }
                 CategoryManager.DeleteCategory(local_pcat.Lcid, 0);
-                privilege++;
+                localIndex++;
             }
             //user为[...]
-            while (cloud < srv.ChildrenLength)
+            while (srvIndex < srv.ChildrenLength)
             {
-                Category child = (Category)srv.Children[cloud];
+                Category child = srv.Children[srvIndex];
                 //添加此节点
                 int plcid = CategoryManager.InsertCategory(0, child.Desc, child.Di, 0);
                 for (int i = 0; i < child.ChildrenLength; i++)
                 {
                     CategoryManager.InsertCategory(plcid, child.Children[i].Desc, child.Children[i].Di, 0);
                 }
-                cloud++;
+                srvIndex++;
             }
         }
 
@@ -819,9 +819,9 @@ namespace GalveVan.Logic.Category
         public static string MoveItemForStockOrSell(int itemID, int FromCatID, int ToCatID, string itemName, ref int ID)
         {
             string message = "";
-            // d stays -1 unless an action row was written. ID is assigned only at the end, so
+            // actionId stays -1 unless an action row was written. ID is assigned only at the end, so
             // every early failure return leaves the caller's ID unchanged.
-            int d = -1;
+            int actionId = -1;
             if (FromCatID == ToCatID)
             {
                 message = "失败：应该移动到另一个分类下。";
@@ -848,7 +848,7 @@ namespace GalveVan.Logic.Category
                     string[] redoSqlArr = ("update r_item_localcat set lcid={0} where item_loc_id={1} and lcid={2}|" +
                         "delete from u_action_history where id={0}").Split('|');
                     string redoSql = String.Format(redoSqlArr[0], FromCatID, itemID, ToCatID) + "|" + String.Format(redoSqlArr[1], id);
-                    d = Item.InsertActionTableTransaction(undoSql, redoSql, 5);
+                    actionId = Item.InsertActionTableTransaction(undoSql, redoSql, 5);
                     DatabaseHelper.U_Instance.CommitTransaction();
                 }
                 catch (Exception e)
@@ -903,7 +903,7 @@ namespace GalveVan.Logic.Category
                         string redoSql = undoSql.Trim('|');
 
                         //插入历史信息表，用于redo和undo操作
-                        d = Item.InsertActionTableTransaction(undoSql2, redoSql, 6);
+                        actionId = Item.InsertActionTableTransaction(undoSql2, redoSql, 6);
                         DatabaseHelper.U_Instance.CommitTransaction();
                     }
                     catch (Exception e)
@@ -944,7 +944,7 @@ namespace GalveVan.Logic.Category
                             string redoSql = String.Format(redoSqlArr[0], FromCatID, itemID, ToCatID) +
                                 "|" + String.Format(redoSqlArr[1], id) +
                                 "|" + String.Format(redoSqlArr[1], append);
-                            d = Item.InsertActionTableTransaction(undoSql, redoSql, 7);
+                            actionId = Item.InsertActionTableTransaction(undoSql, redoSql, 7);
                             DatabaseHelper.U_Instance.CommitTransaction();
                         }
                         catch (Exception e)
@@ -972,7 +972,7 @@ namespace GalveVan.Logic.Category
                     }
                 }
             }
-            ID = d;
+            ID = actionId;
             return message;
         }
 
@@ -1550,59 +1550,59 @@ namespace GalveVan.Logic.Category
             else if (FromType == Items.CateLogType.Sell && ToType == Items.CateLogType.Stock)
             {
                 // If the item already belongs to ToCatID, the relation move is skipped. The
-                // message stays empty, so the status change below still runs with d = -1.
-                int d = -1;
-                bool flag = false;
+                // message stays empty, so the status change below still runs with actionId = -1.
+                int actionId = -1;
+                bool alreadyInTarget = false;
                 List<Category> cats = Items.Item.GetCategorysForItem(item.loc_id);
                 foreach (Category c in cats)
                 {
                     if (c.Lcid == ToCatID)
                     {
-                        flag = true;
+                        alreadyInTarget = true;
                         break;
                     }
                 }
 
-                if (!flag)//可移动
+                if (!alreadyInTarget)//可移动
                 {
-                    message = MoveItemForStockOrSell(item.loc_id, FromCatID, ToCatID, item.item_name.Value, ref d);
+                    message = MoveItemForStockOrSell(item.loc_id, FromCatID, ToCatID, item.item_name.Value, ref actionId);
                 }
-                // When d comes from the relation move, the status change is appended to that same
-                // action row, so one undo reverts both. When no u_action row has id d, the status
+                // When actionId comes from the relation move, the status change is appended to that same
+                // action row, so one undo reverts both. When no u_action row has id actionId, the status
                 // change gets its own row.
                 if (String.IsNullOrEmpty(message))// 可移动类目下移动  
-                    MoveItemFromSellToStock(item, FromCatID, d);
+                    MoveItemFromSellToStock(item, FromCatID, actionId);
             }
             else if (FromType == Items.CateLogType.Stock && ToType == Items.CateLogType.Sell)
             {
-                int d = -1;
-                bool flag = false;
+                int actionId = -1;
+                bool alreadyInTarget = false;
                 List<Category> cats = Items.Item.GetCategorysForItem(item.loc_id);
                 foreach (Category c in cats)
                 {
                     if (c.Lcid == ToCatID)
                     {
-                        flag = true;
+                        alreadyInTarget = true;
                         break;
                     }
                 }
 
-                if (!flag)
+                if (!alreadyInTarget)
                 {
-                    message = MoveItemForStockOrSell(item.loc_id, FromCatID, ToCatID, item.item_name.Value, ref d);
+                    message = MoveItemForStockOrSell(item.loc_id, FromCatID, ToCatID, item.item_name.Value, ref actionId);
                 }
                 if (String.IsNullOrEmpty(message))// 可移动类目下移动  
-                    MoveItemFromStockToSell(item, FromCatID, d);
+                    MoveItemFromStockToSell(item, FromCatID, actionId);
             }
             else if (FromType == Items.CateLogType.Stock && ToType == Items.CateLogType.Stock)
             {
-                int d = -1;
-                message = MoveItemForStockOrSell(item.loc_id, FromCatID, ToCatID, item.item_name.Value, ref d);
+                int actionId = -1;
+                message = MoveItemForStockOrSell(item.loc_id, FromCatID, ToCatID, item.item_name.Value, ref actionId);
             }
             else if (FromType == Items.CateLogType.Sell && ToType == Items.CateLogType.Sell)
             {
-                int d = -1;
-                message = MoveItemForStockOrSell(item.loc_id, FromCatID, ToCatID, item.item_name.Value, ref d);
+                int actionId = -1;
+                message = MoveItemForStockOrSell(item.loc_id, FromCatID, ToCatID, item.item_name.Value, ref actionId);
             }
             else if ((FromType == Items.CateLogType.Sell || FromType == Items.CateLogType.Stock) && ToType == Items.CateLogType.Recycle)//移到回收站
             {

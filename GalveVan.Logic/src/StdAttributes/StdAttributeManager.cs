@@ -39,8 +39,7 @@ namespace GalveVan.Logic.StdAttributes
                     log.DebugFormat("StdAttr == null  Err:{0}", Utils.LastSrvErr);
                     return null;
                 }
-                StdAttTree root = GetStdAttTree(stdatt);
-                return root;
+                return GetStdAttTree(stdatt);
 
             }
             catch (HttpFatalException ex)
@@ -86,20 +85,20 @@ namespace GalveVan.Logic.StdAttributes
             }
             for (int i = 0; i < stdatt.cats.Count; i++)
             {
-                StdAttNode keyattreoot = new StdAttNode();
-                keyattreoot.StdattID = stdatt.cats[i].id;
-                keyattreoot.Name = stdatt.cats[i].name;
-                root.CatRoot.Child.Add(keyattreoot);
+                StdAttNode keyAttNode = new StdAttNode();
+                keyAttNode.StdattID = stdatt.cats[i].id;
+                keyAttNode.Name = stdatt.cats[i].name;
+                root.CatRoot.Child.Add(keyAttNode);
                 if (stdatt.cats[i].arr_child == null)
                 {
                     continue;
                 }
                 for (int j = 0; j < stdatt.cats[i].arr_child.Count; j++)
                 {
-                    StdAttNode subattreoot = new StdAttNode();
-                    subattreoot.Name = stdatt.cats[i].arr_child[j].name;
-                    subattreoot.StdattID = stdatt.cats[i].arr_child[j].id;
-                    root.CatRoot.Child[i].Child.Add(subattreoot);
+                    StdAttNode subAttNode = new StdAttNode();
+                    subAttNode.Name = stdatt.cats[i].arr_child[j].name;
+                    subAttNode.StdattID = stdatt.cats[i].arr_child[j].id;
+                    root.CatRoot.Child[i].Child.Add(subAttNode);
                 }
 
             }
@@ -115,11 +114,10 @@ namespace GalveVan.Logic.StdAttributes
             byte[] data = Encoding.UTF8.GetBytes(ser);
             try
             {
-                string Time = string.Empty;
-                Time = DateTime.Now.ToString();
+                string time = DateTime.Now.ToString();
                 DatabaseHelper.G_Instance.ExcuteNonQuery(
                         @"insert into key_attributes values(@icid,@key_att,@last_time)"
-                        , new object[] { root.CatRoot.StdattID, data, Time});
+                        , new object[] { root.CatRoot.StdattID, data, time});
             }
             catch (Exception ex)
             {
@@ -136,12 +134,12 @@ namespace GalveVan.Logic.StdAttributes
         public static StdAttTree LoadLocalStdAttr(string icid)
         {
             StdAttTree stdatt = null;
-            DataTable obj = DatabaseHelper.G_Instance.ExcuteQuery(
+            DataTable table = DatabaseHelper.G_Instance.ExcuteQuery(
                     @"select key_att from key_attributes where icid=@icid"
                     , new object[] { icid });
-            if (obj != null && obj.Rows.Count > 0)
+            if (table != null && table.Rows.Count > 0)
             {
-                byte[] bytes = obj.Rows[0]["key_att"] as byte[];
+                byte[] bytes = table.Rows[0]["key_att"] as byte[];
                 if (bytes == null)
                 {
                     log.ErrorFormat(MethodBase.GetCurrentMethod().Name + " : bytes == null");
@@ -202,13 +200,13 @@ namespace GalveVan.Logic.StdAttributes
 
 
             //标准属性树形结构获取时间
-            DataTable obj = DatabaseHelper.G_Instance.ExcuteQuery(
+            DataTable table = DatabaseHelper.G_Instance.ExcuteQuery(
                     @"select last_time from key_attributes where icid=@icid"
                     , new object[] { icid });
             DateTime datetime = DateTime.MinValue;
-            if (obj != null && obj.Rows.Count > 0)
+            if (table != null && table.Rows.Count > 0)
             {
-                if (!DateTime.TryParse(obj.Rows[0]["last_time"].ToString(), out datetime))
+                if (!DateTime.TryParse(table.Rows[0]["last_time"].ToString(), out datetime))
                 {
                     log.ErrorFormat(MethodBase.GetCurrentMethod().Name + " : lasttime == null");
                     return datetime;
@@ -331,13 +329,13 @@ namespace GalveVan.Logic.StdAttributes
         /// <returns></returns>
         public static SubAttJsonAdapter GetSubAttFromLocal(string subattid)
         {
-            DataTable obj = DatabaseHelper.G_Instance.ExcuteQuery(
+            DataTable table = DatabaseHelper.G_Instance.ExcuteQuery(
                 @"select sub_att from std_attributes where sub_att_id=@subattid"
                 , new object[] { subattid });
             SubAttJsonAdapter subatt = null;
-            if (obj != null && obj.Rows.Count > 0)
+            if (table != null && table.Rows.Count > 0)
             {
-                byte[] bytes = obj.Rows[0]["sub_att"] as byte[];
+                byte[] bytes = table.Rows[0]["sub_att"] as byte[];
                 if (bytes == null)
                 {
                     log.ErrorFormat(MethodBase.GetCurrentMethod().Name + " : bytes == null");
@@ -429,7 +427,7 @@ namespace GalveVan.Logic.StdAttributes
                         if (values[0] == item.idse)
                         {
                             int num = 0;
-                            if (values.Length > 1 && Int32.TryParse(values[1].ToString(), out num))
+                            if (values.Length > 1 && Int32.TryParse(values[1], out num))
                             {
                                 find = true;
                             }
