@@ -2141,7 +2141,7 @@ namespace GalveVan.Logic.Items
         public static List<int> DeletePhysics(List<Item> list, BackgroundWorker reporter)
         {
             List<int> _list = new List<int>();
-            int num = 0;
+            int progress = 0;
             reporter.ReportProgress(0, list.Count);
             foreach (Item _item in list)
             {
@@ -2151,7 +2151,7 @@ namespace GalveVan.Logic.Items
                 }
                 _item.DeletePhysics();
                 _list.Add(_item.loc_id);
-                reporter.ReportProgress(++num);
+                reporter.ReportProgress(++progress);
             }
             return _list;
         }
@@ -2347,21 +2347,21 @@ namespace GalveVan.Logic.Items
             "case item_has_invoice when 0 then 0 else 1 end as item_has_invoice,case item_has_warranty when 0 then 0 else 1 end as item_has_warranty, item_quality,item_desc,item_img0_id||'|'||item_img1_id||'|'||item_img2_id||'|'||item_img3_id," +
             "vt_item_attr,vt_item_custom_attr, case loc_is_recommand when 0 then 0 else 1 end as loc_is_recommand,loc_img0_id||'|'||loc_img1_id||'|'||loc_img2_id||'|'||loc_img3_id, scid,xb,pid";
 
-        public void ExportCsvByCatID(int catID,CateLogType type, BackgroundWorker reporter,StreamWriter sw,ref int num)
+        public void ExportCsvByCatID(int catID,CateLogType type, BackgroundWorker reporter,StreamWriter sw,ref int progress)
         {
             if (type == CateLogType.Illegal)
             {
-                Item.GetIllegalItems(sw,reporter,ref num);
+                Item.GetIllegalItems(sw,reporter,ref progress);
                 return;
             }
             else if (type == CateLogType.Recycle)
             {
-                Item.GetRecycleItems(sw, reporter, ref num);
+                Item.GetRecycleItems(sw, reporter, ref progress);
                 return;
             }
             else if (type == CateLogType.SellAndStock)
             {
-                Item.GetSellAndStockItems(sw, reporter, ref num);
+                Item.GetSellAndStockItems(sw, reporter, ref progress);
                 return;
             }
 
@@ -2388,7 +2388,7 @@ namespace GalveVan.Logic.Items
             {
                CsvStreamWriter cs = new CsvStreamWriter();
                cs.AddData(_dt, 1);
-               cs.Save(reporter,sw,ref num);
+               cs.Save(reporter,sw,ref progress);
             }
         }
 
@@ -2461,7 +2461,7 @@ namespace GalveVan.Logic.Items
         /// 线上出售中和仓库中的商品
         /// </summary>
         /// <returns></returns>
-        public static void GetSellAndStockItems(StreamWriter sw, BackgroundWorker reporter, ref int num)
+        public static void GetSellAndStockItems(StreamWriter sw, BackgroundWorker reporter, ref int progress)
         {
             string sql = "Select " + CsvColumns + " from t_item as T where T.loc_type=1 and loc_delete=0";
             DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery(sql);
@@ -2469,7 +2469,7 @@ namespace GalveVan.Logic.Items
             {
                 CsvStreamWriter cs = new CsvStreamWriter();
                 cs.AddData(_dt, 1);
-                cs.Save(reporter, sw, ref num);
+                cs.Save(reporter, sw, ref progress);
             }
         }
         /// <summary>
@@ -2555,7 +2555,7 @@ namespace GalveVan.Logic.Items
             DeleteActionTable();
             if (list != null)
             {
-                int num = 0;
+                int progress = 0;
                 reporter.ReportProgress(0, list.Count);
                 foreach (Item _item in list)
                 {
@@ -2565,7 +2565,7 @@ namespace GalveVan.Logic.Items
                     }
                     _item.Delete();
                     _list.Add(_item.loc_id);
-                    reporter.ReportProgress(++num);
+                    reporter.ReportProgress(++progress);
                 }
             }
             return _list;
@@ -2774,14 +2774,14 @@ namespace GalveVan.Logic.Items
         /// <summary>
         /// 导出回收站中的商品
         /// </summary>
-        public static void GetRecycleItems(StreamWriter sw, BackgroundWorker reporter, ref int num)
+        public static void GetRecycleItems(StreamWriter sw, BackgroundWorker reporter, ref int progress)
         {
             DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("Select " + CsvColumns + " from t_item as T where T.loc_id in (select item_loc_id from r_item_localcat as R where R.deleted=1) or T.loc_delete = 1");
             if (_dt != null && _dt.Rows.Count > 0)
             {
                 CsvStreamWriter cs = new CsvStreamWriter();
                 cs.AddData(_dt, 1);
-                cs.Save(reporter, sw,ref num);
+                cs.Save(reporter, sw,ref progress);
             }
         }
 
@@ -2853,7 +2853,7 @@ namespace GalveVan.Logic.Items
         /// <param name="list">要取出的商品集合</param>
         public static void WithdrawFromRecycle(List<Item> list, BackgroundWorker reporter)
         {
-            int num = 0;
+            int progress = 0;
             reporter.ReportProgress(0, list.Count);
             foreach (Item _item in list)
             {
@@ -2862,7 +2862,7 @@ namespace GalveVan.Logic.Items
                     return;
                 }
                 Item.WithdrawFromRecycle(_item);
-                reporter.ReportProgress(++num);
+                reporter.ReportProgress(++progress);
             }
         }
         /// <summary>
@@ -3447,7 +3447,7 @@ namespace GalveVan.Logic.Items
         /// </summary>
         /// <param name="itemInfo"></param>
         /// <param name="catList"></param>
-        private void UploadCatModify(string itemInfo, ArrayList catList, ref int num, StreamWriter writer, BackgroundWorker worker)
+        private void UploadCatModify(string itemInfo, ArrayList catList, ref int progress, StreamWriter writer, BackgroundWorker worker)
         {
             string _itemRootId = itemInfo.Split('|')[0];
             string _itemName = itemInfo.Split('|')[1];
@@ -3500,8 +3500,8 @@ namespace GalveVan.Logic.Items
                         }
                     }
                 }
-                num++;
-                worker.ReportProgress(num, ("为【" + _itemName + "】修改分类"));
+                progress++;
+                worker.ReportProgress(progress, ("为【" + _itemName + "】修改分类"));
             }
         }
         #endregion
@@ -3965,10 +3965,10 @@ namespace GalveVan.Logic.Items
 
         #region 下载某个分类下的商品
 
-        public void UpdateItemsForCatsFromServerToLocal(List<int> catIdlist, List<int> catpidList, BackgroundWorker worker, ref int num)
+        public void UpdateItemsForCatsFromServerToLocal(List<int> catIdlist, List<int> catpidList, BackgroundWorker worker, ref int total)
         {
             int number = 0;
-            int counnumber = 0;
+            int progress = 0;
             string _downloadLogFileName = Utils.GetFilePathForSynchronizationLog("DownLoad");
 
             StreamWriter writer = new StreamWriter(_downloadLogFileName, false, Encoding.Default);
@@ -3986,12 +3986,12 @@ namespace GalveVan.Logic.Items
                         number += _ridList.tn;
                     }
                 }
-                num = number;
+                total = number;
                 worker.ReportProgress(0, number + 1);
                 
                 for (int i = 0; i < catIdlist.Count;++i)
                  {
-                    this.UpdateItemsForCatFromServerToLocal(catIdlist[i],catpidList[i], worker, writer, ref counnumber);
+                    this.UpdateItemsForCatFromServerToLocal(catIdlist[i],catpidList[i], worker, writer, ref progress);
                 }
                 writer.Close();
 
@@ -4499,7 +4499,7 @@ namespace GalveVan.Logic.Items
         /// <summary>
         /// 保存分类操作过滤 删除和添加统一起来
         /// </summary>
-        public void FilterActionHistory(BackgroundWorker reporter, ref int num,StreamWriter writer,List<int> except_loc_ids)
+        public void FilterActionHistory(BackgroundWorker reporter, ref int progress,StreamWriter writer,List<int> except_loc_ids)
         {
             //清除无效记录
             DatabaseHelper.U_Instance.ExcuteNonQuery("delete from u_action_history where (cat_id1 not in (select lcid from t_localcat)) or (item_loc_id not in (select loc_id from t_item))");
@@ -4554,13 +4554,13 @@ namespace GalveVan.Logic.Items
 
                         if (_logList.Count > 0)
                         {
-                            this.UploadCatModify(_dt.Rows[i]["item_rootid"].ToString() + "|" + _dt.Rows[i]["item_name"].ToString() + "|" + _dt.Rows[i]["loc_id"].ToString(), _logList, ref num, writer, reporter);
+                            this.UploadCatModify(_dt.Rows[i]["item_rootid"].ToString() + "|" + _dt.Rows[i]["item_name"].ToString() + "|" + _dt.Rows[i]["loc_id"].ToString(), _logList, ref progress, writer, reporter);
                         }
                     }
                     else
                     {
-                        num++;
-                        reporter.ReportProgress(num, ("为【" + _dt.Rows[i]["item_name"].ToString() + "】修改分类"));
+                        progress++;
+                        reporter.ReportProgress(progress, ("为【" + _dt.Rows[i]["item_name"].ToString() + "】修改分类"));
                     }
                 }
             }
@@ -4718,7 +4718,7 @@ namespace GalveVan.Logic.Items
         public static bool UnDoAction(System.ComponentModel.BackgroundWorker reporter)
         {
             DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("select id, undo,action from u_action where type=1");
-            int num = 0;
+            int progress = 0;
             if (_dt != null && _dt.Rows.Count > 0)
             {
                 reporter.ReportProgress(0, _dt.Rows.Count);
@@ -4754,7 +4754,7 @@ namespace GalveVan.Logic.Items
                         DatabaseHelper.U_Instance.ExcuteNonQuery("update u_action set undo=@sql where id=@id", _redoSql, int.Parse(_dt.Rows[i]["id"].ToString()));
                     }
                     Item.UpdateActionTable("type", 0, int.Parse(_dt.Rows[i]["id"].ToString()));                   
-                    reporter.ReportProgress(++num);
+                    reporter.ReportProgress(++progress);
                 }
                 return true;
             }
@@ -4824,7 +4824,7 @@ namespace GalveVan.Logic.Items
             DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("select id,redo,undo,action from u_action where type=0");
             if (_dt != null && _dt.Rows.Count > 0)
             {
-                int num = 0;
+                int progress = 0;
                 reporter.ReportProgress(0, _dt.Rows.Count);
                 for (int i = 0; i < _dt.Rows.Count; i++)
                 {
@@ -4871,7 +4871,7 @@ namespace GalveVan.Logic.Items
                         }
                     }
                     Item.UpdateActionTable("type", 1, int.Parse(_dt.Rows[i]["id"].ToString()));
-                    reporter.ReportProgress(++num);
+                    reporter.ReportProgress(++progress);
                 }
                 return true;
             }
@@ -4947,7 +4947,7 @@ namespace GalveVan.Logic.Items
         /// <summary>
         /// 导出非法商品表里的商品
         /// </summary>
-        public static void GetIllegalItems(StreamWriter sw, BackgroundWorker reporter, ref int num)
+        public static void GetIllegalItems(StreamWriter sw, BackgroundWorker reporter, ref int progress)
         {
             DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("Select " + CsvColumns + " from t_item as T where T.item_status=-2 and loc_delete=0");
   
@@ -4955,7 +4955,7 @@ namespace GalveVan.Logic.Items
             {
                 CsvStreamWriter cs = new CsvStreamWriter();
                 cs.AddData(_dt, 1);
-                cs.Save(reporter, sw, ref num);
+                cs.Save(reporter, sw, ref progress);
             }
         }
 

@@ -28,7 +28,7 @@ namespace GalveVan.Logic.Items
             }
 
             Item item = new Item();
-            int num = 0;
+            int progress = 0;
             StreamWriter writer = null;
 
             try
@@ -42,11 +42,11 @@ namespace GalveVan.Logic.Items
                 foreach (Category.NodeTag tag in ItemCats)
                 {
                     // On cancellation the remaining categories are skipped, but the method still
-                    // returns success and leaves a partial file. The num counter is passed by ref
+                    // returns success and leaves a partial file. The progress counter is passed by ref
                     // so it keeps counting across categories.
                     if (!reporter.CancellationPending)
                     {
-                        item.ExportCsvByCatID(tag.LCID, tag.DetailType, reporter, writer, ref num);
+                        item.ExportCsvByCatID(tag.LCID, tag.DetailType, reporter, writer, ref progress);
                     }
                 }
             }
@@ -144,7 +144,7 @@ namespace GalveVan.Logic.Items
                     // The first report carries the total row count as user state. Later reports
                     // carry the absolute number of rows processed.
                     reporter.ReportProgress(0, lis.Count);
-                    int num = 0;
+                    int progress = 0;
                     foreach (ArrayList list in lis)
                     {
                         if (reporter.CancellationPending)
@@ -165,7 +165,7 @@ namespace GalveVan.Logic.Items
                         {
                             ItemExchange.log.ErrorFormat(MethodInfo.GetCurrentMethod().Name + " : " + ex.Message);
                         }
-                        reporter.ReportProgress(++num);
+                        reporter.ReportProgress(++progress);
                     }                    
                 }
             }
