@@ -629,8 +629,7 @@ namespace GalveVan.Logic.Items
         /// <returns></returns>
         public Item CopyItem()
         {
-            Item _res = Utils.CloneObject(this) as Item;
-            return _res;
+            return Utils.CloneObject(this) as Item;
         }
 
         /// <summary>
@@ -2444,8 +2443,7 @@ namespace GalveVan.Logic.Items
         public static List<Item> GetSellAndStockItems()
         {
             string sql = "Select  T.* from t_item as T where T.loc_type=1 and loc_delete=0";
-            DataTable _dt = new DataTable();
-            _dt = DatabaseHelper.U_Instance.ExcuteQuery(sql);
+            DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery(sql);
             List<Item> _itemList = new List<Item> { };
             if (_dt.Rows.Count > 0)
             {
@@ -2757,8 +2755,7 @@ namespace GalveVan.Logic.Items
         /// <returns></returns>
         public static List<Item> GetRecycleItems()
         {
-            DataTable _dt = new DataTable();
-            _dt = DatabaseHelper.U_Instance.ExcuteQuery("Select  T.* from t_item as T where T.loc_id in (select item_loc_id from r_item_localcat as R where R.deleted=1) or T.loc_delete = 1");
+            DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("Select  T.* from t_item as T where T.loc_id in (select item_loc_id from r_item_localcat as R where R.deleted=1) or T.loc_delete = 1");
 
             List<Item> _itemList = new List<Item> { };
             if (_dt != null && _dt.Rows.Count > 0)
@@ -2900,8 +2897,7 @@ namespace GalveVan.Logic.Items
 
         public DataTable GetNewCreateItems()
         {
-            DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("select loc_id from t_item where item_rootid='0' and loc_type=1 and item_status>0 and loc_delete=0");
-            return _dt;
+            return DatabaseHelper.U_Instance.ExcuteQuery("select loc_id from t_item where item_rootid='0' and loc_type=1 and item_status>0 and loc_delete=0");
         }
 
         public static int GetModifyItemsCount()
@@ -2916,8 +2912,7 @@ namespace GalveVan.Logic.Items
 
         public DataTable GetModifyItems()
         {
-            DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("select loc_id from t_item where item_rootid<>'0' and loc_edit=1 and loc_delete=0");
-            return _dt;
+            return DatabaseHelper.U_Instance.ExcuteQuery("select loc_id from t_item where item_rootid<>'0' and loc_edit=1 and loc_delete=0");
         }
 
         public static int GetDeletedItemsCount()
@@ -2932,8 +2927,7 @@ namespace GalveVan.Logic.Items
 
         public DataTable GetDeletedItems()
         {
-            DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("select loc_id from t_item where item_rootid<>'0' and loc_delete=1");
-            return _dt;
+            return DatabaseHelper.U_Instance.ExcuteQuery("select loc_id from t_item where item_rootid<>'0' and loc_delete=1");
         }
 
         public static int GetOnLineItemsCount()
@@ -2948,8 +2942,7 @@ namespace GalveVan.Logic.Items
 
         public DataTable GetOnLineItems()
         {
-            DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("select loc_id from t_item where item_rootid<>'0' and loc_on>0");
-            return _dt;
+            return DatabaseHelper.U_Instance.ExcuteQuery("select loc_id from t_item where item_rootid<>'0' and loc_on>0");
         }
 
         public static int GetOffLineItemsCount()
@@ -2964,8 +2957,7 @@ namespace GalveVan.Logic.Items
 
         public DataTable GetOffLineItems()
         {
-            DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("select loc_id from t_item where item_rootid<>'0' and loc_on<0");
-            return _dt;
+            return DatabaseHelper.U_Instance.ExcuteQuery("select loc_id from t_item where item_rootid<>'0' and loc_on<0");
         }
 
         /// <summary>
@@ -4930,8 +4922,7 @@ namespace GalveVan.Logic.Items
         /// </summary>
         public static List<Item> GetIllegalItems()
         {
-            DataTable _dt = new DataTable();
-            _dt = DatabaseHelper.U_Instance.ExcuteQuery("Select  T.* from t_item as T where T.item_status=-2 and loc_delete=0");
+            DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("Select  T.* from t_item as T where T.item_status=-2 and loc_delete=0");
          
             List<Item> _itemList = new List<Item> { };
             if (_dt != null && _dt.Rows.Count > 0)

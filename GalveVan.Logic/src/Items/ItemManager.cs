@@ -467,8 +467,7 @@ namespace GalveVan.Logic.Items
                 }
 
                 string sret = HttpHelper.Instance.PostRequest("http://shop.example/_u/assis/item/del", data);
-                SrvCommitResp resp = Utils.DeserializeCommitSrvResp(sret);
-                return resp;
+                return Utils.DeserializeCommitSrvResp(sret);
             }
             return null;
         }
@@ -492,8 +491,7 @@ namespace GalveVan.Logic.Items
                 }
 
                 string sret = HttpHelper.Instance.PostRequest("http://shop.example/_u/assis/item/del", data);
-                SrvCommitResp resp = Utils.DeserializeCommitSrvResp(sret);
-                return resp;
+                return Utils.DeserializeCommitSrvResp(sret);
             }
             return null;
         }
@@ -560,8 +558,7 @@ namespace GalveVan.Logic.Items
 
                 }
                 string sret = HttpHelper.Instance.PostRequest("http://shop.example/_u/assis/itemcat/move", data);
-                SrvCommitResp resp = Utils.DeserializeCommitSrvResp(sret);
-                return resp;
+                return Utils.DeserializeCommitSrvResp(sret);
             }
             return null;
 
@@ -621,8 +618,7 @@ namespace GalveVan.Logic.Items
                 string sret = HttpHelper.Instance.PostRequest("http://shop.example/_u/assis/item/on", data);
                 // The "on" reply is read by DeserializeRawResp, not the commit deserializer used
                 // elsewhere.
-                SrvBatchOnResp resp = Utils.DeserializeRawResp(sret);
-                return resp;
+                return Utils.DeserializeRawResp(sret);
             }
             return null;
         }
@@ -673,8 +669,7 @@ namespace GalveVan.Logic.Items
                     }
                 }
                 string sret = HttpHelper.Instance.PostRequest("http://shop.example/_u/assis/item/off", data);
-                SrvCommitResp resp = Utils.DeserializeCommitSrvResp(sret);
-                return resp;
+                return Utils.DeserializeCommitSrvResp(sret);
             }
             return null;
         }
