@@ -4685,8 +4685,8 @@ namespace GalveVan.Logic.Items
                             {
                                 DatabaseHelper.U_Instance.ExcuteNonQuery(_actions[j]);
                                 if (_actions[j].IndexOf("delete from u_action_history") <= -1 && _actions[j].IndexOf("delete from t_item") <= -1
-                                    && !(_dt.Rows[i]["action"].ToString() == "12" && _actions[j].IndexOf("delete from r_item_localcat") > -1)
-                                    && !(_dt.Rows[i]["action"].ToString() == "15" && _actions[j].IndexOf("delete from r_item_localcat") > -1))
+                                    && !(_dt.Rows[i]["action"].ToString() == ((int)TransactionLogType.COPY_LOCAL_2_SELLSTOCK).ToString() && _actions[j].IndexOf("delete from r_item_localcat") > -1)
+                                    && !(_dt.Rows[i]["action"].ToString() == ((int)TransactionLogType.COPY_LOCAL_2_LOCAL).ToString() && _actions[j].IndexOf("delete from r_item_localcat") > -1))
                                 {
                                     if (!string.IsNullOrEmpty(_redoSql))
                                     {
@@ -4732,8 +4732,8 @@ namespace GalveVan.Logic.Items
                             {
                                 DatabaseHelper.U_Instance.ExcuteNonQuery(_actions[j]);
                                 if (_actions[j].IndexOf("delete from u_action_history") <= -1 && _actions[j].IndexOf("delete from t_item") <= -1
-                                    && !(_dt.Rows[i]["action"].ToString() == "12" && _actions[j].IndexOf("delete from r_item_localcat") > -1)
-                                    && !(_dt.Rows[i]["action"].ToString() == "15" && _actions[j].IndexOf("delete from r_item_localcat") > -1))
+                                    && !(_dt.Rows[i]["action"].ToString() == ((int)TransactionLogType.COPY_LOCAL_2_SELLSTOCK).ToString() && _actions[j].IndexOf("delete from r_item_localcat") > -1)
+                                    && !(_dt.Rows[i]["action"].ToString() == ((int)TransactionLogType.COPY_LOCAL_2_LOCAL).ToString() && _actions[j].IndexOf("delete from r_item_localcat") > -1))
                                 {
                                     if (!string.IsNullOrEmpty(_redoSql))
                                     {
@@ -4783,7 +4783,7 @@ namespace GalveVan.Logic.Items
                                 {
                                    
                                     long _locid=DatabaseHelper.U_Instance.ExcuteNonQueryWithAutoID(_actions[j]);
-                                    if (_dt.Rows[i]["action"].ToString() == "12"||_dt.Rows[i]["action"].ToString() =="15")
+                                    if (_dt.Rows[i]["action"].ToString() == ((int)TransactionLogType.COPY_LOCAL_2_SELLSTOCK).ToString()||_dt.Rows[i]["action"].ToString() ==((int)TransactionLogType.COPY_LOCAL_2_LOCAL).ToString())
                                     {
                                         _undoSql += "|delete from r_item_localcat where item_loc_id=" + _locid.ToString();
                                     }
@@ -4844,7 +4844,7 @@ namespace GalveVan.Logic.Items
                                 {
 
                                     long _locid = DatabaseHelper.U_Instance.ExcuteNonQueryWithAutoID(_actions[j]);
-                                    if (_dt.Rows[i]["action"].ToString() == "12"||_dt.Rows[i]["action"].ToString()=="15")
+                                    if (_dt.Rows[i]["action"].ToString() == ((int)TransactionLogType.COPY_LOCAL_2_SELLSTOCK).ToString()||_dt.Rows[i]["action"].ToString()==((int)TransactionLogType.COPY_LOCAL_2_LOCAL).ToString())
                                     {
                                         _undoSql += "|delete from r_item_localcat where item_loc_id=" + _locid.ToString();
                                     }
