@@ -1914,7 +1914,7 @@ namespace GalveVan.Logic.Items
         /// <param name="type"></param>
         public static void DeleteCategoryForItem(int catID, int itemID, CateLogType type)
         {
-            bool _bol = false;
+            bool _movedToZeroCat = false;
             try
             {
                 string _redo = "";
@@ -1934,7 +1934,7 @@ namespace GalveVan.Logic.Items
                         {
                             DatabaseHelper.U_Instance.ExcuteNonQueryTransaction("delete from r_item_localcat where item_loc_id=@item_loc_id", itemID);
                             DatabaseHelper.U_Instance.ExcuteNonQueryTransaction("insert into r_item_localcat(item_loc_id,lcid) values(@item_loc_id,@lcid)", itemID, 0);
-                            _bol = true;
+                            _movedToZeroCat = true;
                             for (int i = 0; i < _dt.Rows.Count; i++)
                             {
                                 _undo += "|" + string.Format(_strarray[1], Convert.ToInt32(_dt.Rows[i]["item_loc_id"]), Convert.ToInt32(_dt.Rows[i]["lcid"]), Convert.ToInt32(_dt.Rows[i]["deleted"]));
@@ -1946,16 +1946,16 @@ namespace GalveVan.Logic.Items
 
                 if (type == CateLogType.Sell || type == CateLogType.Stock)
                 {
-                    int _otherID = Item.SaveActionHistoryForDelTransaction(itemID, catID);
+                    int _historyID = Item.SaveActionHistoryForDelTransaction(itemID, catID);
                     
-                    if (_bol)
+                    if (_movedToZeroCat)
                     {
                         _undo += "|" + string.Format(_strarray[0], itemID);
                         string[] _redoArray = "delete from r_item_localcat where item_loc_id={0}|insert into r_item_localcat(item_loc_id,lcid) values({0},{1})|insert into u_action_history(action_type,cat_id1,cat_id2,item_loc_id) values('DEL',{0},0,{1})".Split('|');
                         _redo = string.Format(_redoArray[0], itemID)
                                         + "|" + string.Format(_redoArray[1], itemID, 0)
                                         + "|" + string.Format(_redoArray[2], catID, itemID);
-                        _undo = _undo.Trim('|') + "|" + string.Format(_strarray[3], _otherID);
+                        _undo = _undo.Trim('|') + "|" + string.Format(_strarray[3], _historyID);
                         Item.InsertActionTableTransaction(_redo, _undo, 11);
                     }
                     else
@@ -1963,7 +1963,7 @@ namespace GalveVan.Logic.Items
                         string[] _redoArray = "update r_item_localcat set deleted=1 where lcid={0} and item_loc_id={1}|insert into u_action_history(action_type,cat_id1,cat_id2,item_loc_id) values('DEL',{0},0,{1})".Split('|');
                         string[] _undoArray = "update r_item_localcat set deleted=0 where lcid={0} and item_loc_id={1}|delete from u_action_history where id={0}".Split('|');
                         _redo = string.Format(_redoArray[0], catID, itemID) + "|" + string.Format(_redoArray[1], catID, itemID);
-                        _undo = string.Format(_undoArray[0], catID, itemID) + "|" + string.Format(_undoArray[1], _otherID);
+                        _undo = string.Format(_undoArray[0], catID, itemID) + "|" + string.Format(_undoArray[1], _historyID);
 
                         Item.InsertActionTableTransaction(_redo, _undo, 10);
                     }
@@ -3177,17 +3177,17 @@ namespace GalveVan.Logic.Items
             try
             {
                 #region 新建商品
-                DataTable _itemNewSet = this.GetNewCreateItems();
+                DataTable _itemSet = this.GetNewCreateItems();
 
-                if (_itemNewSet != null && _itemNewSet.Rows.Count > 0)
+                if (_itemSet != null && _itemSet.Rows.Count > 0)
                 {
-                    for (int i = 0; i < _itemNewSet.Rows.Count; i++)
+                    for (int i = 0; i < _itemSet.Rows.Count; i++)
                     {
                         if (worker.CancellationPending)
                         {
                             throw new Exception("用户终止");
                         }
-                        Item _itemNew = Item.GetItemById(Convert.ToInt32(_itemNewSet.Rows[i][0]));
+                        Item _itemNew = Item.GetItemById(Convert.ToInt32(_itemSet.Rows[i][0]));
                         SrvCommitResp _resp = ItemManager.InsertItemToServer(_itemNew);
                         if (Utils.IsHttpRetOK(_resp.err))
                         {
@@ -3208,16 +3208,16 @@ namespace GalveVan.Logic.Items
                 #endregion
 
                 #region 更新商品
-                _itemNewSet = this.GetModifyItems();
-                if (_itemNewSet != null && _itemNewSet.Rows.Count > 0)
+                _itemSet = this.GetModifyItems();
+                if (_itemSet != null && _itemSet.Rows.Count > 0)
                 {
-                    for (int i = 0; i < _itemNewSet.Rows.Count; i++)
+                    for (int i = 0; i < _itemSet.Rows.Count; i++)
                     {
                         if (worker.CancellationPending)
                         {
                             throw new Exception("用户终止");
                         }
-                        Item _itemModify = Item.GetItemById(Convert.ToInt32(_itemNewSet.Rows[i][0]));
+                        Item _itemModify = Item.GetItemById(Convert.ToInt32(_itemSet.Rows[i][0]));
                         
                         Item[] __item=ItemManager.GetItemBasicFromServer(new string[] { _itemModify.item_rootid.Value });
                         if (__item == null || __item.Length == 0)
@@ -3254,17 +3254,17 @@ namespace GalveVan.Logic.Items
                 #endregion
 
                 #region 上架商品
-                _itemNewSet = this.GetOnLineItems();
-                if (_itemNewSet != null && _itemNewSet.Rows.Count > 0)
+                _itemSet = this.GetOnLineItems();
+                if (_itemSet != null && _itemSet.Rows.Count > 0)
                 {
                     List<Item> _templist = new List<Item> { };
-                    for (int i = 0; i < _itemNewSet.Rows.Count; i++)
+                    for (int i = 0; i < _itemSet.Rows.Count; i++)
                     {
                         if (worker.CancellationPending)
                         {
                             throw new Exception("用户终止");
                         }
-                        Item _item = Item.GetItemById(Convert.ToInt32(_itemNewSet.Rows[i][0]));
+                        Item _item = Item.GetItemById(Convert.ToInt32(_itemSet.Rows[i][0]));
 
                         _templist.Add(_item);
                         if (_templist.Count == 10)
@@ -3283,17 +3283,17 @@ namespace GalveVan.Logic.Items
                 #endregion
 
                 #region 下架商品
-                _itemNewSet = this.GetOffLineItems();
-                if (_itemNewSet != null && _itemNewSet.Rows.Count > 0)
+                _itemSet = this.GetOffLineItems();
+                if (_itemSet != null && _itemSet.Rows.Count > 0)
                 {
                     List<Item> _templist = new List<Item> { };
-                    for (int i = 0; i < _itemNewSet.Rows.Count; i++)
+                    for (int i = 0; i < _itemSet.Rows.Count; i++)
                     {
                         if (worker.CancellationPending)
                         {
                             throw new Exception("用户终止");
                         }
-                        Item _item = Item.GetItemById(Convert.ToInt32(_itemNewSet.Rows[i][0]));
+                        Item _item = Item.GetItemById(Convert.ToInt32(_itemSet.Rows[i][0]));
 
                         _templist.Add(_item);
                         if (_templist.Count == 10)
@@ -3315,17 +3315,17 @@ namespace GalveVan.Logic.Items
                 this.FilterActionHistory(worker,ref nNumber,writer,InsertFailedItems);
 
                 #region 删除商品
-                _itemNewSet = this.GetDeletedItems();
-                if (_itemNewSet != null && _itemNewSet.Rows.Count > 0)
+                _itemSet = this.GetDeletedItems();
+                if (_itemSet != null && _itemSet.Rows.Count > 0)
                 {
                     List<Item> _templist = new List<Item> { };
-                    for (int i = 0; i < _itemNewSet.Rows.Count; i++)
+                    for (int i = 0; i < _itemSet.Rows.Count; i++)
                     {
                         if (worker.CancellationPending)
                         {
                             throw new Exception("用户终止");
                         }
-                        Item _item = Item.GetItemById(Convert.ToInt32(_itemNewSet.Rows[i][0]));
+                        Item _item = Item.GetItemById(Convert.ToInt32(_itemSet.Rows[i][0]));
 
                         _templist.Add(_item);
                         if (_templist.Count == 10)
@@ -4458,8 +4458,8 @@ namespace GalveVan.Logic.Items
         /// <param name="catId">新类目</param>
         public static int SaveActionHistoryForAddTransaction(int item_loc_id, int catId)
         {
-           long _locid= DatabaseHelper.U_Instance.ExcuteNonQueryWithAutoIDTransaction("insert into u_action_history(action_type,cat_id1,cat_id2,item_loc_id) values(@action_type,@cat_id1,@cat_id2,@item_loc_id)", "ADD", catId, 0, item_loc_id);
-           return (int)_locid;
+           long _id= DatabaseHelper.U_Instance.ExcuteNonQueryWithAutoIDTransaction("insert into u_action_history(action_type,cat_id1,cat_id2,item_loc_id) values(@action_type,@cat_id1,@cat_id2,@item_loc_id)", "ADD", catId, 0, item_loc_id);
+           return (int)_id;
         }
         /// <summary>
         /// 根据id更新操作轨迹表
@@ -4484,8 +4484,8 @@ namespace GalveVan.Logic.Items
         /// <param name="item_loc_id">商品本地ID</param>
         public static int SaveActionHistoryForDelTransaction(int item_loc_id, int catId)
         {
-            long _locid= DatabaseHelper.U_Instance.ExcuteNonQueryWithAutoIDTransaction("insert into u_action_history(action_type,cat_id1,cat_id2,item_loc_id) values(@action_type,@cat_id1,@cat_id2,@item_loc_id)", "DEL", catId, 0, item_loc_id);
-            return (int)_locid;
+            long _id= DatabaseHelper.U_Instance.ExcuteNonQueryWithAutoIDTransaction("insert into u_action_history(action_type,cat_id1,cat_id2,item_loc_id) values(@action_type,@cat_id1,@cat_id2,@item_loc_id)", "DEL", catId, 0, item_loc_id);
+            return (int)_id;
         }
 
         /// <summary>
@@ -4604,19 +4604,19 @@ namespace GalveVan.Logic.Items
         /// </summary>
         public static int InsertActionTable(string redo, string undo, int action)
         {
-            long _locid= DatabaseHelper.U_Instance.ExcuteNonQueryWithAutoID("insert into u_action(redo,undo,type,action) values(@redo,@undo,1,@action)",
+            long _id= DatabaseHelper.U_Instance.ExcuteNonQueryWithAutoID("insert into u_action(redo,undo,type,action) values(@redo,@undo,1,@action)",
                                             redo,
                                             undo,
                                             action);
-            return (int)_locid;
+            return (int)_id;
         }
         public static int InsertActionTableTransaction(string redo, string undo, int action)
         {
-            long _locid= DatabaseHelper.U_Instance.ExcuteNonQueryWithAutoIDTransaction("insert into u_action(redo,undo,type,action) values(@redo,@undo,1,@action)",
+            long _id= DatabaseHelper.U_Instance.ExcuteNonQueryWithAutoIDTransaction("insert into u_action(redo,undo,type,action) values(@redo,@undo,1,@action)",
                                             redo,
                                             undo,
                                             action);
-            return (int)_locid;
+            return (int)_id;
         }
         /// <summary>
         /// 根据id更新操作表
@@ -4776,8 +4776,8 @@ namespace GalveVan.Logic.Items
                                 if (_actions[j].IndexOf("insert into u_action_history") > -1)
                                 {
                                    
-                                    long _locid=DatabaseHelper.U_Instance.ExcuteNonQueryWithAutoID(_actions[j]);
-                                    _undoSql += "|delete from u_action_history where id="+_locid.ToString();
+                                    long _id=DatabaseHelper.U_Instance.ExcuteNonQueryWithAutoID(_actions[j]);
+                                    _undoSql += "|delete from u_action_history where id="+_id.ToString();
                                 }
                                 else if (_actions[j].IndexOf("insert into t_item ") > -1)
                                 {
@@ -4837,8 +4837,8 @@ namespace GalveVan.Logic.Items
                                 if (_actions[j].IndexOf("insert into u_action_history") > -1)
                                 {
 
-                                    long _locid = DatabaseHelper.U_Instance.ExcuteNonQueryWithAutoID(_actions[j]);
-                                    _undoSql += "|delete from u_action_history where id=" + _locid.ToString();
+                                    long _id = DatabaseHelper.U_Instance.ExcuteNonQueryWithAutoID(_actions[j]);
+                                    _undoSql += "|delete from u_action_history where id=" + _id.ToString();
                                 }
                                 else if (_actions[j].IndexOf("insert into t_item ") > -1)
                                 {
