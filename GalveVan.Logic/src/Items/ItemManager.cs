@@ -443,24 +443,24 @@ namespace GalveVan.Logic.Items
 
         public static SrvCommitResp DeleteItemToServer(string rootid)
         {
-            List<string> temp = new List<string>();
-            temp.Add(rootid);
-            return DeleteItemToServer(temp);
+            List<string> rootids = new List<string>();
+            rootids.Add(rootid);
+            return DeleteItemToServer(rootids);
         }
         
         /// <summary>
         /// An empty list sends nothing and returns null. Ids are sent as one comma-joined
         /// item_rootid value.
         /// </summary>
-        public static SrvCommitResp DeleteItemToServer(List<string> t)
+        public static SrvCommitResp DeleteItemToServer(List<string> rootids)
         {
-            if (t.Count > 0)
+            if (rootids.Count > 0)
             {
                 string data = "item_rootid=";
-                for (int i = 0; i < t.Count; i++)
+                for (int i = 0; i < rootids.Count; i++)
                 {
-                    data += t[i];
-                    if (i != t.Count - 1)
+                    data += rootids[i];
+                    if (i != rootids.Count - 1)
                     {
                         data += ",";
                     }
@@ -476,15 +476,15 @@ namespace GalveVan.Logic.Items
         /// Same as the string overload but reads item_rootid from each item; an empty list returns
         /// null.
         /// </summary>
-        public static SrvCommitResp DeleteItemToServer(List<Item> t)
+        public static SrvCommitResp DeleteItemToServer(List<Item> items)
         {
-            if (t.Count > 0)
+            if (items.Count > 0)
             {
                 string data = "item_rootid=";
-                for (int i = 0; i < t.Count; i++)
+                for (int i = 0; i < items.Count; i++)
                 {
-                    data += t[i].item_rootid.Value;
-                    if (i != t.Count - 1)
+                    data += items[i].item_rootid.Value;
+                    if (i != items.Count - 1)
                     {
                         data += ",";
                     }
@@ -541,17 +541,17 @@ namespace GalveVan.Logic.Items
         /// category_id comes first and the comma-joined root ids are appended after "item_rootid=".
         /// An empty list returns null.
         /// </summary>
-        public static SrvCommitResp MovItemCategory(List<string> lrd, string catid)
+        public static SrvCommitResp MovItemCategory(List<string> rootids, string catid)
         {
-            if (lrd.Count > 0)
+            if (rootids.Count > 0)
             {
                 string data = string.Format("{0}={1}&{2}=", "category_id", catid, "item_rootid");
 
 
-                for (int i = 0; i < lrd.Count; i++)
+                for (int i = 0; i < rootids.Count; i++)
                 {
-                    data += lrd[i];
-                    if (i != lrd.Count - 1)
+                    data += rootids[i];
+                    if (i != rootids.Count - 1)
                     {
                         data += ",";
                     }
@@ -566,34 +566,34 @@ namespace GalveVan.Logic.Items
 
         public static SrvBatchOnResp BatchItemOn(string rootid)
         {
-            List<string> temp = new List<string>();
-            temp.Add(rootid);
-            return BatchItemOn(temp);
+            List<string> rootids = new List<string>();
+            rootids.Add(rootid);
+            return BatchItemOn(rootids);
         }
 
         /// <summary>
         /// A null list returns null. Otherwise the root ids are collected and passed to the string
         /// overload, which handles the forbidden check.
         /// </summary>
-        public static SrvBatchOnResp BatchItemOn(List<Item> lrd)
+        public static SrvBatchOnResp BatchItemOn(List<Item> items)
         {
-            if (lrd == null)
+            if (items == null)
             {
                 return null;
             }
-            List<string> temp = new List<string>();
-            for (int i = 0; i < lrd.Count; i++)
+            List<string> rootids = new List<string>();
+            for (int i = 0; i < items.Count; i++)
             {
-                temp.Add(lrd[i].item_rootid.Value);
+                rootids.Add(items[i].item_rootid.Value);
             }
-            return BatchItemOn(temp);
+            return BatchItemOn(rootids);
         }
 
         /// <summary>
         /// The forbidden check runs before the empty-list check, so a forbidden user gets
         /// "cannot_pub" even for an empty list, as the reason of an "arg" reply like the server's.
         /// </summary>
-        public static SrvBatchOnResp BatchItemOn(List<string> lrd)
+        public static SrvBatchOnResp BatchItemOn(List<string> rootids)
         {
             if ((ApplicationConfig.USER_STATUS & User.UserStatus.CANNOT_PUB) != 0)
             {
@@ -604,13 +604,13 @@ namespace GalveVan.Logic.Items
                 return r;
             }
 
-            if (lrd.Count > 0)
+            if (rootids.Count > 0)
             {
                 string data = "item_rootid=";
-                for (int i = 0; i < lrd.Count; i++)
+                for (int i = 0; i < rootids.Count; i++)
                 {
-                    data += lrd[i];
-                    if (i != lrd.Count - 1)
+                    data += rootids[i];
+                    if (i != rootids.Count - 1)
                     {
                         data += ",";
                     }
@@ -625,30 +625,30 @@ namespace GalveVan.Logic.Items
 
         public static SrvCommitResp BatchItemOff(string rootid)
         {
-            List<string> temp = new List<string>();
-            temp.Add(rootid);
-            return BatchItemOff(temp);
+            List<string> rootids = new List<string>();
+            rootids.Add(rootid);
+            return BatchItemOff(rootids);
         }
 
-        public static SrvCommitResp BatchItemOff(List<Item> lrd)
+        public static SrvCommitResp BatchItemOff(List<Item> items)
         {
-            if (lrd == null)
+            if (items == null)
             {
                 return null;
             }
-            List<string> temp = new List<string>();
-            for (int i = 0; i < lrd.Count; i++)
+            List<string> rootids = new List<string>();
+            for (int i = 0; i < items.Count; i++)
             {
-                temp.Add(lrd[i].item_rootid.Value);
+                rootids.Add(items[i].item_rootid.Value);
             }
-            return BatchItemOff(temp);
+            return BatchItemOff(rootids);
         }
 
         /// <summary>
         /// Mirrors BatchItemOn(List&lt;string&gt;): forbidden users get "cannot_pub", an empty list
         /// returns null, and the ids are comma-joined.
         /// </summary>
-        public static SrvCommitResp BatchItemOff(List<string> lrd)
+        public static SrvCommitResp BatchItemOff(List<string> rootids)
         {
             if ((ApplicationConfig.USER_STATUS & User.UserStatus.CANNOT_PUB) != 0)
             {
@@ -657,13 +657,13 @@ namespace GalveVan.Logic.Items
                 return r;
             }
             
-            if (lrd.Count > 0)
+            if (rootids.Count > 0)
             {
                 string data = "item_rootid=";
-                for (int i = 0; i < lrd.Count; i++)
+                for (int i = 0; i < rootids.Count; i++)
                 {
-                    data += lrd[i];
-                    if (i != lrd.Count - 1)
+                    data += rootids[i];
+                    if (i != rootids.Count - 1)
                     {
                         data += ",";
                     }
@@ -685,11 +685,11 @@ namespace GalveVan.Logic.Items
             return ConvertPostResult2SrvCommitPictureResp(sret);
         }
 
-        public static SrvCommitPicturesResp UploadPictures(List<Bitmap> lislBmp)
+        public static SrvCommitPicturesResp UploadPictures(List<Bitmap> bitmaps)
         {
-            if (lislBmp.Count > 0)
+            if (bitmaps.Count > 0)
             {
-                string sret = HttpHelper.Instance.PostPictureRequest("http://imgup.shop.example/_u/assis/uppic", lislBmp);
+                string sret = HttpHelper.Instance.PostPictureRequest("http://imgup.shop.example/_u/assis/uppic", bitmaps);
                 return ConvertPostResult2SrvCommitPictureResp(sret);
             }
             return null;
