@@ -49,10 +49,10 @@ namespace GalveVan.Logic.Items
             try{
                 using (StreamReader sr = new StreamReader(path, System.Text.Encoding.Default))
                 {
-                    string str = "";
-                    while ((str = sr.ReadLine()) != null) 
+                    string line = "";
+                    while ((line = sr.ReadLine()) != null) 
                     {
-                        strContent.Add(str);
+                        strContent.Add(line);
                     }                
                     sr.Close();
                 }
