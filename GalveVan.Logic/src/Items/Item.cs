@@ -629,8 +629,7 @@ namespace GalveVan.Logic.Items
         /// <returns></returns>
         public Item CopyItem()
         {
-            Item _res = Utils.CloneObject(this) as Item;
-            return _res;
+            return Utils.CloneObject(this) as Item;
         }
 
         /// <summary>
@@ -1915,7 +1914,7 @@ namespace GalveVan.Logic.Items
         /// <param name="type"></param>
         public static void DeleteCategoryForItem(int catID, int itemID, CateLogType type)
         {
-            bool _bol = false;
+            bool _movedToZeroCat = false;
             try
             {
                 string _redo = "";
@@ -1935,7 +1934,7 @@ namespace GalveVan.Logic.Items
                         {
                             DatabaseHelper.U_Instance.ExcuteNonQueryTransaction("delete from r_item_localcat where item_loc_id=@item_loc_id", itemID);
                             DatabaseHelper.U_Instance.ExcuteNonQueryTransaction("insert into r_item_localcat(item_loc_id,lcid) values(@item_loc_id,@lcid)", itemID, 0);
-                            _bol = true;
+                            _movedToZeroCat = true;
                             for (int i = 0; i < _dt.Rows.Count; i++)
                             {
                                 _undo += "|" + string.Format(_strarray[1], Convert.ToInt32(_dt.Rows[i]["item_loc_id"]), Convert.ToInt32(_dt.Rows[i]["lcid"]), Convert.ToInt32(_dt.Rows[i]["deleted"]));
@@ -1947,16 +1946,16 @@ namespace GalveVan.Logic.Items
 
                 if (type == CateLogType.Sell || type == CateLogType.Stock)
                 {
-                    int _otherID = Item.SaveActionHistoryForDelTransaction(itemID, catID);
+                    int _historyID = Item.SaveActionHistoryForDelTransaction(itemID, catID);
                     
-                    if (_bol)
+                    if (_movedToZeroCat)
                     {
                         _undo += "|" + string.Format(_strarray[0], itemID);
                         string[] _redoArray = "delete from r_item_localcat where item_loc_id={0}|insert into r_item_localcat(item_loc_id,lcid) values({0},{1})|insert into u_action_history(action_type,cat_id1,cat_id2,item_loc_id) values('DEL',{0},0,{1})".Split('|');
                         _redo = string.Format(_redoArray[0], itemID)
                                         + "|" + string.Format(_redoArray[1], itemID, 0)
                                         + "|" + string.Format(_redoArray[2], catID, itemID);
-                        _undo = _undo.Trim('|') + "|" + string.Format(_strarray[3], _otherID);
+                        _undo = _undo.Trim('|') + "|" + string.Format(_strarray[3], _historyID);
                         Item.InsertActionTableTransaction(_redo, _undo, 11);
                     }
                     else
@@ -1964,7 +1963,7 @@ namespace GalveVan.Logic.Items
                         string[] _redoArray = "update r_item_localcat set deleted=1 where lcid={0} and item_loc_id={1}|insert into u_action_history(action_type,cat_id1,cat_id2,item_loc_id) values('DEL',{0},0,{1})".Split('|');
                         string[] _undoArray = "update r_item_localcat set deleted=0 where lcid={0} and item_loc_id={1}|delete from u_action_history where id={0}".Split('|');
                         _redo = string.Format(_redoArray[0], catID, itemID) + "|" + string.Format(_redoArray[1], catID, itemID);
-                        _undo = string.Format(_undoArray[0], catID, itemID) + "|" + string.Format(_undoArray[1], _otherID);
+                        _undo = string.Format(_undoArray[0], catID, itemID) + "|" + string.Format(_undoArray[1], _historyID);
 
                         Item.InsertActionTableTransaction(_redo, _undo, 10);
                     }
@@ -2141,7 +2140,7 @@ namespace GalveVan.Logic.Items
         public static List<int> DeletePhysics(List<Item> list, BackgroundWorker reporter)
         {
             List<int> _list = new List<int>();
-            int num = 0;
+            int progress = 0;
             reporter.ReportProgress(0, list.Count);
             foreach (Item _item in list)
             {
@@ -2151,7 +2150,7 @@ namespace GalveVan.Logic.Items
                 }
                 _item.DeletePhysics();
                 _list.Add(_item.loc_id);
-                reporter.ReportProgress(++num);
+                reporter.ReportProgress(++progress);
             }
             return _list;
         }
@@ -2347,21 +2346,21 @@ namespace GalveVan.Logic.Items
             "case item_has_invoice when 0 then 0 else 1 end as item_has_invoice,case item_has_warranty when 0 then 0 else 1 end as item_has_warranty, item_quality,item_desc,item_img0_id||'|'||item_img1_id||'|'||item_img2_id||'|'||item_img3_id," +
             "vt_item_attr,vt_item_custom_attr, case loc_is_recommand when 0 then 0 else 1 end as loc_is_recommand,loc_img0_id||'|'||loc_img1_id||'|'||loc_img2_id||'|'||loc_img3_id, scid,xb,pid";
 
-        public void ExportCsvByCatID(int catID,CateLogType type, BackgroundWorker reporter,StreamWriter sw,ref int num)
+        public void ExportCsvByCatID(int catID,CateLogType type, BackgroundWorker reporter,StreamWriter sw,ref int progress)
         {
             if (type == CateLogType.Illegal)
             {
-                Item.GetIllegalItems(sw,reporter,ref num);
+                Item.GetIllegalItems(sw,reporter,ref progress);
                 return;
             }
             else if (type == CateLogType.Recycle)
             {
-                Item.GetRecycleItems(sw, reporter, ref num);
+                Item.GetRecycleItems(sw, reporter, ref progress);
                 return;
             }
             else if (type == CateLogType.SellAndStock)
             {
-                Item.GetSellAndStockItems(sw, reporter, ref num);
+                Item.GetSellAndStockItems(sw, reporter, ref progress);
                 return;
             }
 
@@ -2388,7 +2387,7 @@ namespace GalveVan.Logic.Items
             {
                CsvStreamWriter cs = new CsvStreamWriter();
                cs.AddData(_dt, 1);
-               cs.Save(reporter,sw,ref num);
+               cs.Save(reporter,sw,ref progress);
             }
         }
 
@@ -2444,8 +2443,7 @@ namespace GalveVan.Logic.Items
         public static List<Item> GetSellAndStockItems()
         {
             string sql = "Select  T.* from t_item as T where T.loc_type=1 and loc_delete=0";
-            DataTable _dt = new DataTable();
-            _dt = DatabaseHelper.U_Instance.ExcuteQuery(sql);
+            DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery(sql);
             List<Item> _itemList = new List<Item> { };
             if (_dt.Rows.Count > 0)
             {
@@ -2461,7 +2459,7 @@ namespace GalveVan.Logic.Items
         /// 线上出售中和仓库中的商品
         /// </summary>
         /// <returns></returns>
-        public static void GetSellAndStockItems(StreamWriter sw, BackgroundWorker reporter, ref int num)
+        public static void GetSellAndStockItems(StreamWriter sw, BackgroundWorker reporter, ref int progress)
         {
             string sql = "Select " + CsvColumns + " from t_item as T where T.loc_type=1 and loc_delete=0";
             DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery(sql);
@@ -2469,7 +2467,7 @@ namespace GalveVan.Logic.Items
             {
                 CsvStreamWriter cs = new CsvStreamWriter();
                 cs.AddData(_dt, 1);
-                cs.Save(reporter, sw, ref num);
+                cs.Save(reporter, sw, ref progress);
             }
         }
         /// <summary>
@@ -2555,7 +2553,7 @@ namespace GalveVan.Logic.Items
             DeleteActionTable();
             if (list != null)
             {
-                int num = 0;
+                int progress = 0;
                 reporter.ReportProgress(0, list.Count);
                 foreach (Item _item in list)
                 {
@@ -2565,7 +2563,7 @@ namespace GalveVan.Logic.Items
                     }
                     _item.Delete();
                     _list.Add(_item.loc_id);
-                    reporter.ReportProgress(++num);
+                    reporter.ReportProgress(++progress);
                 }
             }
             return _list;
@@ -2757,8 +2755,7 @@ namespace GalveVan.Logic.Items
         /// <returns></returns>
         public static List<Item> GetRecycleItems()
         {
-            DataTable _dt = new DataTable();
-            _dt = DatabaseHelper.U_Instance.ExcuteQuery("Select  T.* from t_item as T where T.loc_id in (select item_loc_id from r_item_localcat as R where R.deleted=1) or T.loc_delete = 1");
+            DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("Select  T.* from t_item as T where T.loc_id in (select item_loc_id from r_item_localcat as R where R.deleted=1) or T.loc_delete = 1");
 
             List<Item> _itemList = new List<Item> { };
             if (_dt != null && _dt.Rows.Count > 0)
@@ -2774,14 +2771,14 @@ namespace GalveVan.Logic.Items
         /// <summary>
         /// 导出回收站中的商品
         /// </summary>
-        public static void GetRecycleItems(StreamWriter sw, BackgroundWorker reporter, ref int num)
+        public static void GetRecycleItems(StreamWriter sw, BackgroundWorker reporter, ref int progress)
         {
             DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("Select " + CsvColumns + " from t_item as T where T.loc_id in (select item_loc_id from r_item_localcat as R where R.deleted=1) or T.loc_delete = 1");
             if (_dt != null && _dt.Rows.Count > 0)
             {
                 CsvStreamWriter cs = new CsvStreamWriter();
                 cs.AddData(_dt, 1);
-                cs.Save(reporter, sw,ref num);
+                cs.Save(reporter, sw,ref progress);
             }
         }
 
@@ -2853,7 +2850,7 @@ namespace GalveVan.Logic.Items
         /// <param name="list">要取出的商品集合</param>
         public static void WithdrawFromRecycle(List<Item> list, BackgroundWorker reporter)
         {
-            int num = 0;
+            int progress = 0;
             reporter.ReportProgress(0, list.Count);
             foreach (Item _item in list)
             {
@@ -2862,7 +2859,7 @@ namespace GalveVan.Logic.Items
                     return;
                 }
                 Item.WithdrawFromRecycle(_item);
-                reporter.ReportProgress(++num);
+                reporter.ReportProgress(++progress);
             }
         }
         /// <summary>
@@ -2900,8 +2897,7 @@ namespace GalveVan.Logic.Items
 
         public DataTable GetNewCreateItems()
         {
-            DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("select loc_id from t_item where item_rootid='0' and loc_type=1 and item_status>0 and loc_delete=0");
-            return _dt;
+            return DatabaseHelper.U_Instance.ExcuteQuery("select loc_id from t_item where item_rootid='0' and loc_type=1 and item_status>0 and loc_delete=0");
         }
 
         public static int GetModifyItemsCount()
@@ -2916,8 +2912,7 @@ namespace GalveVan.Logic.Items
 
         public DataTable GetModifyItems()
         {
-            DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("select loc_id from t_item where item_rootid<>'0' and loc_edit=1 and loc_delete=0");
-            return _dt;
+            return DatabaseHelper.U_Instance.ExcuteQuery("select loc_id from t_item where item_rootid<>'0' and loc_edit=1 and loc_delete=0");
         }
 
         public static int GetDeletedItemsCount()
@@ -2932,8 +2927,7 @@ namespace GalveVan.Logic.Items
 
         public DataTable GetDeletedItems()
         {
-            DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("select loc_id from t_item where item_rootid<>'0' and loc_delete=1");
-            return _dt;
+            return DatabaseHelper.U_Instance.ExcuteQuery("select loc_id from t_item where item_rootid<>'0' and loc_delete=1");
         }
 
         public static int GetOnLineItemsCount()
@@ -2948,8 +2942,7 @@ namespace GalveVan.Logic.Items
 
         public DataTable GetOnLineItems()
         {
-            DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("select loc_id from t_item where item_rootid<>'0' and loc_on>0");
-            return _dt;
+            return DatabaseHelper.U_Instance.ExcuteQuery("select loc_id from t_item where item_rootid<>'0' and loc_on>0");
         }
 
         public static int GetOffLineItemsCount()
@@ -2964,8 +2957,7 @@ namespace GalveVan.Logic.Items
 
         public DataTable GetOffLineItems()
         {
-            DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("select loc_id from t_item where item_rootid<>'0' and loc_on<0");
-            return _dt;
+            return DatabaseHelper.U_Instance.ExcuteQuery("select loc_id from t_item where item_rootid<>'0' and loc_on<0");
         }
 
         /// <summary>
@@ -3185,17 +3177,17 @@ namespace GalveVan.Logic.Items
             try
             {
                 #region 新建商品
-                DataTable _itemNewSet = this.GetNewCreateItems();
+                DataTable _itemSet = this.GetNewCreateItems();
 
-                if (_itemNewSet != null && _itemNewSet.Rows.Count > 0)
+                if (_itemSet != null && _itemSet.Rows.Count > 0)
                 {
-                    for (int i = 0; i < _itemNewSet.Rows.Count; i++)
+                    for (int i = 0; i < _itemSet.Rows.Count; i++)
                     {
                         if (worker.CancellationPending)
                         {
                             throw new Exception("用户终止");
                         }
-                        Item _itemNew = Item.GetItemById(Convert.ToInt32(_itemNewSet.Rows[i][0]));
+                        Item _itemNew = Item.GetItemById(Convert.ToInt32(_itemSet.Rows[i][0]));
                         SrvCommitResp _resp = ItemManager.InsertItemToServer(_itemNew);
                         if (Utils.IsHttpRetOK(_resp.err))
                         {
@@ -3216,16 +3208,16 @@ namespace GalveVan.Logic.Items
                 #endregion
 
                 #region 更新商品
-                _itemNewSet = this.GetModifyItems();
-                if (_itemNewSet != null && _itemNewSet.Rows.Count > 0)
+                _itemSet = this.GetModifyItems();
+                if (_itemSet != null && _itemSet.Rows.Count > 0)
                 {
-                    for (int i = 0; i < _itemNewSet.Rows.Count; i++)
+                    for (int i = 0; i < _itemSet.Rows.Count; i++)
                     {
                         if (worker.CancellationPending)
                         {
                             throw new Exception("用户终止");
                         }
-                        Item _itemModify = Item.GetItemById(Convert.ToInt32(_itemNewSet.Rows[i][0]));
+                        Item _itemModify = Item.GetItemById(Convert.ToInt32(_itemSet.Rows[i][0]));
                         
                         Item[] __item=ItemManager.GetItemBasicFromServer(new string[] { _itemModify.item_rootid.Value });
                         if (__item == null || __item.Length == 0)
@@ -3262,17 +3254,17 @@ namespace GalveVan.Logic.Items
                 #endregion
 
                 #region 上架商品
-                _itemNewSet = this.GetOnLineItems();
-                if (_itemNewSet != null && _itemNewSet.Rows.Count > 0)
+                _itemSet = this.GetOnLineItems();
+                if (_itemSet != null && _itemSet.Rows.Count > 0)
                 {
                     List<Item> _templist = new List<Item> { };
-                    for (int i = 0; i < _itemNewSet.Rows.Count; i++)
+                    for (int i = 0; i < _itemSet.Rows.Count; i++)
                     {
                         if (worker.CancellationPending)
                         {
                             throw new Exception("用户终止");
                         }
-                        Item _item = Item.GetItemById(Convert.ToInt32(_itemNewSet.Rows[i][0]));
+                        Item _item = Item.GetItemById(Convert.ToInt32(_itemSet.Rows[i][0]));
 
                         _templist.Add(_item);
                         if (_templist.Count == 10)
@@ -3291,17 +3283,17 @@ namespace GalveVan.Logic.Items
                 #endregion
 
                 #region 下架商品
-                _itemNewSet = this.GetOffLineItems();
-                if (_itemNewSet != null && _itemNewSet.Rows.Count > 0)
+                _itemSet = this.GetOffLineItems();
+                if (_itemSet != null && _itemSet.Rows.Count > 0)
                 {
                     List<Item> _templist = new List<Item> { };
-                    for (int i = 0; i < _itemNewSet.Rows.Count; i++)
+                    for (int i = 0; i < _itemSet.Rows.Count; i++)
                     {
                         if (worker.CancellationPending)
                         {
                             throw new Exception("用户终止");
                         }
-                        Item _item = Item.GetItemById(Convert.ToInt32(_itemNewSet.Rows[i][0]));
+                        Item _item = Item.GetItemById(Convert.ToInt32(_itemSet.Rows[i][0]));
 
                         _templist.Add(_item);
                         if (_templist.Count == 10)
@@ -3323,17 +3315,17 @@ namespace GalveVan.Logic.Items
                 this.FilterActionHistory(worker,ref nNumber,writer,InsertFailedItems);
 
                 #region 删除商品
-                _itemNewSet = this.GetDeletedItems();
-                if (_itemNewSet != null && _itemNewSet.Rows.Count > 0)
+                _itemSet = this.GetDeletedItems();
+                if (_itemSet != null && _itemSet.Rows.Count > 0)
                 {
                     List<Item> _templist = new List<Item> { };
-                    for (int i = 0; i < _itemNewSet.Rows.Count; i++)
+                    for (int i = 0; i < _itemSet.Rows.Count; i++)
                     {
                         if (worker.CancellationPending)
                         {
                             throw new Exception("用户终止");
                         }
-                        Item _item = Item.GetItemById(Convert.ToInt32(_itemNewSet.Rows[i][0]));
+                        Item _item = Item.GetItemById(Convert.ToInt32(_itemSet.Rows[i][0]));
 
                         _templist.Add(_item);
                         if (_templist.Count == 10)
@@ -3447,7 +3439,7 @@ namespace GalveVan.Logic.Items
         /// </summary>
         /// <param name="itemInfo"></param>
         /// <param name="catList"></param>
-        private void UploadCatModify(string itemInfo, ArrayList catList, ref int num, StreamWriter writer, BackgroundWorker worker)
+        private void UploadCatModify(string itemInfo, ArrayList catList, ref int progress, StreamWriter writer, BackgroundWorker worker)
         {
             string _itemRootId = itemInfo.Split('|')[0];
             string _itemName = itemInfo.Split('|')[1];
@@ -3500,8 +3492,8 @@ namespace GalveVan.Logic.Items
                         }
                     }
                 }
-                num++;
-                worker.ReportProgress(num, ("为【" + _itemName + "】修改分类"));
+                progress++;
+                worker.ReportProgress(progress, ("为【" + _itemName + "】修改分类"));
             }
         }
         #endregion
@@ -3965,10 +3957,10 @@ namespace GalveVan.Logic.Items
 
         #region 下载某个分类下的商品
 
-        public void UpdateItemsForCatsFromServerToLocal(List<int> catIdlist, List<int> catpidList, BackgroundWorker worker, ref int num)
+        public void UpdateItemsForCatsFromServerToLocal(List<int> catIdlist, List<int> catpidList, BackgroundWorker worker, ref int total)
         {
             int number = 0;
-            int counnumber = 0;
+            int progress = 0;
             string _downloadLogFileName = Utils.GetFilePathForSynchronizationLog("DownLoad");
 
             StreamWriter writer = new StreamWriter(_downloadLogFileName, false, Encoding.Default);
@@ -3986,12 +3978,12 @@ namespace GalveVan.Logic.Items
                         number += _ridList.tn;
                     }
                 }
-                num = number;
+                total = number;
                 worker.ReportProgress(0, number + 1);
                 
                 for (int i = 0; i < catIdlist.Count;++i)
                  {
-                    this.UpdateItemsForCatFromServerToLocal(catIdlist[i],catpidList[i], worker, writer, ref counnumber);
+                    this.UpdateItemsForCatFromServerToLocal(catIdlist[i],catpidList[i], worker, writer, ref progress);
                 }
                 writer.Close();
 
@@ -4466,8 +4458,8 @@ namespace GalveVan.Logic.Items
         /// <param name="catId">新类目</param>
         public static int SaveActionHistoryForAddTransaction(int item_loc_id, int catId)
         {
-           long _locid= DatabaseHelper.U_Instance.ExcuteNonQueryWithAutoIDTransaction("insert into u_action_history(action_type,cat_id1,cat_id2,item_loc_id) values(@action_type,@cat_id1,@cat_id2,@item_loc_id)", "ADD", catId, 0, item_loc_id);
-           return (int)_locid;
+           long _id= DatabaseHelper.U_Instance.ExcuteNonQueryWithAutoIDTransaction("insert into u_action_history(action_type,cat_id1,cat_id2,item_loc_id) values(@action_type,@cat_id1,@cat_id2,@item_loc_id)", "ADD", catId, 0, item_loc_id);
+           return (int)_id;
         }
         /// <summary>
         /// 根据id更新操作轨迹表
@@ -4492,14 +4484,14 @@ namespace GalveVan.Logic.Items
         /// <param name="item_loc_id">商品本地ID</param>
         public static int SaveActionHistoryForDelTransaction(int item_loc_id, int catId)
         {
-            long _locid= DatabaseHelper.U_Instance.ExcuteNonQueryWithAutoIDTransaction("insert into u_action_history(action_type,cat_id1,cat_id2,item_loc_id) values(@action_type,@cat_id1,@cat_id2,@item_loc_id)", "DEL", catId, 0, item_loc_id);
-            return (int)_locid;
+            long _id= DatabaseHelper.U_Instance.ExcuteNonQueryWithAutoIDTransaction("insert into u_action_history(action_type,cat_id1,cat_id2,item_loc_id) values(@action_type,@cat_id1,@cat_id2,@item_loc_id)", "DEL", catId, 0, item_loc_id);
+            return (int)_id;
         }
 
         /// <summary>
         /// 保存分类操作过滤 删除和添加统一起来
         /// </summary>
-        public void FilterActionHistory(BackgroundWorker reporter, ref int num,StreamWriter writer,List<int> except_loc_ids)
+        public void FilterActionHistory(BackgroundWorker reporter, ref int progress,StreamWriter writer,List<int> except_loc_ids)
         {
             //清除无效记录
             DatabaseHelper.U_Instance.ExcuteNonQuery("delete from u_action_history where (cat_id1 not in (select lcid from t_localcat)) or (item_loc_id not in (select loc_id from t_item))");
@@ -4554,13 +4546,13 @@ namespace GalveVan.Logic.Items
 
                         if (_logList.Count > 0)
                         {
-                            this.UploadCatModify(_dt.Rows[i]["item_rootid"].ToString() + "|" + _dt.Rows[i]["item_name"].ToString() + "|" + _dt.Rows[i]["loc_id"].ToString(), _logList, ref num, writer, reporter);
+                            this.UploadCatModify(_dt.Rows[i]["item_rootid"].ToString() + "|" + _dt.Rows[i]["item_name"].ToString() + "|" + _dt.Rows[i]["loc_id"].ToString(), _logList, ref progress, writer, reporter);
                         }
                     }
                     else
                     {
-                        num++;
-                        reporter.ReportProgress(num, ("为【" + _dt.Rows[i]["item_name"].ToString() + "】修改分类"));
+                        progress++;
+                        reporter.ReportProgress(progress, ("为【" + _dt.Rows[i]["item_name"].ToString() + "】修改分类"));
                     }
                 }
             }
@@ -4612,19 +4604,19 @@ namespace GalveVan.Logic.Items
         /// </summary>
         public static int InsertActionTable(string redo, string undo, int action)
         {
-            long _locid= DatabaseHelper.U_Instance.ExcuteNonQueryWithAutoID("insert into u_action(redo,undo,type,action) values(@redo,@undo,1,@action)",
+            long _id= DatabaseHelper.U_Instance.ExcuteNonQueryWithAutoID("insert into u_action(redo,undo,type,action) values(@redo,@undo,1,@action)",
                                             redo,
                                             undo,
                                             action);
-            return (int)_locid;
+            return (int)_id;
         }
         public static int InsertActionTableTransaction(string redo, string undo, int action)
         {
-            long _locid= DatabaseHelper.U_Instance.ExcuteNonQueryWithAutoIDTransaction("insert into u_action(redo,undo,type,action) values(@redo,@undo,1,@action)",
+            long _id= DatabaseHelper.U_Instance.ExcuteNonQueryWithAutoIDTransaction("insert into u_action(redo,undo,type,action) values(@redo,@undo,1,@action)",
                                             redo,
                                             undo,
                                             action);
-            return (int)_locid;
+            return (int)_id;
         }
         /// <summary>
         /// 根据id更新操作表
@@ -4693,8 +4685,8 @@ namespace GalveVan.Logic.Items
                             {
                                 DatabaseHelper.U_Instance.ExcuteNonQuery(_actions[j]);
                                 if (_actions[j].IndexOf("delete from u_action_history") <= -1 && _actions[j].IndexOf("delete from t_item") <= -1
-                                    && !(_dt.Rows[i]["action"].ToString() == "12" && _actions[j].IndexOf("delete from r_item_localcat") > -1)
-                                    && !(_dt.Rows[i]["action"].ToString() == "15" && _actions[j].IndexOf("delete from r_item_localcat") > -1))
+                                    && !(_dt.Rows[i]["action"].ToString() == ((int)TransactionLogType.COPY_LOCAL_2_SELLSTOCK).ToString() && _actions[j].IndexOf("delete from r_item_localcat") > -1)
+                                    && !(_dt.Rows[i]["action"].ToString() == ((int)TransactionLogType.COPY_LOCAL_2_LOCAL).ToString() && _actions[j].IndexOf("delete from r_item_localcat") > -1))
                                 {
                                     if (!string.IsNullOrEmpty(_redoSql))
                                     {
@@ -4718,7 +4710,7 @@ namespace GalveVan.Logic.Items
         public static bool UnDoAction(System.ComponentModel.BackgroundWorker reporter)
         {
             DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("select id, undo,action from u_action where type=1");
-            int num = 0;
+            int progress = 0;
             if (_dt != null && _dt.Rows.Count > 0)
             {
                 reporter.ReportProgress(0, _dt.Rows.Count);
@@ -4740,8 +4732,8 @@ namespace GalveVan.Logic.Items
                             {
                                 DatabaseHelper.U_Instance.ExcuteNonQuery(_actions[j]);
                                 if (_actions[j].IndexOf("delete from u_action_history") <= -1 && _actions[j].IndexOf("delete from t_item") <= -1
-                                    && !(_dt.Rows[i]["action"].ToString() == "12" && _actions[j].IndexOf("delete from r_item_localcat") > -1)
-                                    && !(_dt.Rows[i]["action"].ToString() == "15" && _actions[j].IndexOf("delete from r_item_localcat") > -1))
+                                    && !(_dt.Rows[i]["action"].ToString() == ((int)TransactionLogType.COPY_LOCAL_2_SELLSTOCK).ToString() && _actions[j].IndexOf("delete from r_item_localcat") > -1)
+                                    && !(_dt.Rows[i]["action"].ToString() == ((int)TransactionLogType.COPY_LOCAL_2_LOCAL).ToString() && _actions[j].IndexOf("delete from r_item_localcat") > -1))
                                 {
                                     if (!string.IsNullOrEmpty(_redoSql))
                                     {
@@ -4754,7 +4746,7 @@ namespace GalveVan.Logic.Items
                         DatabaseHelper.U_Instance.ExcuteNonQuery("update u_action set undo=@sql where id=@id", _redoSql, int.Parse(_dt.Rows[i]["id"].ToString()));
                     }
                     Item.UpdateActionTable("type", 0, int.Parse(_dt.Rows[i]["id"].ToString()));                   
-                    reporter.ReportProgress(++num);
+                    reporter.ReportProgress(++progress);
                 }
                 return true;
             }
@@ -4784,14 +4776,14 @@ namespace GalveVan.Logic.Items
                                 if (_actions[j].IndexOf("insert into u_action_history") > -1)
                                 {
                                    
-                                    long _locid=DatabaseHelper.U_Instance.ExcuteNonQueryWithAutoID(_actions[j]);
-                                    _undoSql += "|delete from u_action_history where id="+_locid.ToString();
+                                    long _id=DatabaseHelper.U_Instance.ExcuteNonQueryWithAutoID(_actions[j]);
+                                    _undoSql += "|delete from u_action_history where id="+_id.ToString();
                                 }
                                 else if (_actions[j].IndexOf("insert into t_item ") > -1)
                                 {
                                    
                                     long _locid=DatabaseHelper.U_Instance.ExcuteNonQueryWithAutoID(_actions[j]);
-                                    if (_dt.Rows[i]["action"].ToString() == "12"||_dt.Rows[i]["action"].ToString() =="15")
+                                    if (_dt.Rows[i]["action"].ToString() == ((int)TransactionLogType.COPY_LOCAL_2_SELLSTOCK).ToString()||_dt.Rows[i]["action"].ToString() ==((int)TransactionLogType.COPY_LOCAL_2_LOCAL).ToString())
                                     {
                                         _undoSql += "|delete from r_item_localcat where item_loc_id=" + _locid.ToString();
                                     }
@@ -4824,7 +4816,7 @@ namespace GalveVan.Logic.Items
             DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("select id,redo,undo,action from u_action where type=0");
             if (_dt != null && _dt.Rows.Count > 0)
             {
-                int num = 0;
+                int progress = 0;
                 reporter.ReportProgress(0, _dt.Rows.Count);
                 for (int i = 0; i < _dt.Rows.Count; i++)
                 {
@@ -4845,14 +4837,14 @@ namespace GalveVan.Logic.Items
                                 if (_actions[j].IndexOf("insert into u_action_history") > -1)
                                 {
 
-                                    long _locid = DatabaseHelper.U_Instance.ExcuteNonQueryWithAutoID(_actions[j]);
-                                    _undoSql += "|delete from u_action_history where id=" + _locid.ToString();
+                                    long _id = DatabaseHelper.U_Instance.ExcuteNonQueryWithAutoID(_actions[j]);
+                                    _undoSql += "|delete from u_action_history where id=" + _id.ToString();
                                 }
                                 else if (_actions[j].IndexOf("insert into t_item ") > -1)
                                 {
 
                                     long _locid = DatabaseHelper.U_Instance.ExcuteNonQueryWithAutoID(_actions[j]);
-                                    if (_dt.Rows[i]["action"].ToString() == "12"||_dt.Rows[i]["action"].ToString()=="15")
+                                    if (_dt.Rows[i]["action"].ToString() == ((int)TransactionLogType.COPY_LOCAL_2_SELLSTOCK).ToString()||_dt.Rows[i]["action"].ToString()==((int)TransactionLogType.COPY_LOCAL_2_LOCAL).ToString())
                                     {
                                         _undoSql += "|delete from r_item_localcat where item_loc_id=" + _locid.ToString();
                                     }
@@ -4871,7 +4863,7 @@ namespace GalveVan.Logic.Items
                         }
                     }
                     Item.UpdateActionTable("type", 1, int.Parse(_dt.Rows[i]["id"].ToString()));
-                    reporter.ReportProgress(++num);
+                    reporter.ReportProgress(++progress);
                 }
                 return true;
             }
@@ -4930,8 +4922,7 @@ namespace GalveVan.Logic.Items
         /// </summary>
         public static List<Item> GetIllegalItems()
         {
-            DataTable _dt = new DataTable();
-            _dt = DatabaseHelper.U_Instance.ExcuteQuery("Select  T.* from t_item as T where T.item_status=-2 and loc_delete=0");
+            DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("Select  T.* from t_item as T where T.item_status=-2 and loc_delete=0");
          
             List<Item> _itemList = new List<Item> { };
             if (_dt != null && _dt.Rows.Count > 0)
@@ -4947,7 +4938,7 @@ namespace GalveVan.Logic.Items
         /// <summary>
         /// 导出非法商品表里的商品
         /// </summary>
-        public static void GetIllegalItems(StreamWriter sw, BackgroundWorker reporter, ref int num)
+        public static void GetIllegalItems(StreamWriter sw, BackgroundWorker reporter, ref int progress)
         {
             DataTable _dt = DatabaseHelper.U_Instance.ExcuteQuery("Select " + CsvColumns + " from t_item as T where T.item_status=-2 and loc_delete=0");
   
@@ -4955,7 +4946,7 @@ namespace GalveVan.Logic.Items
             {
                 CsvStreamWriter cs = new CsvStreamWriter();
                 cs.AddData(_dt, 1);
-                cs.Save(reporter, sw, ref num);
+                cs.Save(reporter, sw, ref progress);
             }
         }
 
