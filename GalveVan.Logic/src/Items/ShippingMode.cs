@@ -22,11 +22,6 @@ namespace GalveVan.Logic.Items
         /// 使用运费模板
         /// </summary>
         ScTemplate,
-
-        // CreateTemplate's names for the members above
-        Smart = BuyerPay,
-        NormalTemplate = ScTemplate,
-        NoUsefulLife = SellerPay,
     };
     
 }
