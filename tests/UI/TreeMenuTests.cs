@@ -158,14 +158,14 @@ namespace GalveVan.Tests.UI
         {
             ShowTree();
             TreeNode added = new TreeNode("新分类");
-            added.Tag = new NodeTag(CategoryManager.InsertCategory(-2, "新分类", "", 1), "", 1, CateLogType.LocalCategory);
+            added.Tag = new NodeTag(CategoryManager.InsertCategory(-2, "新分类", "", 1), "", 1, CateLogType.Local);
             tree.AddCategoryTreeNode(added, 1);
 
             RightClick(added);
             Assert.Same(added, tree.SelectedNode);
             Assert.Equal("搜索 新建商品 新建子分类 删除分类 重命名分类 上传", Menu());
             tree.ContextMenuStrip.Close();
-            Assert.Equal(CateLogType.LocalCategory, tree.GetRootType(added));
+            Assert.Equal(CateLogType.Local, tree.GetRootType(added));
         }
 
         [Fact]

@@ -31,14 +31,6 @@ namespace GalveVan.Logic.Items
         //预约+发布
         SellAndStock = 8,
 
-        // The tree's names for the members above (LorbefenTree)
-        loginOnCategory = Sell,
-        StockInCategory = Stock,
-        LocalCategory = Local,
-        TemplateCategory = Template,
-        internal_trashnode = Recycle,
-        FirstClickOnCategory = SellAndStock,
-
         //上传失败
         UploadFailed = 9,
 

@@ -330,11 +330,11 @@ namespace GalveVan.UI.Comm
             {
                 ImageList = imageList1;
 
-                remote.Tag = new NodeTag(5, "", 5, CateLogType.FirstClickOnCategory);
-                online.Tag = new NodeTag(0, "", 8, CateLogType.loginOnCategory);
-                offline.Tag = new NodeTag(0, "", 8, CateLogType.StockInCategory);
-                local.Tag = new NodeTag(-2, "", 1, CateLogType.LocalCategory);
-                template.Tag = new NodeTag(-3, "", 2, CateLogType.TemplateCategory);//标示为模板分类的根节点
+                remote.Tag = new NodeTag(5, "", 5, CateLogType.SellAndStock);
+                online.Tag = new NodeTag(0, "", 8, CateLogType.Sell);
+                offline.Tag = new NodeTag(0, "", 8, CateLogType.Stock);
+                local.Tag = new NodeTag(-2, "", 1, CateLogType.Local);
+                template.Tag = new NodeTag(-3, "", 2, CateLogType.Template);//标示为模板分类的根节点
 
                 //Data bind
                 if (showShopCategory)
@@ -344,13 +344,13 @@ namespace GalveVan.UI.Comm
 
                 Nodes.Add(remote);
                 // The trash root is tagged but never added in this mode.
-                NodeTag nt = new NodeTag(-1, string.Empty, -1, CateLogType.internal_trashnode);
+                NodeTag nt = new NodeTag(-1, string.Empty, -1, CateLogType.Recycle);
                 trash.Tag = nt;
 
                 // Both bind calls clear and refill online and offline even when those nodes were
                 // not added, because of ShowShopCategory or ShowOffLine.
-                BindCustomSellCategories(CategoryManager.GetCategoryTree(CategoryManager.LoadCategoryByType(0), CateLogType.loginOnCategory));
-                BindCustomStockCategories(CategoryManager.GetCategoryTree(CategoryManager.LoadCategoryByType(0), CateLogType.StockInCategory));
+                BindCustomSellCategories(CategoryManager.GetCategoryTree(CategoryManager.LoadCategoryByType(0), CateLogType.Sell));
+                BindCustomStockCategories(CategoryManager.GetCategoryTree(CategoryManager.LoadCategoryByType(0), CateLogType.Stock));
             }
 
             if (ForNormalUsage)
@@ -358,11 +358,11 @@ namespace GalveVan.UI.Comm
 
                 ImageList = imageList1;
 
-                remote.Tag = new NodeTag(5, "", 5, CateLogType.FirstClickOnCategory);
-                online.Tag = new NodeTag(0, "", 8, CateLogType.loginOnCategory);
-                offline.Tag = new NodeTag(0, "", 8, CateLogType.StockInCategory);
-                local.Tag = new NodeTag(-2, "", 1, CateLogType.LocalCategory);
-                template.Tag = new NodeTag(-3, "", 2, CateLogType.TemplateCategory);//标示为模板分类的根节点
+                remote.Tag = new NodeTag(5, "", 5, CateLogType.SellAndStock);
+                online.Tag = new NodeTag(0, "", 8, CateLogType.Sell);
+                offline.Tag = new NodeTag(0, "", 8, CateLogType.Stock);
+                local.Tag = new NodeTag(-2, "", 1, CateLogType.Local);
+                template.Tag = new NodeTag(-3, "", 2, CateLogType.Template);//标示为模板分类的根节点
                 illegal.Tag = new NodeTag(-4, "", 8, CateLogType.Illegal);
                 fail.Tag = new NodeTag(-1, "", 3, CateLogType.UploadFailed);
                 search_result.Tag = new NodeTag(-9, "0", 4, CateLogType.SearchResult);
@@ -383,16 +383,16 @@ namespace GalveVan.UI.Comm
                 if (ShowTempletes)
                     Nodes.Add(template);
 
-                NodeTag nt = new NodeTag(-1, string.Empty, -1, CateLogType.internal_trashnode);
+                NodeTag nt = new NodeTag(-1, string.Empty, -1, CateLogType.Recycle);
                 trash.Tag = nt;
                 if (ShowTrash)
                     Nodes.Add(trash);
 
                 
-                BindCustomSellCategories(CategoryManager.GetCategoryTree(CategoryManager.LoadCategoryByType(0), CateLogType.loginOnCategory));
-                BindCustomStockCategories(CategoryManager.GetCategoryTree(CategoryManager.LoadCategoryByType(0), CateLogType.StockInCategory));
-                BindLocalCategory(CategoryManager.GetCategoryTree(CategoryManager.LoadCategoryByType(1), CateLogType.LocalCategory));
-                BindTemplateCategory(CategoryManager.GetCategoryTree(CategoryManager.LoadCategoryByType(2), CateLogType.TemplateCategory));
+                BindCustomSellCategories(CategoryManager.GetCategoryTree(CategoryManager.LoadCategoryByType(0), CateLogType.Sell));
+                BindCustomStockCategories(CategoryManager.GetCategoryTree(CategoryManager.LoadCategoryByType(0), CateLogType.Stock));
+                BindLocalCategory(CategoryManager.GetCategoryTree(CategoryManager.LoadCategoryByType(1), CateLogType.Local));
+                BindTemplateCategory(CategoryManager.GetCategoryTree(CategoryManager.LoadCategoryByType(2), CateLogType.Template));
 
                
             }
@@ -401,11 +401,11 @@ namespace GalveVan.UI.Comm
             {
                 ImageList = imageList1;
 
-                remote.Tag = new NodeTag(5, "", 5, CateLogType.FirstClickOnCategory);
-                online.Tag = new NodeTag(0, "", 8, CateLogType.loginOnCategory);
-                offline.Tag = new NodeTag(0, "", 8, CateLogType.StockInCategory);
-                local.Tag = new NodeTag(-2, "", 1, CateLogType.LocalCategory);
-                template.Tag = new NodeTag(-3, "", 2, CateLogType.TemplateCategory);//标示为模板分类的根节点
+                remote.Tag = new NodeTag(5, "", 5, CateLogType.SellAndStock);
+                online.Tag = new NodeTag(0, "", 8, CateLogType.Sell);
+                offline.Tag = new NodeTag(0, "", 8, CateLogType.Stock);
+                local.Tag = new NodeTag(-2, "", 1, CateLogType.Local);
+                template.Tag = new NodeTag(-3, "", 2, CateLogType.Template);//标示为模板分类的根节点
 
                 Nodes.Add(remote);
                 remote.Nodes.Add(online);
@@ -415,7 +415,7 @@ namespace GalveVan.UI.Comm
 
                 Nodes.Add(local);
 
-                BindLocalCategory(CategoryManager.GetCategoryTree(CategoryManager.LoadCategoryByType(1), CateLogType.LocalCategory));
+                BindLocalCategory(CategoryManager.GetCategoryTree(CategoryManager.LoadCategoryByType(1), CateLogType.Local));
             }
 
             // In this mode the sell categories become top-level nodes (see
@@ -425,16 +425,16 @@ namespace GalveVan.UI.Comm
                 ImageList = imageList1;
                 BindCustomSellCategories(CategoryManager.GetCategoryTree(
                     CategoryManager.LoadCategoryByType(0),
-                    CateLogType.loginOnCategory));
+                    CateLogType.Sell));
 
             }
 
             if (ForTemplateUsage)
             {
                 ImageList = imageList1;
-                template.Tag = new NodeTag(-3, "", 2, CateLogType.TemplateCategory);
+                template.Tag = new NodeTag(-3, "", 2, CateLogType.Template);
                 Nodes.Add(template);
-                BindTemplateCategory(CategoryManager.GetCategoryTree(CategoryManager.LoadCategoryByType(2), CateLogType.TemplateCategory));
+                BindTemplateCategory(CategoryManager.GetCategoryTree(CategoryManager.LoadCategoryByType(2), CateLogType.Template));
             }
 
             // Updates node captions with descriptions from CategoryManager after all nodes are in
@@ -844,11 +844,11 @@ namespace GalveVan.UI.Comm
                     // other types with LCID 0 keep their text.
                     if (nt1.LCID == 0)
                     {
-                        if (nt1.DetailType == CateLogType.loginOnCategory)
+                        if (nt1.DetailType == CateLogType.Sell)
                         {
                             node.Text = desc;
                         }
-                        else if (nt1.DetailType == CateLogType.StockInCategory)
+                        else if (nt1.DetailType == CateLogType.Stock)
                         {
                             node.Text = desc;
                         }
@@ -863,7 +863,7 @@ namespace GalveVan.UI.Comm
                             node.Text = "搜索结果 [" + nt1.Di + "]";
                         else
                         {
-                            if (nt1.DetailType == CateLogType.internal_trashnode)
+                            if (nt1.DetailType == CateLogType.Recycle)
                             {
                                 node.Text = desc;
                             }
@@ -871,7 +871,7 @@ namespace GalveVan.UI.Comm
                             {
                                 node.Text = desc;
                             }
-                            else if (nt1.DetailType == CateLogType.FirstClickOnCategory)
+                            else if (nt1.DetailType == CateLogType.SellAndStock)
                             {
                                 node.Text = desc;
                             }
@@ -1073,7 +1073,7 @@ namespace GalveVan.UI.Comm
                     contextMenuStrip.Show(this, e.Location);
 
                     //管理右键菜单
-                    if (((NodeTag)tn.Tag).DetailType == CateLogType.TemplateCategory || ((NodeTag)tn.Tag).DetailType == CateLogType.internal_trashnode)
+                    if (((NodeTag)tn.Tag).DetailType == CateLogType.Template || ((NodeTag)tn.Tag).DetailType == CateLogType.Recycle)
                         contextMenuStrip.Items[8].Enabled = false;
                 }
                 
@@ -1109,15 +1109,15 @@ namespace GalveVan.UI.Comm
             switch (GetKey(node.Text))
             {
                 case "本地商品":
-                    return CateLogType.LocalCategory;
+                    return CateLogType.Local;
                 case "回收站":
-                    return CateLogType.internal_trashnode;
+                    return CateLogType.Recycle;
                 case "在售商品":
-                    return CateLogType.loginOnCategory;
+                    return CateLogType.Sell;
                 case "库存商品":
-                    return CateLogType.StockInCategory;
+                    return CateLogType.Stock;
                 case "商品模板":
-                    return CateLogType.TemplateCategory;
+                    return CateLogType.Template;
                 default:
                     return GetRootType(node.Parent);
             }
