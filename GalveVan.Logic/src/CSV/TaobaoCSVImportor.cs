@@ -213,11 +213,11 @@ namespace GalveVan.Logic.CSV
                     continue;
                 string key = category + "," + propParts[0];
                 string key1 = key + "," + propParts[1];
-                string youaprop = GetValueFromDict(_Taobao2LorbefenDict["商品属性名"], key);
-                string youavalue = GetValueFromDict(_Taobao2LorbefenDict["商品属性值"], key1);
-                if (!string.IsNullOrEmpty(youaprop) && !string.IsNullOrEmpty(youavalue))
+                string lorbefenprop = GetValueFromDict(_Taobao2LorbefenDict["商品属性名"], key);
+                string lorbefenvalue = GetValueFromDict(_Taobao2LorbefenDict["商品属性值"], key1);
+                if (!string.IsNullOrEmpty(lorbefenprop) && !string.IsNullOrEmpty(lorbefenvalue))
                 {
-                    attribute +=  string.Format("{0}:{1},", youaprop, youavalue);
+                    attribute +=  string.Format("{0}:{1},", lorbefenprop, lorbefenvalue);
                 }
                 
                 
@@ -317,10 +317,10 @@ namespace GalveVan.Logic.CSV
         private void SimpleReplace(string taobaoname,string taobaovalue,string itempropname,Item item)
        {
             string result = taobaovalue;
-            string youaattributename = _TaobaoLorbefenAttributeNameDict[taobaoname];
-            if (_Taobao2LorbefenDict.ContainsKey(youaattributename))
+            string lorbefenattributename = _TaobaoLorbefenAttributeNameDict[taobaoname];
+            if (_Taobao2LorbefenDict.ContainsKey(lorbefenattributename))
             {
-                foreach (var p in _Taobao2LorbefenDict[youaattributename])
+                foreach (var p in _Taobao2LorbefenDict[lorbefenattributename])
                 {
                     if (result.Contains(p.Key))
                     {
